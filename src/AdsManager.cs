@@ -138,7 +138,7 @@ public class AdsManager : MonoBehaviour
         {
             lastVideoAd = TimeManager.CurrentTime;
             AppData.AdsCount++;
-            UserData.Current.QuestCount[QuestData.eType.WatchAd]++;
+            UserData.Current.QuestCount[(int)UserData.eQuest.WATCH_AD]++;
 			Fabric.Answers.Answers.LogCustom("Show Video", null);
         }
     }

@@ -10,7 +10,7 @@ public class AppData {
     public enum ePlatform { PlayStore = 0, TStore, AppStore, Standalone };
 
     public const string VERSION = "0.0.1";
-    public const string SERVER_URL = "http://game-server.example/";
+    public static string SERVER_URL = "http://game-server.example/";
 
     public const string ATLAS_MAIN = "Atlas/AtlasMain";
 

@@ -82,7 +82,7 @@ public class MainPanel : MonoBehaviour
     {
         yield return Timing.WaitForSeconds(0.1f);
 
-        GPGSManager.Instance.Login();
+        GPGSManager.Instance.Login(null);
     }
 
     public void OnTokenReceived(object sender, Firebase.Messaging.TokenReceivedEventArgs token)

@@ -7,6 +7,7 @@ using SoldeFen;
 public class MenuPanel : MonoBehaviour {
 
     public static MenuPanel Instance { get; private set; }
+    public enum eButton { Status, Mate, Rocket, Space, Mission } // screen order, as ShowHand indexes
 
     public HorizontalScrollSnap screenScroll;
     public CanvasGroup group;

@@ -88,7 +88,7 @@ public class UIStoreItem : EnhancedScrollerCellView {
 						// The product id here is built from count, while Init builds the displayed
 						// price from value; both must resolve to the same product.
 						InAppPurchaseManager.Instance.Buy(string.Format("rabbitplanet_gem_{0:00}", data.count), () => {
-							RewardPopup.Instance.Show(StorePopup.Instance.texGems[Index], GoogleDocsLocalization.Instance.Format("bought_gem", data.count));
+							RewardPopup.Instance.Show(StorePopup.Instance.texGems[Index], GoogleDocsLocalization.Instance.Format("bought_gem", data.count), false);
 						});
 						break;
 					case StoreData.eType.Ads:
@@ -100,7 +100,7 @@ public class UIStoreItem : EnhancedScrollerCellView {
 							button.interactable = false;
 							AdsManager.Instance.Show(() => {
 								UserData.Current.Gem += data.count;
-								RewardPopup.Instance.Show(StorePopup.Instance.texGems[5], GoogleDocsLocalization.Instance.Format("message_reward_gem", data.count));
+								RewardPopup.Instance.Show(StorePopup.Instance.texGems[5], GoogleDocsLocalization.Instance.Format("message_reward_gem", data.count), false);
 								// The cooldown is stored per entry value and read back by OnTimer.
 								UserData.Current.ExploreItemTime[data.value] = TimeManager.CurrentTime;
 								OnTimer(TimeManager.CurrentTime);

@@ -102,11 +102,13 @@ public class UserData
     public const int TUTORIAL_RABBIT_EVOLVE = 15;
     public const int TUTORIAL_ROCKET_EVOLVE = 16;
     public const int TUTORIAL_RANKING = 17;
+    public enum eTutorial { Wolf = TUTORIAL_WOLF, Turtle = TUTORIAL_TURTLE }
     const string KEY_TUTORIALS = "key_user_tutorials_{0:00}";
 
     const string KEY_QUEST_DATE = "key_user_quest_date";
     const string KEY_QUEST = "key_user_quest_{0:00}";
     const string KEY_QUEST_COUNT = "key_user_quest_count_{0:00}";
+    public enum eQuest { WATCH_AD = 1006, CONTENT_SHARE = 1007 } // daily QuestCount indexes (1001..1009)
     const string KEY_TOTAL_DISTANCE = "key_user_total_distance";
     const string KEY_BEST_DISTANCE = "key_user_best_distance";
         
@@ -152,7 +154,7 @@ public class UserData
     public const string KEY_RABBIT_BOOSTER_VALUE = "key_user_rabbit_booster_value";
     public const string KEY_REMOVE_WOLF_TIME = "key_user_remove_wolf_time";
     public const string KEY_RABBIT_SELL_UPGRADE = "key_user_rabbit_sell_upgrade_{0:00}";
-    public const string KEY_LAST_PLAY_DATE = "key_user_last_play_date";
+    public const string KEY_LAST_PLAY_DATE = KEY_LAST_PLAYED_DATE;
 
     public delegate void OnIntValueChanged(int value);
 

@@ -1,0 +1,271 @@
+// The start: does Unity's part for the game. It points the game at its settings and the local stand-in servers,
+// loads the first scene, runs frames at a fixed frame time and carries out typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public class GameHost
+{
+    public const float FrameTime = 0.05f;
+
+    /// <summary>Folder of the saved data; a second start on it continues the same game.</summary>
+    public string DataFolder = Path.Combine(Environment.CurrentDirectory, "data");
+    public SystemLanguage Language = SystemLanguage.English;
+    /// <summary>URLs of the game, time and chat servers; the local stand-ins are started for those left empty.</summary>
+    public string GameServerUrl, TimeServerUrl, ChatServerUrl;
+    public bool Quit;
+
+    LocalServers servers;
+
+    public GameHost()
+    {
+        string lang = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
+        if (!string.IsNullOrEmpty(lang))
+            Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), lang, true);
+        DataFolder = Environment.GetEnvironmentVariable("GAME_DATA") ?? DataFolder;
+        GameServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        TimeServerUrl = Environment.GetEnvironmentVariable("GAME_TIME_URL");
+        ChatServerUrl = Environment.GetEnvironmentVariable("GAME_CHAT_URL");
+    }
+
+    /// <summary>Starts the game from its first scene and runs it until the Main scene has started.</summary>
+    public void Start()
+    {
+        Directory.CreateDirectory(DataFolder);
+        Engine.Reset();
+        Engine.DataPath = DataFolder;
+        Engine.Language = Language;
+        if (GameServerUrl == null || TimeServerUrl == null || ChatServerUrl == null)
+            servers = LocalServers.Start(dataFolder: DataFolder);
+        AppData.SERVER_URL = GameServerUrl ?? servers.GameUrl;
+        SceneBuilder.TimeServerUrl = TimeServerUrl ?? servers.TimeUrl;
+        SimChat.ServerUrl = ChatServerUrl ?? servers.ChatUrl;
+        UserDataManager.ClearCache();
+        UserData.Clear();
+        Engine.SceneBuilder = SceneBuilder.Build;
+        Engine.LoadScene("Loading");
+
+        bool initCalled = false;
+        for (int frame = 0; MainPanel.Instance == null || MainPanel.Instance.Equals(null); frame++)
+        {
+            if (frame > 2000)
+                throw new InvalidOperationException("the Main scene was not reached");
+            Engine.Tick(FrameTime);
+            // The loading title's animation event calls Init a second time once the bar is full.
+            if (!initCalled && LoadingPanel.Instance != null && LoadingPanel.Instance.barLoading.value >= 1f)
+            {
+                initCalled = true;
+                LoadingPanel.Instance.Init();
+            }
+        }
+        // The phone's first resume: Unity sends OnApplicationPause(false) when the app comes up.
+        Engine.Pause(false);
+        Wait(0.5f);
+    }
+
+    public void Stop()
+    {
+        Engine.Reset();
+        if (servers != null)
+            servers.Stop();
+        servers = null;
+    }
+
+    public void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds - 0.0001f; t += FrameTime)
+            Engine.Tick(FrameTime);
+    }
+
+    /// <summary>Carries out one typed command and returns what it prints, with the exceptions the game threw meanwhile.</summary>
+    public string Execute(string line)
+    {
+        int seen = Engine.Exceptions.Count;
+        string output = Command(line);
+        foreach (Exception e in Engine.Exceptions.Skip(seen).ToList())
+            output += "exception: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace + "\n";
+        return output;
+    }
+
+    string Command(string line)
+    {
+        string[] words = Split(line);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+            return "";
+        switch (words[0])
+        {
+            case "press":
+                if (words.Length < 3)
+                    return "usage: press <object path or Type[#n]> <Method> [args]";
+                return Press(words[1], words[2], words.Skip(3).ToArray());
+            case "wait":
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return "";
+            case "screen":
+                return Screen();
+            case "pause":
+                Engine.Pause(true);
+                Engine.Tick(FrameTime);
+                return "";
+            case "resume":
+                Engine.Pause(false);
+                Wait(1f);
+                return "";
+            case "back":
+                Engine.PressKey(KeyCode.Escape);
+                Engine.Tick(FrameTime);
+                return "";
+            case "quit":
+                Quit = true;
+                return "";
+        }
+        return "unknown command: " + words[0] + " (press, wait, screen, pause, resume, back, quit)";
+    }
+
+    static string[] Split(string line)
+    {
+        List<string> words = new List<string>();
+        StringBuilder word = null;
+        bool quoted = false;
+        foreach (char ch in line.Trim())
+        {
+            if (ch == '"')
+            {
+                quoted = !quoted;
+                word = word ?? new StringBuilder();
+            }
+            else if (char.IsWhiteSpace(ch) && !quoted)
+            {
+                if (word != null)
+                    words.Add(word.ToString());
+                word = null;
+            }
+            else
+                (word = word ?? new StringBuilder()).Append(ch);
+        }
+        if (word != null)
+            words.Add(word.ToString());
+        return words.ToArray();
+    }
+
+    /// <summary>Finds the active component a tap reaches: by object path, or by type name with an optional #n.</summary>
+    public static MonoBehaviour Target(string target, string method)
+    {
+        if (target.Contains("/"))
+        {
+            GameObject go = GameObject.Find(target);
+            if (go == null)
+                return null;
+            return go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+        }
+        int n = 0;
+        int hash = target.IndexOf('#');
+        if (hash >= 0)
+        {
+            n = int.Parse(target.Substring(hash + 1));
+            target = target.Substring(0, hash);
+        }
+        return Actives().SelectMany(go => go.GetComponents<MonoBehaviour>())
+            .Where(c => c.GetType().Name == target || c.gameObject.name == target).Skip(n).FirstOrDefault();
+    }
+
+    string Press(string target, string method, string[] args)
+    {
+        MonoBehaviour c = Target(target, method);
+        if (c == null)
+            return "no active " + target;
+        MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+        if (m == null)
+            return target + " has no public " + method + " taking " + args.Length + " arguments";
+        ParameterInfo[] ps = m.GetParameters();
+        object[] values = new object[args.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            Type t = ps[i].ParameterType;
+            values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+        }
+        try
+        {
+            m.Invoke(c, values);
+        }
+        catch (TargetInvocationException e)
+        {
+            return "error: " + e.InnerException;
+        }
+        Engine.Tick(FrameTime);
+        return "";
+    }
+
+    static IEnumerable<GameObject> Actives()
+    {
+        foreach (GameObject root in Engine.RootObjects.ToList())
+            foreach (GameObject go in Walk(root))
+                yield return go;
+    }
+
+    static IEnumerable<GameObject> Walk(GameObject go)
+    {
+        if (!go.activeInHierarchy)
+            yield break;
+        yield return go;
+        for (int i = 0; i < go.transform.childCount; i++)
+            foreach (GameObject child in Walk(go.transform.GetChild(i).gameObject))
+                yield return child;
+    }
+
+    /// <summary>What the screen shows: each active object with what it displays, popups on top (last).</summary>
+    public static string Screen()
+    {
+        StringBuilder screen = new StringBuilder();
+        StringBuilder popups = new StringBuilder();
+        foreach (GameObject root in Engine.RootObjects.ToList())
+        {
+            StringBuilder to = root.GetComponent<BasePopup>() != null ? popups : screen;
+            foreach (GameObject go in Walk(root))
+            {
+                string shown = Shows(go);
+                if (shown.Length > 0)
+                    to.Append(Path(go)).Append(shown).Append('\n');
+            }
+        }
+        return screen.Append(popups).ToString();
+    }
+
+    static string Shows(GameObject go)
+    {
+        StringBuilder s = new StringBuilder();
+        Text text = go.GetComponent<Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text))
+            s.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        InputField input = go.GetComponent<InputField>();
+        if (input != null && !string.IsNullOrEmpty(input.text))
+            s.Append(" input=\"").Append(input.text).Append('"');
+        Slider slider = go.GetComponent<Slider>();
+        if (slider != null)
+            s.Append(" slider=").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture));
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null)
+            s.Append(" toggle=").Append(toggle.isOn ? "on" : "off");
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.sprite != null)
+            s.Append(" sprite=").Append(image.sprite.name);
+        return s.ToString();
+    }
+
+    public static string Path(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent)
+            path = t.name + "/" + path;
+        return path;
+    }
+}

@@ -1,0 +1,33 @@
+/// <summary>
+/// UserData.QuestCount keys. Daily counters are QuestData index + 1001 (reset by QuestPopup every day),
+/// lifetime counters are QuestData seq + 2000.
+/// </summary>
+public class Quest
+{
+	public enum eQuest
+	{
+		// 일일
+		Login = 1000,
+		Fever = 1001,
+		RocketLevelUp = 1002,
+		RabbitLevelUp = 1003,
+		Daily4 = 1004,
+		RabbitTouch = 1005,
+		Daily6 = 1006,
+		Daily7 = 1007,
+		PlayTime = 1008,
+		Gem = 1009,
+
+		// 누적
+		NameChange = 2000,
+		RabbitOpened = 2001,
+		RabbitEvolve = 2002,
+		RabbitSeries = 2003,
+		BuildRocket3 = 2004,
+	}
+
+	public enum eType
+	{
+		GlobalWolf = 3000,
+	}
+}

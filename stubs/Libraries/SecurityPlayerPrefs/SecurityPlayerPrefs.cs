@@ -1,0 +1,83 @@
+// Small working replacement of SecurityPlayerPrefs, written from its callers: string values by key, kept in plain form in <persistentDataPath>/prefs.json (nothing encrypted).
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// Loaded lazily (again when Application.persistentDataPath changes or after Engine.Reset); every change is written to the file at once.
+/// </summary>
+public static class SecurityPlayerPrefs
+{
+    static Dictionary<string, string> values;
+    static string loadedFrom;
+    static int lastFrame;
+
+    static string FilePath { get { return Path.Combine(Application.persistentDataPath, "prefs.json"); } }
+
+    static Dictionary<string, string> Values
+    {
+        get
+        {
+            string path = FilePath;
+            bool reset = Time.frameCount < lastFrame; // Engine.Reset sets the frame counter back
+            lastFrame = Time.frameCount;
+            if (values == null || loadedFrom != path || reset)
+            {
+                loadedFrom = path;
+                values = File.Exists(path)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) ?? new Dictionary<string, string>()
+                    : new Dictionary<string, string>();
+            }
+            return values;
+        }
+    }
+
+    /// <summary>Every stored key (a copy, safe to delete from while iterating).</summary>
+    public static List<string> Keys { get { return new List<string>(Values.Keys); } }
+
+    public static bool HasKey(string key)
+    {
+        return Values.ContainsKey(key);
+    }
+
+    public static string GetString(string key, string defaultValue = "")
+    {
+        string v;
+        return Values.TryGetValue(key, out v) ? v : defaultValue;
+    }
+
+    public static void SetString(string key, string value)
+    {
+        string old;
+        if (Values.TryGetValue(key, out old) && old == value) return;
+        Values[key] = value;
+        Save();
+    }
+
+    /// <summary>The stored string of a key, "" when absent.</summary>
+    public static string GetRawValue(string key)
+    {
+        return GetString(key, "");
+    }
+
+    public static void DeleteKey(string key)
+    {
+        if (Values.Remove(key)) Save();
+    }
+
+    public static void DeleteAll()
+    {
+        Values.Clear();
+        Save();
+    }
+
+    public static void Save()
+    {
+        string path = FilePath;
+        var data = Values;
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path + ".tmp", JsonConvert.SerializeObject(data, Formatting.Indented));
+        File.Move(path + ".tmp", path, true);
+    }
+}
