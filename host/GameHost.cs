@@ -17,7 +17,7 @@ public class GameHost
     public const float FrameTime = 0.05f;
 
     /// <summary>Folder of the saved data; a second start on it continues the same game.</summary>
-    public string DataFolder = Path.Combine(Environment.CurrentDirectory, "data");
+    public string DataFolder = System.IO.Path.Combine(Environment.CurrentDirectory, "data");
     public SystemLanguage Language = SystemLanguage.English;
     /// <summary>URLs of the game, time and chat servers; the local stand-ins are started for those left empty.</summary>
     public string GameServerUrl, TimeServerUrl, ChatServerUrl;
@@ -48,8 +48,7 @@ public class GameHost
         AppData.SERVER_URL = GameServerUrl ?? servers.GameUrl;
         SceneBuilder.TimeServerUrl = TimeServerUrl ?? servers.TimeUrl;
         SimChat.ServerUrl = ChatServerUrl ?? servers.ChatUrl;
-        UserDataManager.ClearCache();
-        UserData.Clear();
+        NewProcess();
         Engine.SceneBuilder = SceneBuilder.Build;
         Engine.LoadScene("Loading");
 
@@ -69,6 +68,25 @@ public class GameHost
         // The phone's first resume: Unity sends OnApplicationPause(false) when the app comes up.
         Engine.Pause(false);
         Wait(0.5f);
+    }
+
+    /// <summary>
+    /// A start is a new process on a phone: the game's statics that held the last run's objects and values start empty.
+    /// </summary>
+    static void NewProcess()
+    {
+        foreach (Type t in typeof(UserData).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type[] args = f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments() : new Type[0];
+                if (!f.IsLiteral && args.Any(a => typeof(Component).IsAssignableFrom(a)) && f.GetValue(null) is System.Collections.IDictionary dictionary)
+                    dictionary.Clear();
+                else if (!f.IsLiteral && args.Any(a => typeof(Component).IsAssignableFrom(a)) && f.GetValue(null) is System.Collections.IList list)
+                    list.Clear();
+            }
+        UserDataManager.ClearCache();
+        UserDataManager.ClearCallback();
+        UserData.Clear();
     }
 
     public void Stop()
@@ -173,7 +191,8 @@ public class GameHost
             n = int.Parse(target.Substring(hash + 1));
             target = target.Substring(0, hash);
         }
-        return Actives().SelectMany(go => go.GetComponents<MonoBehaviour>())
+        // A button may be wired to a handler on an inactive object too (e.g. a popup's Show): those come after the active ones.
+        return Actives().Concat(Engine.RootObjects.Where(r => r.name != "Prefabs").SelectMany(All)).Distinct().SelectMany(go => go.GetComponents<MonoBehaviour>())
             .Where(c => c.GetType().Name == target || c.gameObject.name == target).Skip(n).FirstOrDefault();
     }
 
@@ -210,6 +229,14 @@ public class GameHost
         foreach (GameObject root in Engine.RootObjects.ToList())
             foreach (GameObject go in Walk(root))
                 yield return go;
+    }
+
+    static IEnumerable<GameObject> All(GameObject go)
+    {
+        yield return go;
+        for (int i = 0; i < go.transform.childCount; i++)
+            foreach (GameObject child in All(go.transform.GetChild(i).gameObject))
+                yield return child;
     }
 
     static IEnumerable<GameObject> Walk(GameObject go)

@@ -25,7 +25,8 @@ public static class SceneBuilder
     // Array sizes the code indexes or the data needs (Type.field); other arrays get DefaultArraySize.
     const int DefaultArraySize = 4;
     static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> {
-        { "StorePopup.texCoins", 8 }, { "StorePopup.texGems", 8 }, { "LevelUpPopup.texLevel", 10 },
+        { "StorePopup.texCoins", 8 }, { "StorePopup.texGems", 8 }, { "StorePopup.texCurrency", 5 }, { "StorePopup.texItems", 6 },
+        { "LevelUpPopup.texLevel", 10 },
         { "FarmPanel.texNumbers", 10 }, { "IntroPanel.cuts", 3 },
     };
 
@@ -39,23 +40,29 @@ public static class SceneBuilder
         { "RabbitShopPopup.tmStars", Pair("Image", 5) },
         { "RabbitSellPopup.tmGrid", Pair("UIRabbitSellItem", 6) },
         { "RabbitInfoPopup.tmStars", Pair("Image", 5) },
-        { "MatePanel.tmRabbits", Pair("WARabbitMate", 5) },
+        { "MatePanel.tmRabbits", Pair("WARabbitMate", 34) },
+        { "SelectBackgroundPopup.tmGrid", Pair("UISelectBackgroundItem", 4) },
+        { "SelectGamePopup.tmGrid", Pair("UISelectGameItem", 2) },
+        { "ExploreItemPopup.tmGrid", Pair("UIExploreItem", 4) },
+        { "FoodPlatePanel.foods", Pair("Image", 3) },
         { "SelectGenderPopup.tmGrid", Pair("Toggle", 3) },
         { "CarrotFactoryPopup.tmRecipe", Pair("UIJuicerRecipeItem", 4) },
         { "CarrotAlbumPopup.tmGrid", Pair("UICarrotAlbumItem", 9) },
     };
 
-    // Children a root object holds (Type -> type, count).
-    static readonly Dictionary<string, KeyValuePair<string, int>> RootChildren = new Dictionary<string, KeyValuePair<string, int>> {
+    // Children an object of a type holds (Type -> type, count).
+    static readonly Dictionary<string, KeyValuePair<string, int>> TypeChildren = new Dictionary<string, KeyValuePair<string, int>> {
+        { "UIStarGroupItem", Pair("UIStarItem", 6) },
         { "MenuPanel", Pair("Button", 5) },
         { "LauncherPanel", Pair("UIRocketItem", 7) },
-        { "SkyPanel", Pair("UISky", 1) },
-        { "HillPanel", Pair("UIHill", 1) },
+        { "SkyPanel", Pair("UISky", 4) },
+        { "HillPanel", Pair("UIHill", 4) },
     };
 
     // Components an object carries beside its own (Type or Type.field -> types).
     static readonly Dictionary<string, string[]> Extras = new Dictionary<string, string[]> {
         { "BackgroundManager", new[] { "SpriteRenderer" } },
+        { "HUDPanel", new[] { "CanvasGroup" } },
         { "TutorialPopup", new[] { "Image" } },
         { "UITurtle", new[] { "Animator", "CanvasGroup" } },
         { "NewPlanetPopup", new[] { "Animator" } },
@@ -79,7 +86,8 @@ public static class SceneBuilder
         { "MatePanel.poolMate", "WARabbitMate" }, { "MatePopup.prefabs", "Text" }, { "CouplingPopup.prefabs", "Text" },
         { "RabbitAlbumPopup.pool", "UIRabbitAlbumItem" }, { "RabbitAlbumPopup.poolCollection", "UIRabbitCollectionItem" },
         { "RabbitPopup.pool", "UIRabbitItem" }, { "RabbitShopPopup.pool", "UIRabbitMixItem" },
-        { "RoomInteriorPanel.pool", "UIInteriorItem" }, { "RoomPanel.prefabBaby", "Image" },
+        { "RoomInteriorPanel.pool#0", "UIInteriorItem" },
+        { "RoomInteriorPanel.pool#1", "UIRabbitItem" }, { "RoomPanel.prefabBaby", "Image" },
         { "SpacePopup.prefab", "UIStarGroupItem" },
     };
 
@@ -117,12 +125,17 @@ public static class SceneBuilder
             roots.AddRange(MainRoots());
         }
         // Other scenes (the mini-games) hold no code here.
+        if (roots.Count > 0)
+            new GameObject("Main Camera").AddComponent<Camera>();
         List<Component> made = new List<Component>();
         foreach (Type t in roots)
         {
             GameObject go = new GameObject(t == typeof(GoogleDocsLocalization) ? "Localization" : t.Name);
+            // The sheet's object lives on through scene loads: Main's texts look it up by name.
+            if (t == typeof(GoogleDocsLocalization))
+                go.AddComponent<DontDestroyOnLoad>();
             foreach (string extra in ExtrasOf(t.Name))
-                go.AddComponent(Find(extra));
+                Add(go, Find(extra), null, 0);
             Component c = go.AddComponent(t);
             singletons[t] = c;
             made.Add(c);
@@ -133,9 +146,27 @@ public static class SceneBuilder
         {
             Fill(c, 0);
             KeyValuePair<string, int> kids;
-            if (RootChildren.TryGetValue(c.GetType().Name, out kids))
+            if (TypeChildren.TryGetValue(c.GetType().Name, out kids))
                 AddChildren(c.transform, kids, 1);
         }
+    }
+
+    /// <summary>
+    /// Adds a component as a scene holds it: with the components its object carries beside it (by its type, or by the
+    /// field that holds it), its inspector fields filled and the children its type holds.
+    /// </summary>
+    static Component Add(GameObject go, Type t, string key, int depth)
+    {
+        foreach (string extra in ExtrasOf(t.Name).Concat(key != null ? ExtrasOf(key) : new string[0]))
+            if (go.GetComponent(Find(extra)) == null)
+                Add(go, Find(extra), null, depth);
+        Component c = go.GetComponent(t) ?? go.AddComponent(t);
+        if (t.Assembly == game)
+            Fill(c, depth + 1);
+        KeyValuePair<string, int> kids;
+        if (TypeChildren.TryGetValue(t.Name, out kids))
+            AddChildren(c.transform, kids, depth + 1);
+        return c;
     }
 
     static IEnumerable<Type> MainRoots()
@@ -219,7 +250,7 @@ public static class SceneBuilder
                 return null;
             Array array = Array.CreateInstance(et, size);
             for (int i = 0; i < size; i++)
-                array.SetValue(Make(owner, name + i, et, key, 0, depth), i);
+                array.SetValue(Make(owner, name + i, et, Prefabs.ContainsKey(key + "#" + i) ? key + "#" + i : key, 0, depth), i);
             return array;
         }
         if (ft == typeof(Sprite) || ft == typeof(AudioClip) || ft == typeof(Texture2D) || ft == typeof(Texture))
@@ -227,8 +258,16 @@ public static class SceneBuilder
         if (ft.Name == "FastPool")
             return MakePool(ft, Template(key, null, depth));
         bool prefab = name.StartsWith("prefab", StringComparison.OrdinalIgnoreCase) || Prefabs.ContainsKey(key) || name == "cell";
+        KeyValuePair<string, int> kids;
         if (ft == typeof(GameObject))
-            return prefab ? Template(key, null, depth).gameObject : Child(owner, name).gameObject;
+        {
+            if (prefab)
+                return Template(key, null, depth).gameObject;
+            Transform go = Child(owner, name);
+            if (Children.TryGetValue(key, out kids))
+                AddChildren(go, kids, depth + 1);
+            return go.gameObject;
+        }
         if (!typeof(Component).IsAssignableFrom(ft))
             return null;
         Component single;
@@ -239,21 +278,13 @@ public static class SceneBuilder
         Transform child = Child(owner, name);
         if (ft == typeof(Transform) || ft == typeof(RectTransform))
         {
-            KeyValuePair<string, int> kids;
             if (Children.TryGetValue(key, out kids))
                 AddChildren(child, kids, depth + 1);
             foreach (string extra in ExtrasOf(key))
-                child.gameObject.AddComponent(Find(extra));
+                Add(child.gameObject, Find(extra), null, depth);
             return child;
         }
-        if (ft.IsAbstract)
-            return null;
-        foreach (string extra in ExtrasOf(key))
-            child.gameObject.AddComponent(Find(extra));
-        Component made = child.gameObject.AddComponent(ft);
-        if (ft.Assembly == game)
-            Fill(made, depth + 1);
-        return made;
+        return ft.IsAbstract ? null : Add(child.gameObject, ft, key, depth);
     }
 
     static bool IsMade(Type t)
@@ -275,9 +306,7 @@ public static class SceneBuilder
         {
             GameObject go = new GameObject(kids.Key + i);
             go.transform.SetParent(parent, false);
-            Component c = go.AddComponent(t);
-            if (t.Assembly == game)
-                Fill(c, depth);
+            Add(go, t, null, depth);
         }
     }
 
@@ -297,12 +326,7 @@ public static class SceneBuilder
         go.transform.SetParent(prefabRoot, false);
         if (type == null || type == typeof(Transform) || type == typeof(RectTransform))
             return go.transform;
-        foreach (string extra in ExtrasOf(type.Name))
-            go.AddComponent(Find(extra));
-        Component c = go.AddComponent(type);
-        if (type.Assembly == game)
-            Fill(c, depth + 1);
-        return c;
+        return Add(go, type, null, depth);
     }
 
     static object MakePool(Type poolType, Component template)

@@ -34,7 +34,7 @@ public class UseItemPopup : BasePopup
 
 	public static UseItemPopup Instance { get; private set; }
 
-	public eType Type { get; private set; }
+	private eType type;
 
 	protected override void Awake()
 	{
@@ -45,7 +45,7 @@ public class UseItemPopup : BasePopup
 
 	public void Show(eType type)
 	{
-		Type = type;
+		this.type = type;
 
 		Sprite[] sprites = StorePopup.Instance.texItems;
 		if ((int)type < sprites.Length)
@@ -61,7 +61,7 @@ public class UseItemPopup : BasePopup
 	{
 		SoundManager.Instance.Play("button");
 
-		int price = PRICE[(int)Type];
+		int price = PRICE[(int)type];
 		if (UserData.Current.Gem < price)
 		{
 			base.OnBtnCancel();
@@ -71,7 +71,7 @@ public class UseItemPopup : BasePopup
 		}
 
 		// Gems are only taken when the item had something to act on.
-		if (!Use(Type))
+		if (!Use(type))
 			return;
 
 		UserData.Current.Gem -= price;

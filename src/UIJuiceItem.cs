@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 주스 마시기 버튼 하나: 가진 병 수 (UserData.Juice[index]) 를 보여 주고, 누르면 한 병 마셔 에너지를 채운다.
+/// 에너지가 가득하거나 병이 없으면 누를 수 없다.
+/// </summary>
+public class UIJuiceItem : MonoBehaviour {
+	public Image imgJuice;
+	public Text txtCount;
+	public Button button;
+
+	private int index;
+	private GroceryData.Data data;
+
+	public void Init(int index) {
+		this.index = index;
+		data = DataManager.Grocery.GetData(GroceryData.eType.Juice, index);
+		imgJuice.sprite = data.image;
+		Refresh(UserData.Current.Energy);
+	}
+
+	public void OnEnergyChanged1(int energy) {
+		Refresh(energy);
+	}
+
+	public void OnEnergyChanged2(int energy) {
+		Refresh(energy);
+	}
+
+	public void OnBtnDrink() {
+		if (UserData.Current.Juice[index] <= 0 || UserData.Current.Energy >= UserData.Current.EnergyMax) {
+			return;
+		}
+
+		UserData.Current.Juice[index]--;
+		UserData.Current.Energy = Mathf.Min(UserData.Current.EnergyMax, UserData.Current.Energy + (int)data.value);
+		FieldPanel.Instance.EmitParticleJuice();
+		SoundManager.Instance.Play("button");
+
+		Refresh(UserData.Current.Energy);
+	}
+
+	private void Refresh(int energy) {
+		int count = UserData.Current.Juice[index];
+		txtCount.text = count.ToString("N0");
+		button.interactable = count > 0 && energy < UserData.Current.EnergyMax;
+	}
+}

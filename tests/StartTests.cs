@@ -1,0 +1,28 @@
+using System.IO;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void StartReachesMainWithTheHudFilled()
+    {
+        Assert.NotNull(MainPanel.Instance);
+        string screen = Run("screen");
+        Assert.Contains("HUDPanel/txtCoin \"0\"", screen);
+        Assert.Contains("HUDPanel/txtGem \"0\"", screen);
+        Assert.Contains("HUDPanel/txtStar \"0\"", screen);
+        Assert.Contains("HUDPanel/txtRabbit \"0\"", screen);
+        // Every popup deactivates itself in its Start, so none shows until something opens it.
+        Assert.False(MessagePopup.Instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASecondStartContinuesTheSavedGame()
+    {
+        // A player who has not finished the tutorial starts anew, so this one has finished it.
+        UserData.Current.Tutorial = DataManager.Tutorial.Count;
+        UserData.Current.Gem = 42;
+        Restart();
+        Assert.Contains("HUDPanel/txtGem \"42\"", Run("screen"));
+    }
+}
