@@ -21,6 +21,8 @@ public class GameHost
     public SystemLanguage Language = SystemLanguage.English;
     /// <summary>URLs of the game, time and chat servers; the local stand-ins are started for those left empty.</summary>
     public string GameServerUrl, TimeServerUrl, ChatServerUrl;
+    /// <summary>The local game server's coupon file ("CODE GEMS" per line); null: the shipped stubs/Servers/coupons.txt.</summary>
+    public string CouponFile;
     public bool Quit;
 
     LocalServers servers;
@@ -44,7 +46,7 @@ public class GameHost
         Engine.DataPath = DataFolder;
         Engine.Language = Language;
         if (GameServerUrl == null || TimeServerUrl == null || ChatServerUrl == null)
-            servers = LocalServers.Start(dataFolder: DataFolder);
+            servers = LocalServers.Start(dataFolder: DataFolder, couponFile: CouponFile);
         AppData.SERVER_URL = GameServerUrl ?? servers.GameUrl;
         SceneBuilder.TimeServerUrl = TimeServerUrl ?? servers.TimeUrl;
         SimChat.ServerUrl = ChatServerUrl ?? servers.ChatUrl;
@@ -182,7 +184,7 @@ public class GameHost
             GameObject go = GameObject.Find(target);
             if (go == null)
                 return null;
-            return go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+            return go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethods().Any(x => x.Name == method));
         }
         int n = 0;
         int hash = target.IndexOf('#');
@@ -193,7 +195,7 @@ public class GameHost
         }
         // A button may be wired to a handler on an inactive object too (e.g. a popup's Show): those come after the active ones.
         return Actives().Concat(Engine.RootObjects.Where(r => r.name != "Prefabs").SelectMany(All)).Distinct().SelectMany(go => go.GetComponents<MonoBehaviour>())
-            .Where(c => c.GetType().Name == target || c.gameObject.name == target).Skip(n).FirstOrDefault();
+            .Where(c => (c.GetType().Name == target || c.gameObject.name == target) && c.GetType().GetMethods().Any(x => x.Name == method)).Skip(n).FirstOrDefault();
     }
 
     string Press(string target, string method, string[] args)

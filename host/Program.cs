@@ -22,6 +22,12 @@ public static class Program
                 default: script = args[i]; break;
             }
         }
+        // The loading bar as the Loading scene's MEC coroutine fills it, shown while the start runs.
+        float shown = -1f;
+        UnityEngine.StandIn.Engine.FrameUpdate += () => {
+            if (LoadingPanel.Instance != null && LoadingPanel.Instance.gameObject.activeInHierarchy && LoadingPanel.Instance.barLoading.value != shown)
+                Console.WriteLine("loading bar " + (shown = LoadingPanel.Instance.barLoading.value).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+        };
         host.Start();
         Console.WriteLine("Main scene reached. Commands: press <object path or Type[#n]> <Method> [args], wait <seconds>, screen, pause, resume, back, quit");
         TextReader[] inputs = script != null ? new[] { File.OpenText(script), Console.In } : new[] { Console.In };

@@ -25,9 +25,11 @@ public static class SceneBuilder
     // Array sizes the code indexes or the data needs (Type.field); other arrays get DefaultArraySize.
     const int DefaultArraySize = 4;
     static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> {
-        { "StorePopup.texCoins", 8 }, { "StorePopup.texGems", 8 }, { "StorePopup.texCurrency", 5 }, { "StorePopup.texItems", 6 },
-        { "LevelUpPopup.texLevel", 10 },
-        { "FarmPanel.texNumbers", 10 }, { "IntroPanel.cuts", 3 },
+        { "RabbitSellPopup.txtRabbits", 3 },
+        { "RankingPopup.tabs", 3 }, { "SettingsPopup.btnToggles", 3 },
+        { "StorePopup.texCoins", 8 }, { "StorePopup.texGems", 8 }, { "StorePopup.texCurrency", 5 }, { "StorePopup.texItems", 6 }, { "StorePopup.tabs", 3 },
+        { "LevelUpPopup.texLevel", 10 }, { "QuestPopup.tabs", 2 }, { "QuestPopup.imgNoti", 2 },
+        { "FarmPanel.texNumbers", 10 }, { "CarrotFactoryPopup.texJuice", 5 }, { "JuicePanel.items", 5 }, { "IntroPanel.cuts", 3 },
     };
 
     // Children a Transform field holds that the code finds with GetComponentsInChildren (Type.field -> type, count).
@@ -43,17 +45,17 @@ public static class SceneBuilder
         { "MatePanel.tmRabbits", Pair("WARabbitMate", 34) },
         { "SelectBackgroundPopup.tmGrid", Pair("UISelectBackgroundItem", 4) },
         { "SelectGamePopup.tmGrid", Pair("UISelectGameItem", 2) },
-        { "ExploreItemPopup.tmGrid", Pair("UIExploreItem", 4) },
+        { "ExploreItemPopup.tmGrid", Pair("UIExploreItem", 3) },
         { "FoodPlatePanel.foods", Pair("Image", 3) },
         { "SelectGenderPopup.tmGrid", Pair("Toggle", 3) },
-        { "CarrotFactoryPopup.tmRecipe", Pair("UIJuicerRecipeItem", 4) },
-        { "CarrotAlbumPopup.tmGrid", Pair("UICarrotAlbumItem", 9) },
+        { "CarrotFactoryPopup.tmRecipe", Pair("UIJuicerRecipeItem", 5) },
+        { "CarrotAlbumPopup.tmGrid", Pair("UICarrotAlbumItem", 12) },
     };
 
     // Children an object of a type holds (Type -> type, count).
     static readonly Dictionary<string, KeyValuePair<string, int>> TypeChildren = new Dictionary<string, KeyValuePair<string, int>> {
         { "UIStarGroupItem", Pair("UIStarItem", 6) },
-        { "MenuPanel", Pair("Button", 5) },
+        { "MenuPanel", Pair("Button", 6) }, // ShowButton(1..5)
         { "LauncherPanel", Pair("UIRocketItem", 7) },
         { "SkyPanel", Pair("UISky", 4) },
         { "HillPanel", Pair("UIHill", 4) },
@@ -65,6 +67,7 @@ public static class SceneBuilder
         { "HUDPanel", new[] { "CanvasGroup" } },
         { "TutorialPopup", new[] { "Image" } },
         { "UITurtle", new[] { "Animator", "CanvasGroup" } },
+        { "UITouchHeart", new[] { "Image" } },
         { "NewPlanetPopup", new[] { "Animator" } },
         { "SharePopup.image", new[] { "AspectRatioFitter" } },
         { "HUDPanel.imgQuest", new[] { "UITweenColor" } },
@@ -89,6 +92,17 @@ public static class SceneBuilder
         { "RoomInteriorPanel.pool#0", "UIInteriorItem" },
         { "RoomInteriorPanel.pool#1", "UIRabbitItem" }, { "RoomPanel.prefabBaby", "Image" },
         { "SpacePopup.prefab", "UIStarGroupItem" },
+    };
+
+    // A scroll view's content, as the scene wires it (Type.field holding the ScrollRect's object -> Type.field of the content).
+    static readonly Dictionary<string, string> Contents = new Dictionary<string, string> {
+        { "QuestPopup.scroll", "tmGrid" },
+    };
+
+    // Tab toggles as the scene wires them: one toggle group, each toggle's change calls the handler with its index
+    // (Type.field of the Toggle[] -> handler, the tab on at start).
+    static readonly Dictionary<string, KeyValuePair<string, int>> Tabs = new Dictionary<string, KeyValuePair<string, int>> {
+        { "QuestPopup.tabs", Pair("OnBtnTab", 0) }, { "StorePopup.tabs", Pair("OnBtnTab", 1) },
     };
 
     // Plain inspector values the code depends on (Type.field -> value).
@@ -238,6 +252,22 @@ public static class SceneBuilder
             object made = Make(c, f.Name, f.FieldType, key, size, depth);
             if (made != null)
                 f.SetValue(c, made);
+        }
+        foreach (KeyValuePair<string, string> wire in Contents.Where(w => w.Key.StartsWith(type.Name + ".")))
+            ((Component)type.GetField(wire.Key.Substring(type.Name.Length + 1)).GetValue(c)).GetComponent<ScrollRect>().content
+                = (RectTransform)((Component)type.GetField(wire.Value).GetValue(c)).transform;
+        foreach (KeyValuePair<string, KeyValuePair<string, int>> tab in Tabs.Where(w => w.Key.StartsWith(type.Name + ".")))
+        {
+            Toggle[] toggles = (Toggle[])type.GetField(tab.Key.Substring(type.Name.Length + 1)).GetValue(c);
+            Action<int> handler = (Action<int>)Delegate.CreateDelegate(typeof(Action<int>), c, tab.Value.Key);
+            ToggleGroup group = c.gameObject.AddComponent<ToggleGroup>();
+            for (int i = 0; i < toggles.Length; i++)
+            {
+                int index = i;
+                toggles[i].isOn = i == tab.Value.Value;
+                toggles[i].group = group;
+                toggles[i].onValueChanged.AddListener(on => handler(index));
+            }
         }
     }
 

@@ -49,7 +49,9 @@ public class AccessoryData {
 		return GetList(type).Count;
 	}
 
+	/// <summary> 없는 번호 (-1: 아무것도 안 입음) 는 null (RabbitFace.SetAccessory 가 건너뛴다). </summary>
 	public Data GetData(eType type, int index) {
-		return GetList(type)[index];
+		List<Data> list = GetList(type);
+		return index >= 0 && index < list.Count ? list[index] : null;
 	}
 }

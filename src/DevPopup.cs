@@ -166,11 +166,11 @@ public class DevPopup : BasePopup
 				UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Get("message_rabbit_new"));
 				break;
 			case 29:
-				UserData.Current.Exp = DataManager.Level.GetLevelData(UserData.Current.Level + 10).totalExp;
+				UserData.Current.Exp = DataManager.Level.GetLevelData(UserData.Current.Level + 9).totalExp;
 				OnBtnCancel();
 				break;
 			case 30:
-				UserData.Current.Exp = DataManager.Level.GetLevelData(UserData.Current.Level + 50).totalExp;
+				UserData.Current.Exp = DataManager.Level.GetLevelData(UserData.Current.Level + 49).totalExp;
 				OnBtnCancel();
 				break;
 		}

@@ -44,6 +44,9 @@ public class LevelUpPopup : BasePopup
         this.tweenLevel = this.rtmLevel.GetComponent<TweenScale>();
         this.rtmLevelUp = this.imgLevelup.rectTransform;
         this.pool.Init( this.tmGrid );
+
+        // Shown whenever the level changes (UserData.Level fires onLevelChanged).
+        UserData.Current.onLevelChanged += level => Show();
     }
 
     protected override void Update()

@@ -86,10 +86,6 @@ public class ProfilePopup : BasePopup
         txtTouchBooster.text = string.Format("+ {0:N0}", UserData.Current.FeverBooster);
         txtRabbitBooster.text = string.Format("{0:P0}", UserData.Current.RabbitBooster);
 
-        // The upgrade level is a zero-based index, so the button hides once it reaches Count - 1,
-        // the last entry.
-        btnUpgrade[0].SetActive(UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer] < DataManager.Upgrade.Count(UpgradeData.eType.Juicer) - 1);
-
         // Tutorials[12] marks the free change as used, so the label must follow the same flag that
         // OnNameChanged checks.
         txtChangePrice.text = UserData.Current.Tutorials[12] ? CHANGE_PRICE.ToString() : GoogleDocsLocalization.Instance.Get("free");
@@ -113,6 +109,9 @@ public class ProfilePopup : BasePopup
         {
             // Stored levels are zero-based; adding 1 shows level index 0 as "Lv.1".
             txtUpgradeLevel[i].text = string.Format("Lv.{0}", UserData.Current.UpgradeLevel[i] + 1);
+            // The upgrade level is a zero-based index, so each tool's button hides once it reaches
+            // Count - 1, the last entry.
+            btnUpgrade[i].SetActive(UserData.Current.UpgradeLevel[i] < DataManager.Upgrade.Count((UpgradeData.eType)i) - 1);
         }
     }
 

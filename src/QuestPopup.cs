@@ -56,11 +56,10 @@ public class QuestPopup : BasePopup
     {
         base.Show();
 
-        // Uses the daily items array for either tab type, so Show assumes the total list is not
-        // longer than the daily one.
+        // Rechecks the rows of the open tab.
         for (int i = 0; i < DataManager.Quest.GetCount(Type); i++)
         {
-            items[i].Check();
+            (Type == QuestData.eType.Daily ? items : totalItems)[i].Check();
         }
 
         if (StorePopup.Instance.Visible)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 들판의 큰 토끼. 만지면 (Touch) 피버가 오르고 터치 퀘스트가 세어지며, 접시에 음식이 있으면 한 입 먹는다.
-/// 더러운 정도 (1 - UserData.Dirty) 만큼 얼룩이 보이고, Dirty 가 0 이 되면 운다.
+/// 더러운 정도 (1 - UserData.Dirty) 만큼 얼룩이 보이고, Dirty 가 0 이 되면 우는 얼굴이 된다.
 /// imgAccessory 는 꾸미기 그룹 번호 (AccessoryData.eType: 안경, 모자, 목, 토끼) 순서.
 /// </summary>
 public class RabbitFace : MonoBehaviour {
@@ -12,16 +12,21 @@ public class RabbitFace : MonoBehaviour {
 	public static RabbitFace Current { get; private set; }
 
 	public Image imgFace;
-	public Sprite[] texFace;		// 0: 기본, 1: 만졌을 때
-	public GameObject imgCry;
+	public Sprite[] texFace;		// 0: 기본, 1: 만졌을 때, 2: 울 때
 	public Image imgDirt;
 	public Image[] imgAccessory;
 
 	private float timeTouch;
 	private bool dirt = true;
+	private bool cry;
 
 	public bool Cry {
-		set { imgCry.SetActive(value); }
+		set {
+			cry = value;
+			if (timeTouch <= 0.0f) {
+				Idle();
+			}
+		}
 	}
 
 	/// <summary> 얼룩 표시 (남의 토끼를 방문하는 동안에는 끈다) </summary>
@@ -56,7 +61,7 @@ public class RabbitFace : MonoBehaviour {
 
 	public void Idle() {
 		timeTouch = 0.0f;
-		imgFace.sprite = texFace[0];
+		imgFace.sprite = texFace[cry ? 2 : 0];
 	}
 
 	/// <summary> 한 번 만지기 (손가락 터치, 또는 터치 아이템이 0.1초마다) </summary>

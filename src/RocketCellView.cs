@@ -241,6 +241,13 @@ public class RocketCellView : MonoBehaviour
 			return;
 		}
 
+		// A rocket still in flight (negative count) cannot evolve until it arrives.
+		if (UserData.Current.RocketLevel[planet.index] >= 100 && UserData.Current.RocketRabbitCount[Index] < 0)
+		{
+			MessagePopup.Show(GoogleDocsLocalization.Instance.Get("rocket_upgrade_not_arrived"));
+			return;
+		}
+
 		// Stars are spent before either branch, whether evolving or unlocking.
 		UserData.Current.Star -= planet.Star;
 

@@ -100,6 +100,7 @@ public class RocketListPanel : MonoBehaviour {
             double rabbits = UserData.Current.RocketRabbitCount[slot];
             UserData.Current.RocketRabbitCount[slot] = UserData.Current.RocketRabbitCount[slot - 1];
             UserData.Current.RocketRabbitCount[slot - 1] = rabbits;
+            SwapFlight(slot, slot - 1);
             for (int i = 0; i < (int)eRocket.Max; i++) {
                 UserData.Current.RocketSlot[i] = rockets[i].index;
             }
@@ -121,12 +122,24 @@ public class RocketListPanel : MonoBehaviour {
             double rabbits = UserData.Current.RocketRabbitCount[slot];
             UserData.Current.RocketRabbitCount[slot] = UserData.Current.RocketRabbitCount[slot + 1];
             UserData.Current.RocketRabbitCount[slot + 1] = rabbits;
+            SwapFlight(slot, slot + 1);
             for (int i = 0; i < (int)eRocket.Max; i++) {
                 UserData.Current.RocketSlot[i] = rockets[i].index;
             }
 
             RocketListReload();
         }
+    }
+
+    /// <summary>
+    /// A rocket in flight keeps its own times and payout when its slot moves.
+    /// </summary>
+    void SwapFlight(int a, int b) {
+        UserData user = UserData.Current;
+        long time = user.RocketLaunchedTime[a]; user.RocketLaunchedTime[a] = user.RocketLaunchedTime[b]; user.RocketLaunchedTime[b] = time;
+        time = user.RocketArriveTime[a]; user.RocketArriveTime[a] = user.RocketArriveTime[b]; user.RocketArriveTime[b] = time;
+        double value = user.RocketLaunchedRabbits[a]; user.RocketLaunchedRabbits[a] = user.RocketLaunchedRabbits[b]; user.RocketLaunchedRabbits[b] = value;
+        value = user.RocketLaunchedReward[a]; user.RocketLaunchedReward[a] = user.RocketLaunchedReward[b]; user.RocketLaunchedReward[b] = value;
     }
 
     /// <summary>

@@ -25,7 +25,6 @@ public class SkyPanel : MonoBehaviour {
     }
 
     public void Show(int index) {
-        UserData.Current.Accessory[(int)eAccessory.Sky] = index;
         skies[index].Show();
     }
 }

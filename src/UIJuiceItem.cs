@@ -20,6 +20,11 @@ public class UIJuiceItem : MonoBehaviour {
 		Refresh(UserData.Current.Energy);
 	}
 
+	// 패널이 열릴 때마다 (JuicePanel.Show) 병 수를 다시 읽는다.
+	private void OnEnable() {
+		Refresh(UserData.Current.Energy);
+	}
+
 	public void OnEnergyChanged1(int energy) {
 		Refresh(energy);
 	}

@@ -65,6 +65,6 @@ public class UIRabbitItem : MonoBehaviour
 		foreach (var item in transform.parent.GetComponentsInChildren<UIRabbitItem>())
 			item.Check();
 
-		UIRoomItem.Current.Init(room);
+		RoomPanel.Instance.scroller.RefreshActiveCellViews();
 	}
 }

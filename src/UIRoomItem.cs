@@ -5,7 +5,7 @@ using EnhancedUI.EnhancedScroller;
 
 /// <summary>
 /// 동굴 방 한 칸 (RoomPanel 의 스크롤 셀). 방에 사는 짝 토끼 (CaveMate) 와 태어난 아기 수 (CaveBabies) 를 보여 주고,
-/// 아기 팔기, 데이트 (MatePopup), 인테리어/토끼 고르기 (RoomInteriorPanel) 를 연다.
+/// 아기 팔기, 데이트 (MatePopup), 인테리어/토끼 고르기 (RoomInteriorPanel, RabbitPopup) 를 연다.
 /// </summary>
 public class UIRoomItem : EnhancedScrollerCellView {
 	/// <summary> 인테리어/토끼 고르기 창을 마지막으로 연 방 </summary>
@@ -13,7 +13,7 @@ public class UIRoomItem : EnhancedScrollerCellView {
 
 	public int Index { get; private set; }
 
-	/// <summary> 데이트 상대 프로필 (방에 사는 짝 토끼) </summary>
+	/// <summary> 데이트 상대 프로필: 서버 짝 목록 (mate/list) 의 다른 사용자, 목록이 비면 방에 사는 짝 토끼 </summary>
 	public ProfileData Profile { get; private set; }
 
 	public Text txtRoom;
@@ -44,6 +44,11 @@ public class UIRoomItem : EnhancedScrollerCellView {
 			txtName.text = string.Empty;
 			Profile = null;
 		}
+		RoomPanel.Instance.MateCount = UserData.Current.Cave - RoomPanel.Instance.EmptyRoomCount;
+	}
+
+	public override void RefreshCellView() {
+		Init(Index);
 	}
 
 	/// <summary>
@@ -69,12 +74,22 @@ public class UIRoomItem : EnhancedScrollerCellView {
 
 	/// <summary> index: eInteriorPopup (0 인테리어, 1 토끼) </summary>
 	public void OnBtnInterior(int index) {
+		Select();
+		RoomInteriorPanel.Instance.Show(index);
+	}
+
+	/// <summary> 짝 토끼 고르기 창 (RabbitPopup) </summary>
+	public void OnBtnRabbit() {
+		Select();
+		RabbitPopup.Instance.Show();
+	}
+
+	private void Select() {
 		if (Current != null && Current != this) {
 			Current.imgSelected.SetActive(false);
 		}
 		Current = this;
 		imgSelected.SetActive(true);
-		RoomInteriorPanel.Instance.Show(index);
 	}
 
 	public void CloseInterior() {
@@ -88,7 +103,14 @@ public class UIRoomItem : EnhancedScrollerCellView {
 			OnBtnInterior((int)eInteriorPopup.Rabbit);
 			return;
 		}
-		MatePopup.Instance.Show(this);
+		MateController.List(new pMateList(), (res) => {
+			var users = ((pMateList)res).Users;
+			if (users != null && users.Count > 0) {
+				UserInfo user = users[Random.Range(0, users.Count)];
+				Profile = new ProfileData { Name = user.Name, Email = user.Email, ID = user.UserID, info = user };
+			}
+			MatePopup.Instance.Show(this);
+		});
 	}
 
 	/// <summary>

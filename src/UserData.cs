@@ -167,6 +167,7 @@ public class UserData
         // 0.
         energyMax = DataManager.Level.GetLevelData(Level - 1).energyMax;
         CalculateBooster();
+        CalculateBackgroundBooster();
     }
 
     public static UserData Current
@@ -325,10 +326,10 @@ public class UserData
         get { return UserDataManager.GetInt(KEY_GEM, 0); }
         set
         {
-            // Gem gains also add to quest counter 9, and spending gems does not subtract from it.
+            // Gem gains also add to the daily gem quest counter, and spending gems does not subtract from it.
             // The delta has to be worked out before SetInt, because it reads the old stored value.
             var delta = value - Gem;
-            if (delta > 0) QuestCount[9] += delta;
+            if (delta > 0) QuestCount[1009] += delta;
             UserDataManager.SetInt(KEY_GEM, value);
         }
     }

@@ -21,8 +21,8 @@ public class StartTests : GameTest
     {
         // A player who has not finished the tutorial starts anew, so this one has finished it.
         UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        UserData.Current.Gem = 42;
+        UserData.Current.Star = 42;
         Restart();
-        Assert.Contains("HUDPanel/txtGem \"42\"", Run("screen"));
+        Assert.Contains("HUDPanel/txtStar \"42\"", Run("screen"));
     }
 }

@@ -1,4 +1,4 @@
-// Plain stand-in of Stan's Android Native real-time multiplayer (GooglePlayRTM, GP_*): a match search creates a room holding only the local player; no opponent ever joins.
+// Plain stand-in of Stan's Android Native real-time multiplayer (GooglePlayRTM, GP_*): a match search or an invitation creates a room with the local player; then a stand-in opponent joins and the room connects.
 using System;
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -31,20 +31,34 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM> {
 
 	public void FindMatch(int minPlayers, int maxPlayers) {
 		SdkRecords.GameServices.Add("RTM find match " + minPlayers + "-" + maxPlayers);
+		Match();
+	}
+
+	void Match() {
 		Engine.RunOnMainThread(() => {
 			currentRoom = new GP_RTM_Room();
 			currentRoom.participants.Add(new GP_Participant(PlayerName));
 			if (ActionRoomCreated != null) ActionRoomCreated(GP_GamesStatusCodes.STATUS_OK);
+			GP_RTM_Room room = currentRoom;
+			Engine.RunOnMainThread(() => {
+				if (room != currentRoom) return;
+				room.participants.Add(new GP_Participant(OpponentName));
+				if (ActionRoomConnected != null) ActionRoomConnected(GP_GamesStatusCodes.STATUS_OK);
+			});
 		});
 	}
 
-	public void OpenInvitationBoxUI(int minPlayers, int maxPlayers) { SdkRecords.GameServices.Add("RTM invitation box"); }
+	/// <summary>The player picks a friend in the system's invitation box; the friend accepts.</summary>
+	public void OpenInvitationBoxUI(int minPlayers, int maxPlayers) {
+		SdkRecords.GameServices.Add("RTM invitation box");
+		Match();
+	}
 	public void ShowWaitingRoomIntent() { SdkRecords.GameServices.Add("RTM waiting room"); }
 	public void AcceptInvitation(string invitationId) { }
 	public void SendDataToAll(byte[] data, GP_RTM_PackageType type) { }
 	public void LeaveRoom() { currentRoom = new GP_RTM_Room(); }
 
-	internal const string PlayerName = "Local Player";
+	internal const string PlayerName = "Local Player", OpponentName = "Opponent";
 }
 
 public class GooglePlayInvitationManager : SA_Singleton<GooglePlayInvitationManager> {

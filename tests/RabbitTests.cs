@@ -1,0 +1,281 @@
+using System;
+using System.Linq;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class RabbitTests : GameTest
+{
+    static UserData U { get { return UserData.Current; } }
+    static string T(string key) { return GoogleDocsLocalization.Instance.Get(key); }
+
+    // A player past the tutorial (an unfinished one is wiped at each start), after the start's time sync.
+    void Finished()
+    {
+        U.Tutorial = DataManager.Tutorial.Count;
+        Restart();
+        for (int i = 0; i < 200 && !TimeManager.Instance.IsSynced; i++)
+            host.Wait(GameHost.FrameTime);
+    }
+
+    int[] Mates() { return Enumerable.Range(0, DataManager.Mate.Count).Select(i => U.Mate[i]).ToArray(); }
+
+    MateData.Data Got(int[] had) { return DataManager.Mate.GetData(Enumerable.Range(0, had.Length).Single(i => U.Mate[i] == had[i] + 1)); }
+
+    [Fact]
+    public void IdleRabbitsAreBoughtLeveledSearchedAndBreed()
+    {
+        Finished();
+        U.Coin = 10;
+        Assert.Contains(T("not_enough_coin"), Run("press RabbitCellView#0 OnBtnBuy 0", "screen"));
+        Assert.Equal(new[] { 1.0, 10 }, new[] { U.RabbitLevel[0], U.Coin });
+
+        U.Coin = 100000;
+        Run("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnBuy 0");
+        double price10 = DataManager.Rabbit.GetData(0).Price10;
+        Run("press RabbitCellView#0 OnBtnBuy 1");
+        Assert.Equal(12, U.RabbitLevel[0]);
+        Assert.Equal(100000 - 20 - price10, U.Coin);
+
+        // Ten searches of 10% each find the next rabbit.
+        for (int i = 0; i < 10; i++)
+            Run("press RabbitCellView#1 OnBtnBuy 0");
+        Assert.Equal(2, U.RabbitOpened);
+        Assert.Contains("UIMessage/txtMessage \"" + T("message_rabbit_new"), Run("screen"));
+        string screen = Run("wait 6", "screen");
+        Assert.Contains("White Bunny <color=#ff0000>Lv.12</color>", screen);
+        Assert.Contains(DataManager.Rabbit.GetData(1).name + " <color=#ff0000>Lv.1</color>", screen);
+        Assert.True(U.BabyTotal[0] >= 24 && U.BabyTotal[1] >= 2);
+        Assert.True(U.RabbitTotal >= U.BabyTotal[0] + U.BabyTotal[1] - 0.001);
+    }
+
+    [Fact]
+    public void LevelStopsAtTheMaximumAndEvolvingFollowsTheChain()
+    {
+        Finished();
+        U.Coin = 1e12;
+        double max = DataManager.Rabbit.GetData(0).PriceMax;
+        Run("press RabbitCellView#0 OnBtnBuy 2");
+        Assert.Equal(1e12 - max, U.Coin);
+        Assert.Contains(T("not_enough_coin"), Run("press RabbitCellView#0 OnBtnBuy 0", "screen"));
+        Assert.Equal(100, U.RabbitLevel[0]);
+
+        U.Gem = 29;
+        Assert.Contains(T("not_enough_gem"), Run("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve", "screen"));
+        Assert.Equal(1, U.RabbitEvolve[0]);
+
+        U.Gem = 30;
+        string screen = Run("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve", "screen");
+        Assert.Equal(0, U.Gem);
+        Assert.Equal(new[] { 2, 1 }, new[] { U.RabbitEvolve[0], U.RabbitEvolve[17] });
+        Assert.Contains(DataManager.Rabbit.GetData(17).name + " <color=#ff0000>Lv.1</color>", screen);
+
+        // The evolved form breeds in the slot from now on, also after a new start.
+        double before = U.BabyTotal[0];
+        Restart();
+        Run("wait 4");
+        Assert.Equal(before, U.BabyTotal[0]);
+        Assert.True(U.BabyTotal[17] >= 150);
+    }
+
+    [Fact]
+    public void OfflineIncomeIsPaidOnTheSyncAfterMoreThanTenMinutesCappedAtADay()
+    {
+        Finished();
+        U.RabbitLevel[0] = 10;
+        UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400;
+        Finished();
+        // Income 10 a cycle x 86400 s (the cap) / 10000.
+        Assert.Contains("UIMessage/txtMessage \"" + GoogleDocsLocalization.Instance.Format("message_rabbit_birth", "86.4"), Run("screen"));
+
+        UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300;
+        Finished();
+        Assert.DoesNotContain("UIMessage/txtMessage", Run("screen"));
+    }
+
+    [Fact]
+    public void TapsFillTheFeverAndFeverMultipliesBirths()
+    {
+        Finished();
+        // A tap's heart flies to the gauge.
+        MatePanel.Instance.OnPointDown(new PointerEventData(null));
+        Assert.Contains("MatePanel/txtFever \"1/100\"", Run("wait 1.1", "screen"));
+
+        double before = U.BabyTotal[0];
+        Run("wait 6");
+        double normal = U.BabyTotal[0] - before;
+        for (int i = 0; i < 99 && !MatePanel.Instance.IsFever; i++)
+            Run("press MatePanel FeverUp");
+        Assert.True(MatePanel.Instance.IsFever);
+        Assert.Equal(1, U.QuestCount[1001]);
+        before = U.BabyTotal[0];
+        Run("wait 6");
+        Assert.True(U.BabyTotal[0] - before >= 5 * normal && normal > 0);
+        // It drains 10 a second.
+        Run("wait 5");
+        Assert.False(MatePanel.Instance.IsFever);
+    }
+
+    [Fact]
+    public void ItemsAreBoughtWithGemsAndCountDown()
+    {
+        Finished();
+        U.Gem = 25;
+        Assert.Contains("UseItemPopup/txtPrice \"5\"", Run("press MatePanel OnBtnItem", "screen"));
+        string screen = Run("press UseItemPopup OnBtnOK", "wait 2", "screen");
+        Assert.Equal(20, U.Gem);
+        Assert.Contains("MatePanel/txtTouchTime \"0:58\"", screen);
+        Assert.True(MatePanel.Instance.barFever.value >= 19);
+        // A running item can't be bought again.
+        Run("wait 0.5", "press MatePanel OnBtnItem");
+        Assert.False(UseItemPopup.Instance.Visible);
+
+        screen = Run("press HUDPanel OnBtnItem", "press UseItemPopup OnBtnOK", "wait 1", "screen");
+        Assert.Equal(10, U.Gem);
+        Assert.Contains("HUDPanel/txtRabbitBooster \"29:59\"", screen);
+
+        U.Gem = 4;
+        Assert.Contains(T("not_enough_gem"), Run("press FieldPanel OnBtnItem", "press UseItemPopup OnBtnOK", "screen"));
+        Assert.True(StorePopup.Instance.Visible);
+        Assert.Equal(4, U.Gem);
+        Assert.Equal(0f, FieldPanel.Instance.barTouchTime.value);
+    }
+
+    [Fact]
+    public void GachaGivesAMateByStarForATicketOrGems()
+    {
+        Finished();
+        U.GachaTicket = 1;
+        U.Gem = 22;
+        int[] had = Mates();
+        string screen = Run("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnGachaCoin", "wait 5", "screen");
+        Assert.Equal(0, U.GachaTicket);
+        Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
+        Assert.Contains(T("not_enough_ticket"), Run("press RabbitShopPopup OnBtnGachaCoin", "screen"));
+        had = Mates();
+
+        screen = Run("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnGachaGem", "wait 5", "screen");
+        Assert.Equal(0, U.Gem);
+        // A gem pull gives two or three stars, and the next one costs 2 gems less.
+        Assert.InRange(Got(had).star, 2, 3);
+        Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
+        Assert.Contains("RabbitShopPopup/txtGachaPrice1 \"20\"", screen);
+        Assert.Contains(T("not_enough_gem"), Run("press RabbitShopPopup OnBtnGachaGem", "screen"));
+    }
+
+    [Fact]
+    public void MixingThreeOfAStarGivesAMateOfTheNextStar()
+    {
+        Finished();
+        U.Mate[0] = U.Mate[1] = U.Mate[2] = U.Mate[8] = 1;
+        U.Coin = 88;
+        Run("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnToggle 1",
+            "press UIRabbitMixItem#0 OnBtnClick", "press UIRabbitMixItem#1 OnBtnClick");
+        Assert.Contains(T("popup_rabbit_mix_same_star"), Run("press UIRabbitMixItem#8 OnBtnClick", "screen"));
+        Assert.Contains("RabbitShopPopup/txtMixPrice0 \"88\"", Run("press MessagePopup OnBtnOK", "press UIRabbitMixItem#2 OnBtnClick", "screen"));
+        Assert.Contains(T("not_enough_gem"), Run("press RabbitShopPopup OnBtnMixGem", "screen"));
+        Assert.Equal(1, U.Mate[0]);
+
+        int[] had = Mates();
+        had[0] = had[1] = had[2] = 0;
+        string screen = Run("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnMixCoin", "wait 6", "screen");
+        Assert.Equal(0, U.Coin);
+        Assert.Equal(2, Got(had).star);
+        Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
+    }
+
+    [Fact]
+    public void SellingRabbitsPaysTheCardsMultipleWithOneRetry()
+    {
+        Finished();
+        U.Rabbit = 15;
+        Assert.Contains(T("message_not_enough_rabbit_to_launch"), Run("press RabbitSellPopup Show", "press RabbitSellPopup OnBtnSell 0", "screen"));
+        U.Rabbit = 1000;
+        U.Gem = 4;
+        Assert.Contains("RabbitSellPopup/txtRabbits1 \"500 rabbits\"", Run("press MessagePopup OnBtnOK", "screen"));
+        Run("press RabbitSellPopup OnBtnSell 1", "wait 1", "press RabbitSellPopup OnBtnCancel");
+        Assert.True(U.Rabbit <= 500 && RabbitSellPopup.Instance.Visible);    // no closing mid-sale
+
+        Run("press UIRabbitSellItem#2 OnBtnClicked");
+        Assert.Equal(0, U.Coin);
+        // Retry for 5 gems, or for an ad; once.
+        Assert.Contains(T("not_enough_gem"), Run("press RabbitSellPopup OnBtnRetry 0", "screen"));
+        Assert.Equal(RabbitSellPopup.eState.Result, RabbitSellPopup.Instance.State);
+        Run("press MessagePopup OnBtnOK", "press RabbitSellPopup OnBtnRetry 1", "press UIRabbitSellItem#4 OnBtnClicked");
+        Assert.Equal(4, U.Gem);
+        Assert.False(RabbitSellPopup.Instance.btnRetry[0].interactable);
+        Assert.Contains("RewardPopup/txtMessage", Run("press RabbitSellPopup OnBtnOK", "wait 1", "screen"));
+        Assert.Contains((float)(U.Coin / 500), RabbitSellPopup.SELL_PERCENTAGE);
+    }
+
+    [Fact]
+    public void AlbumShowsOwnedAndLockedMatesWithTheirIncome()
+    {
+        Finished();
+        U.Mate[2] = 1;
+        string screen = Run("press RabbitAlbumPopup Show", "screen");
+        Assert.Contains("UIRabbitAlbumItem(Clone)/txtName \"Lulu\"", screen);
+        Assert.Equal(DataManager.Mate.Count - 2, screen.Split('\n').Count(l => l.EndsWith("UIRabbitAlbumItem(Clone)/txtName \"?\"")));
+        screen = Run("press UIRabbitAlbumItem#2 OnBtnClick", "screen");
+        Assert.Contains("RabbitInfoPopup/txtName \"Lulu\"", screen);
+        Assert.Contains("RabbitInfoPopup/txtIncome \"7\"", screen);
+        Run("press RabbitInfoPopup OnBtnCancel", "press UIRabbitAlbumItem#1 OnBtnClick");
+        Assert.Equal(UnityEngine.Color.black, RabbitInfoPopup.Instance.imgRabbit.color);
+
+        // A collection pays its gems once, when all its mates are owned.
+        U.Mate[1] = 1;
+        U.Gem = 0;
+        Run("press RabbitInfoPopup OnBtnCancel", "press RabbitAlbumPopup OnBtnCancel", "wait 0.5", "press RabbitAlbumPopup Show",
+            "press RabbitAlbumPopup OnBtnTab 1", "press UIRabbitCollectionItem#0 OnBtnReward", "press UIRabbitCollectionItem#0 OnBtnReward");
+        Assert.Equal(10, U.Gem);
+
+        screen = Run("press RabbitCellView#0 OnBtnProfile", "screen");
+        Assert.Contains("MateInfoPopup/txtName \"White Bunny\"", screen);
+        Assert.Contains(GoogleDocsLocalization.Instance.Format("total_rabbit_count", SoldeFen.Utils.ToMetricPrefixString(U.BabyTotal[0])), screen);
+
+        // The room's mate picker moves an owned mate into the room.
+        Run("press MateInfoPopup OnBtnCancel", "press UIRoomItem OnBtnRabbit", "press UIRabbitItem#2 OnBtnClicked");
+        Assert.Equal(2, U.CaveMate[0]);
+        Assert.Contains(T("message_rabbit_not_owned"), Run("press UIRabbitItem#3 OnBtnClicked", "screen"));
+    }
+
+    [Fact]
+    public void TheMateFieldSendsATurtleThenAWolfAndBothPayGems()
+    {
+        Finished();
+        U.Gem = 0;
+        Run("wait 301");
+        Assert.True(UITurtle.Instance.Visible);
+        Assert.Contains("TurtleInfoPopup/txtButton \"" + T("watch_ad"), Run("press UITurtle OnClicked", "screen"));
+        Assert.Contains("RewardPopup/txtMessage", Run("press TurtleInfoPopup OnBtnAd", "screen"));
+        Assert.Equal(3, U.Gem);
+
+        Run("press RewardPopup OnBtnOK", "wait 310");
+        Assert.True(UIWolf.Instance.Visible);
+        // Breeding pauses while the wolf is there.
+        double rabbits = U.RabbitTotal;
+        Assert.Contains("UIWolf/txtHP \"50/50\"", Run("wait 4", "screen"));
+        Assert.Equal(rabbits, U.RabbitTotal);
+        for (int i = 0; i < 60 && UIWolf.Instance.Visible; i++)
+        {
+            UIWolf.Instance.OnPointerDown(null);
+            Run("wait 0.05");
+        }
+        Assert.Equal(6, U.Gem);
+        Assert.Equal(1, U.QuestCount[(int)Quest.eType.GlobalWolf]);
+    }
+
+    [Fact]
+    public void AnUnbeatenWolfLeavesAndTheRainbowHintsOnce()
+    {
+        Finished();
+        U.Gem = 0;
+        Assert.Contains(T("popup_message_wolf_lose"), Run("press UIWolf Show", "wait 100", "screen"));
+        Assert.False(UIWolf.Instance.Visible);
+        Assert.Equal(0, U.Gem);
+
+        Assert.Contains(T("message_rainbow_tutorial"), Run("press MessagePopup OnBtnOK", "press MainPanel OnBtnRainbow", "screen"));
+        Assert.True(U.Tutorials[3]);
+        Run("press MessagePopup OnBtnOK", "wait 0.5", "press MainPanel OnBtnRainbow");
+        Assert.False(MessagePopup.Instance.Visible);
+    }
+}
