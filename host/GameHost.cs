@@ -54,18 +54,11 @@ public class GameHost
         Engine.SceneBuilder = SceneBuilder.Build;
         Engine.LoadScene("Loading");
 
-        bool initCalled = false;
         for (int frame = 0; MainPanel.Instance == null || MainPanel.Instance.Equals(null); frame++)
         {
             if (frame > 2000)
                 throw new InvalidOperationException("the Main scene was not reached");
-            Engine.Tick(FrameTime);
-            // The loading title's animation event calls Init a second time once the bar is full.
-            if (!initCalled && LoadingPanel.Instance != null && LoadingPanel.Instance.barLoading.value >= 1f)
-            {
-                initCalled = true;
-                LoadingPanel.Instance.Init();
-            }
+            Frame();
         }
         // The phone's first resume: Unity sends OnApplicationPause(false) when the app comes up.
         Engine.Pause(false);
@@ -89,6 +82,7 @@ public class GameHost
         UserDataManager.ClearCache();
         UserDataManager.ClearCallback();
         UserData.Clear();
+        UserController.Clear();
     }
 
     public void Stop()
@@ -99,10 +93,24 @@ public class GameHost
         servers = null;
     }
 
+    LoadingPanel titleAnimated;
+
+    /// <summary>Runs one frame. The loading title's animation event calls LoadingPanel.Init a second time once the bar is full.</summary>
+    void Frame()
+    {
+        Engine.Tick(FrameTime);
+        LoadingPanel loading = LoadingPanel.Instance;
+        if (loading != null && loading != titleAnimated && loading.barLoading.value >= 1f)
+        {
+            titleAnimated = loading;
+            loading.Init();
+        }
+    }
+
     public void Wait(float seconds)
     {
         for (float t = 0; t < seconds - 0.0001f; t += FrameTime)
-            Engine.Tick(FrameTime);
+            Frame();
     }
 
     /// <summary>Carries out one typed command and returns what it prints, with the exceptions the game threw meanwhile.</summary>
@@ -133,7 +141,7 @@ public class GameHost
                 return Screen();
             case "pause":
                 Engine.Pause(true);
-                Engine.Tick(FrameTime);
+                Frame();
                 return "";
             case "resume":
                 Engine.Pause(false);
@@ -141,7 +149,7 @@ public class GameHost
                 return "";
             case "back":
                 Engine.PressKey(KeyCode.Escape);
-                Engine.Tick(FrameTime);
+                Frame();
                 return "";
             case "quit":
                 Quit = true;
@@ -222,7 +230,7 @@ public class GameHost
         {
             return "error: " + e.InnerException;
         }
-        Engine.Tick(FrameTime);
+        Frame();
         return "";
     }
 

@@ -10,6 +10,9 @@ public class UIRabbitMixItem : MonoBehaviour
 	public Text txtCount;
 	public GameObject imgSelected;
 
+	// RabbitShopPopup prices mixes of 1..3 star mates only: the top star can't be mixed further.
+	private const int MAX_MIX_STAR = 3;
+
 	private MateData.Data data;
 	private bool selected;
 
@@ -35,7 +38,7 @@ public class UIRabbitMixItem : MonoBehaviour
 
 	public void OnBtnClick()
 	{
-		if (!selected && UserData.Current.Mate[data.index] <= 0)
+		if (!selected && (UserData.Current.Mate[data.index] <= 0 || data.star > MAX_MIX_STAR))
 			return;
 
 		SoundManager.Instance.Play("button");

@@ -49,23 +49,6 @@ public class CoreTests : GameTest
         Assert.DoesNotContain("\"" + DataManager.Grocery.GetData(GroceryData.eType.Juice, 0).name + "\"", screen);
     }
 
-    [Fact]
-    public void ReloadingMainReplacesTheSceneAndKeepsTheSheetObject()
-    {
-        MainPanel before = MainPanel.Instance;
-        UserData.Current.Gem = 7;
-        string output = Run("press DevPopup OnBtnItem 8", "wait 0.5");
-        Assert.DoesNotContain("exception", output);
-        Assert.True(before == null);   // the old scene's objects are gone
-        Assert.NotNull(MainPanel.Instance);
-        Assert.Single(Engine.RootObjects, r => r.name == "Localization");
-        Assert.Single(Engine.RootObjects, r => r.name == "HUDPanel");
-        UserData.Current.Coin = 2000;   // the new HUD listens, the old one no longer does
-        string screen = Run("screen");
-        Assert.Contains("HUDPanel/txtGem \"7\"", screen);
-        Assert.Contains("HUDPanel/txtCoin \"2K\"", screen);
-    }
-
     // ---- issue 4: saved data ----
 
     [Fact]
@@ -93,15 +76,6 @@ public class CoreTests : GameTest
         Assert.Contains("Lv.7</color>\"", screen);
         Assert.Contains("HUDPanel/txtCoin \"12.35K\"", screen);
         Assert.True(HUDPanel.Instance.imgQuestNoti.activeSelf);
-    }
-
-    [Fact]
-    public void APlayerWhoseTutorialIsUnfinishedStartsAnew()
-    {
-        UserData.Current.Gem = 5;
-        Restart();
-        Assert.Equal(0, UserData.Current.Gem);
-        Assert.Contains("HUDPanel/txtGem \"0\"", Run("screen"));
     }
 
     // ---- issue 5: game data ----

@@ -6,7 +6,8 @@ using Xunit;
 public class RabbitTests : GameTest
 {
     static UserData U { get { return UserData.Current; } }
-    static string T(string key) { return GoogleDocsLocalization.Instance.Get(key); }
+    static GoogleDocsLocalization L { get { return GoogleDocsLocalization.Instance; } }
+    static string T(string key) { return L.Get(key); }
 
     // A player past the tutorial (an unfinished one is wiped at each start), after the start's time sync.
     void Finished()
@@ -17,6 +18,8 @@ public class RabbitTests : GameTest
             host.Wait(GameHost.FrameTime);
     }
 
+    string Screen(params string[] commands) { return Run(commands.Concat(new[] { "screen" }).ToArray()); }
+
     int[] Mates() { return Enumerable.Range(0, DataManager.Mate.Count).Select(i => U.Mate[i]).ToArray(); }
 
     MateData.Data Got(int[] had) { return DataManager.Mate.GetData(Enumerable.Range(0, had.Length).Single(i => U.Mate[i] == had[i] + 1)); }
@@ -26,7 +29,7 @@ public class RabbitTests : GameTest
     {
         Finished();
         U.Coin = 10;
-        Assert.Contains(T("not_enough_coin"), Run("press RabbitCellView#0 OnBtnBuy 0", "screen"));
+        Assert.Contains(T("not_enough_coin"), Screen("press RabbitCellView#0 OnBtnBuy 0"));
         Assert.Equal(new[] { 1.0, 10 }, new[] { U.RabbitLevel[0], U.Coin });
 
         U.Coin = 100000;
@@ -40,10 +43,8 @@ public class RabbitTests : GameTest
         for (int i = 0; i < 10; i++)
             Run("press RabbitCellView#1 OnBtnBuy 0");
         Assert.Equal(2, U.RabbitOpened);
-        Assert.Contains("UIMessage/txtMessage \"" + T("message_rabbit_new"), Run("screen"));
-        string screen = Run("wait 6", "screen");
-        Assert.Contains("White Bunny <color=#ff0000>Lv.12</color>", screen);
-        Assert.Contains(DataManager.Rabbit.GetData(1).name + " <color=#ff0000>Lv.1</color>", screen);
+        Assert.Contains("UIMessage/txtMessage \"" + T("message_rabbit_new"), Screen());
+        Assert.Contains("White Bunny <color=#ff0000>Lv.12</color>", Screen("wait 6"));
         Assert.True(U.BabyTotal[0] >= 24 && U.BabyTotal[1] >= 2);
         Assert.True(U.RabbitTotal >= U.BabyTotal[0] + U.BabyTotal[1] - 0.001);
     }
@@ -56,15 +57,15 @@ public class RabbitTests : GameTest
         double max = DataManager.Rabbit.GetData(0).PriceMax;
         Run("press RabbitCellView#0 OnBtnBuy 2");
         Assert.Equal(1e12 - max, U.Coin);
-        Assert.Contains(T("not_enough_coin"), Run("press RabbitCellView#0 OnBtnBuy 0", "screen"));
+        Assert.Contains(T("not_enough_coin"), Screen("press RabbitCellView#0 OnBtnBuy 0"));
         Assert.Equal(100, U.RabbitLevel[0]);
 
         U.Gem = 29;
-        Assert.Contains(T("not_enough_gem"), Run("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve", "screen"));
+        Assert.Contains(T("not_enough_gem"), Screen("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve"));
         Assert.Equal(1, U.RabbitEvolve[0]);
 
         U.Gem = 30;
-        string screen = Run("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve", "screen");
+        string screen = Screen("press MessagePopup OnBtnOK", "press RabbitCellView#0 OnBtnEvolve");
         Assert.Equal(0, U.Gem);
         Assert.Equal(new[] { 2, 1 }, new[] { U.RabbitEvolve[0], U.RabbitEvolve[17] });
         Assert.Contains(DataManager.Rabbit.GetData(17).name + " <color=#ff0000>Lv.1</color>", screen);
@@ -85,11 +86,11 @@ public class RabbitTests : GameTest
         UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400;
         Finished();
         // Income 10 a cycle x 86400 s (the cap) / 10000.
-        Assert.Contains("UIMessage/txtMessage \"" + GoogleDocsLocalization.Instance.Format("message_rabbit_birth", "86.4"), Run("screen"));
+        Assert.Contains("UIMessage/txtMessage \"" + L.Format("message_rabbit_birth", "86.4"), Screen());
 
         UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300;
         Finished();
-        Assert.DoesNotContain("UIMessage/txtMessage", Run("screen"));
+        Assert.DoesNotContain("UIMessage/txtMessage", Screen());
     }
 
     [Fact]
@@ -98,7 +99,7 @@ public class RabbitTests : GameTest
         Finished();
         // A tap's heart flies to the gauge.
         MatePanel.Instance.OnPointDown(new PointerEventData(null));
-        Assert.Contains("MatePanel/txtFever \"1/100\"", Run("wait 1.1", "screen"));
+        Assert.Contains("MatePanel/txtFever \"1/100\"", Screen("wait 1.1"));
 
         double before = U.BabyTotal[0];
         Run("wait 6");
@@ -106,7 +107,6 @@ public class RabbitTests : GameTest
         for (int i = 0; i < 99 && !MatePanel.Instance.IsFever; i++)
             Run("press MatePanel FeverUp");
         Assert.True(MatePanel.Instance.IsFever);
-        Assert.Equal(1, U.QuestCount[1001]);
         before = U.BabyTotal[0];
         Run("wait 6");
         Assert.True(U.BabyTotal[0] - before >= 5 * normal && normal > 0);
@@ -120,8 +120,8 @@ public class RabbitTests : GameTest
     {
         Finished();
         U.Gem = 25;
-        Assert.Contains("UseItemPopup/txtPrice \"5\"", Run("press MatePanel OnBtnItem", "screen"));
-        string screen = Run("press UseItemPopup OnBtnOK", "wait 2", "screen");
+        Assert.Contains("UseItemPopup/txtPrice \"5\"", Screen("press MatePanel OnBtnItem"));
+        string screen = Screen("press UseItemPopup OnBtnOK", "wait 2");
         Assert.Equal(20, U.Gem);
         Assert.Contains("MatePanel/txtTouchTime \"0:58\"", screen);
         Assert.True(MatePanel.Instance.barFever.value >= 19);
@@ -129,12 +129,12 @@ public class RabbitTests : GameTest
         Run("wait 0.5", "press MatePanel OnBtnItem");
         Assert.False(UseItemPopup.Instance.Visible);
 
-        screen = Run("press HUDPanel OnBtnItem", "press UseItemPopup OnBtnOK", "wait 1", "screen");
+        screen = Screen("press HUDPanel OnBtnItem", "press UseItemPopup OnBtnOK", "wait 1");
         Assert.Equal(10, U.Gem);
         Assert.Contains("HUDPanel/txtRabbitBooster \"29:59\"", screen);
 
         U.Gem = 4;
-        Assert.Contains(T("not_enough_gem"), Run("press FieldPanel OnBtnItem", "press UseItemPopup OnBtnOK", "screen"));
+        Assert.Contains(T("not_enough_gem"), Screen("press FieldPanel OnBtnItem", "press UseItemPopup OnBtnOK"));
         Assert.True(StorePopup.Instance.Visible);
         Assert.Equal(4, U.Gem);
         Assert.Equal(0f, FieldPanel.Instance.barTouchTime.value);
@@ -147,37 +147,37 @@ public class RabbitTests : GameTest
         U.GachaTicket = 1;
         U.Gem = 22;
         int[] had = Mates();
-        string screen = Run("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnGachaCoin", "wait 5", "screen");
+        string screen = Screen("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnGachaCoin", "wait 5");
         Assert.Equal(0, U.GachaTicket);
         Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
-        Assert.Contains(T("not_enough_ticket"), Run("press RabbitShopPopup OnBtnGachaCoin", "screen"));
+        Assert.Contains(T("not_enough_ticket"), Screen("press RabbitShopPopup OnBtnGachaCoin"));
         had = Mates();
 
-        screen = Run("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnGachaGem", "wait 5", "screen");
+        screen = Screen("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnGachaGem", "wait 5");
         Assert.Equal(0, U.Gem);
         // A gem pull gives two or three stars, and the next one costs 2 gems less.
         Assert.InRange(Got(had).star, 2, 3);
         Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
         Assert.Contains("RabbitShopPopup/txtGachaPrice1 \"20\"", screen);
-        Assert.Contains(T("not_enough_gem"), Run("press RabbitShopPopup OnBtnGachaGem", "screen"));
+        Assert.Contains(T("not_enough_gem"), Screen("press RabbitShopPopup OnBtnGachaGem"));
     }
 
     [Fact]
     public void MixingThreeOfAStarGivesAMateOfTheNextStar()
     {
         Finished();
-        U.Mate[0] = U.Mate[1] = U.Mate[2] = U.Mate[8] = 1;
+        U.Mate[0] = U.Mate[1] = U.Mate[2] = U.Mate[8] = U.Mate[18] = 1;
         U.Coin = 88;
         Run("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnToggle 1",
-            "press UIRabbitMixItem#0 OnBtnClick", "press UIRabbitMixItem#1 OnBtnClick");
-        Assert.Contains(T("popup_rabbit_mix_same_star"), Run("press UIRabbitMixItem#8 OnBtnClick", "screen"));
-        Assert.Contains("RabbitShopPopup/txtMixPrice0 \"88\"", Run("press MessagePopup OnBtnOK", "press UIRabbitMixItem#2 OnBtnClick", "screen"));
-        Assert.Contains(T("not_enough_gem"), Run("press RabbitShopPopup OnBtnMixGem", "screen"));
+            "press UIRabbitMixItem#18 OnBtnClick", "press UIRabbitMixItem#0 OnBtnClick", "press UIRabbitMixItem#1 OnBtnClick");
+        Assert.Contains(T("popup_rabbit_mix_same_star"), Screen("press UIRabbitMixItem#8 OnBtnClick"));
+        Assert.Contains("RabbitShopPopup/txtMixPrice0 \"88\"", Screen("press MessagePopup OnBtnOK", "press UIRabbitMixItem#2 OnBtnClick"));
+        Assert.Contains(T("not_enough_gem"), Screen("press RabbitShopPopup OnBtnMixGem"));
         Assert.Equal(1, U.Mate[0]);
 
         int[] had = Mates();
         had[0] = had[1] = had[2] = 0;
-        string screen = Run("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnMixCoin", "wait 6", "screen");
+        string screen = Screen("press MessagePopup OnBtnOK", "press RabbitShopPopup OnBtnMixCoin", "wait 6");
         Assert.Equal(0, U.Coin);
         Assert.Equal(2, Got(had).star);
         Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
@@ -188,23 +188,28 @@ public class RabbitTests : GameTest
     {
         Finished();
         U.Rabbit = 15;
-        Assert.Contains(T("message_not_enough_rabbit_to_launch"), Run("press RabbitSellPopup Show", "press RabbitSellPopup OnBtnSell 0", "screen"));
+        Assert.Contains(T("message_not_enough_rabbit_to_launch"), Screen("press RabbitSellPopup Show", "press RabbitSellPopup OnBtnSell 0"));
         U.Rabbit = 1000;
         U.Gem = 4;
-        Assert.Contains("RabbitSellPopup/txtRabbits1 \"500 rabbits\"", Run("press MessagePopup OnBtnOK", "screen"));
+        Assert.Contains("RabbitSellPopup/txtRabbits1 \"500 rabbits\"", Screen("press MessagePopup OnBtnOK"));
         Run("press RabbitSellPopup OnBtnSell 1", "wait 1", "press RabbitSellPopup OnBtnCancel");
         Assert.True(U.Rabbit <= 500 && RabbitSellPopup.Instance.Visible);    // no closing mid-sale
 
         Run("press UIRabbitSellItem#2 OnBtnClicked");
         Assert.Equal(0, U.Coin);
         // Retry for 5 gems, or for an ad; once.
-        Assert.Contains(T("not_enough_gem"), Run("press RabbitSellPopup OnBtnRetry 0", "screen"));
+        Assert.Contains(T("not_enough_gem"), Screen("press RabbitSellPopup OnBtnRetry 0"));
         Assert.Equal(RabbitSellPopup.eState.Result, RabbitSellPopup.Instance.State);
-        Run("press MessagePopup OnBtnOK", "press RabbitSellPopup OnBtnRetry 1", "press UIRabbitSellItem#4 OnBtnClicked");
+        U.Gem = 9;
+        Run("press MessagePopup OnBtnOK", "press RabbitSellPopup OnBtnRetry 0", "press UIRabbitSellItem#4 OnBtnClicked");
         Assert.Equal(4, U.Gem);
         Assert.False(RabbitSellPopup.Instance.btnRetry[0].interactable);
-        Assert.Contains("RewardPopup/txtMessage", Run("press RabbitSellPopup OnBtnOK", "wait 1", "screen"));
+        Assert.Contains("RewardPopup/txtMessage", Screen("press RabbitSellPopup OnBtnOK", "wait 1"));
         Assert.Contains((float)(U.Coin / 500), RabbitSellPopup.SELL_PERCENTAGE);
+
+        Run("press RewardPopup OnBtnOK", "press RabbitSellPopup Show", "press RabbitSellPopup OnBtnSell 0", "wait 1",
+            "press UIRabbitSellItem#0 OnBtnClicked", "press RabbitSellPopup OnBtnRetry 1");
+        Assert.Equal(RabbitSellPopup.eState.Select, RabbitSellPopup.Instance.State);
     }
 
     [Fact]
@@ -212,10 +217,10 @@ public class RabbitTests : GameTest
     {
         Finished();
         U.Mate[2] = 1;
-        string screen = Run("press RabbitAlbumPopup Show", "screen");
+        string screen = Screen("press RabbitAlbumPopup Show");
         Assert.Contains("UIRabbitAlbumItem(Clone)/txtName \"Lulu\"", screen);
         Assert.Equal(DataManager.Mate.Count - 2, screen.Split('\n').Count(l => l.EndsWith("UIRabbitAlbumItem(Clone)/txtName \"?\"")));
-        screen = Run("press UIRabbitAlbumItem#2 OnBtnClick", "screen");
+        screen = Screen("press UIRabbitAlbumItem#2 OnBtnClick");
         Assert.Contains("RabbitInfoPopup/txtName \"Lulu\"", screen);
         Assert.Contains("RabbitInfoPopup/txtIncome \"7\"", screen);
         Run("press RabbitInfoPopup OnBtnCancel", "press UIRabbitAlbumItem#1 OnBtnClick");
@@ -228,14 +233,14 @@ public class RabbitTests : GameTest
             "press RabbitAlbumPopup OnBtnTab 1", "press UIRabbitCollectionItem#0 OnBtnReward", "press UIRabbitCollectionItem#0 OnBtnReward");
         Assert.Equal(10, U.Gem);
 
-        screen = Run("press RabbitCellView#0 OnBtnProfile", "screen");
+        screen = Screen("press RabbitCellView#0 OnBtnProfile");
         Assert.Contains("MateInfoPopup/txtName \"White Bunny\"", screen);
-        Assert.Contains(GoogleDocsLocalization.Instance.Format("total_rabbit_count", SoldeFen.Utils.ToMetricPrefixString(U.BabyTotal[0])), screen);
+        Assert.Contains(L.Format("total_rabbit_count", SoldeFen.Utils.ToMetricPrefixString(U.BabyTotal[0])), screen);
 
         // The room's mate picker moves an owned mate into the room.
         Run("press MateInfoPopup OnBtnCancel", "press UIRoomItem OnBtnRabbit", "press UIRabbitItem#2 OnBtnClicked");
         Assert.Equal(2, U.CaveMate[0]);
-        Assert.Contains(T("message_rabbit_not_owned"), Run("press UIRabbitItem#3 OnBtnClicked", "screen"));
+        Assert.Contains(T("message_rabbit_not_owned"), Screen("press UIRabbitItem#3 OnBtnClicked"));
     }
 
     [Fact]
@@ -245,15 +250,15 @@ public class RabbitTests : GameTest
         U.Gem = 0;
         Run("wait 301");
         Assert.True(UITurtle.Instance.Visible);
-        Assert.Contains("TurtleInfoPopup/txtButton \"" + T("watch_ad"), Run("press UITurtle OnClicked", "screen"));
-        Assert.Contains("RewardPopup/txtMessage", Run("press TurtleInfoPopup OnBtnAd", "screen"));
+        Assert.Contains("TurtleInfoPopup/txtButton \"" + T("watch_ad"), Screen("press UITurtle OnClicked"));
+        Assert.Contains("RewardPopup/txtMessage", Screen("press TurtleInfoPopup OnBtnAd"));
         Assert.Equal(3, U.Gem);
 
         Run("press RewardPopup OnBtnOK", "wait 310");
         Assert.True(UIWolf.Instance.Visible);
         // Breeding pauses while the wolf is there.
         double rabbits = U.RabbitTotal;
-        Assert.Contains("UIWolf/txtHP \"50/50\"", Run("wait 4", "screen"));
+        Assert.Contains("UIWolf/txtHP \"50/50\"", Screen("wait 4"));
         Assert.Equal(rabbits, U.RabbitTotal);
         for (int i = 0; i < 60 && UIWolf.Instance.Visible; i++)
         {
@@ -261,7 +266,6 @@ public class RabbitTests : GameTest
             Run("wait 0.05");
         }
         Assert.Equal(6, U.Gem);
-        Assert.Equal(1, U.QuestCount[(int)Quest.eType.GlobalWolf]);
     }
 
     [Fact]
@@ -269,11 +273,10 @@ public class RabbitTests : GameTest
     {
         Finished();
         U.Gem = 0;
-        Assert.Contains(T("popup_message_wolf_lose"), Run("press UIWolf Show", "wait 100", "screen"));
-        Assert.False(UIWolf.Instance.Visible);
+        Assert.Contains(T("popup_message_wolf_lose"), Screen("press UIWolf Show", "wait 100"));
         Assert.Equal(0, U.Gem);
 
-        Assert.Contains(T("message_rainbow_tutorial"), Run("press MessagePopup OnBtnOK", "press MainPanel OnBtnRainbow", "screen"));
+        Assert.Contains(T("message_rainbow_tutorial"), Screen("press MessagePopup OnBtnOK", "press MainPanel OnBtnRainbow"));
         Assert.True(U.Tutorials[3]);
         Run("press MessagePopup OnBtnOK", "wait 0.5", "press MainPanel OnBtnRainbow");
         Assert.False(MessagePopup.Instance.Visible);

@@ -238,8 +238,11 @@ public class SocialTests : GameTest
         Assert.DoesNotContain("RetivePublicSheetData", Run("press UIDevItem#0 OnBtnClicked"));
         Assert.Equal("Friend added.", GoogleDocsLocalization.Instance.Get("popup_friend_added"));
 
-        Run("press LoadDocsPopup OnBtnOK", "press DevPopup Show", "press UIDevItem#9 OnBtnClicked", "wait 0.5");
-        Assert.Equal("Loading", SceneManager.GetActiveScene().name);
+        // The loading scene runs again and enters a new Main.
+        MainPanel main = MainPanel.Instance;
+        Run("press LoadDocsPopup OnBtnOK", "press DevPopup Show", "press UIDevItem#9 OnBtnClicked", "wait 2");
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.NotSame(main, MainPanel.Instance);
     }
 
     [Fact]
