@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 public class GameHost
 {
@@ -60,9 +61,15 @@ public class GameHost
                 throw new InvalidOperationException("the Main scene was not reached");
             Frame();
         }
-        // The phone's first resume: Unity sends OnApplicationPause(false) when the app comes up.
+        // The phone's first resume: Unity sends OnApplicationPause(false) when the app comes up. Its time sync is let in
+        // (the time server answers in real time) before the first command, so a start always begins the same way.
         Engine.Pause(false);
-        Wait(0.5f);
+        for (int i = 0; i < 100 && !TimeManager.Instance.IsSynced; i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            Frame();
+        }
+        Wait(1.1f);
     }
 
     /// <summary>
@@ -220,7 +227,14 @@ public class GameHost
         for (int i = 0; i < args.Length; i++)
         {
             Type t = ps[i].ParameterType;
-            values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+            if (t.IsAssignableFrom(typeof(PointerEventData)))
+            {
+                // A touch's event data: the screen point tapped, typed as x,y.
+                float[] xy = args[i].Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                values[i] = new PointerEventData(EventSystem.current) { position = new Vector2(xy[0], xy[1]) };
+            }
+            else
+                values[i] = t.IsEnum ? Enum.Parse(t, args[i], true) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
         }
         try
         {

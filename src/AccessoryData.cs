@@ -6,7 +6,7 @@ using UnityEngine;
 /// 그룹 안의 순서가 HaveAccessory[type][i] 의 i 이다. 하늘/언덕(10/11) 행은 BackgroundData 에 있다.
 /// </summary>
 [System.Serializable]
-public class AccessoryData {
+public class AccessoryData : DataTable<AccessoryData.eType, AccessoryData.Data> {
 
 	/// <summary>
 	/// UserInfo.ACCESSORY_* (BaseProtocol.cs) 순서를 따른다: 서버로 보내고 VisitPanel 이 다시 읽는 값이라
@@ -35,22 +35,12 @@ public class AccessoryData {
 		public Sprite image { get { return DataManager.GetSprite(sprite); } }
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
-	}
-
-	public int Count(eType type) {
-		return GetList(type).Count;
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 
 	/// <summary> 없는 번호 (-1: 아무것도 안 입음) 는 null (RabbitFace.SetAccessory 가 건너뛴다). </summary>
-	public Data GetData(eType type, int index) {
+	public override Data GetData(eType type, int index) {
 		List<Data> list = GetList(type);
 		return index >= 0 && index < list.Count ? list[index] : null;
 	}

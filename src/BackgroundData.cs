@@ -1,11 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// 배경 테이블 (Data/Background.json). eType 값은 UserData.Accessory / HaveAccessory 의 그룹 번호 (UserInfo.ACCESSORY_SKY/HILL).
 /// </summary>
 [System.Serializable]
-public class BackgroundData {
+public class BackgroundData : DataTable<BackgroundData.eType, BackgroundData.Data> {
 
 	public enum eType {
 		Sky = UserInfo.ACCESSORY_SKY,
@@ -22,13 +21,7 @@ public class BackgroundData {
 		public string name { get { return DataManager.GetText(nameKey); } }
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 }

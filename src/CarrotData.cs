@@ -1,11 +1,9 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 당근 종류 테이블 (Data/Carrot.json), 12 가지 (CarrotFactoryPopup 의 carrots[12], 등급 경계 CARROT_GRADE).
 /// image 는 스프라이트 이름 그대로다: 호출부가 ResourceCache.Load&lt;Sprite&gt;(AppData.ATLAS_MAIN, image) 로 읽는다.
 /// </summary>
 [System.Serializable]
-public class CarrotData {
+public class CarrotData : DataTable<CarrotData.Data> {
 
 	[System.Serializable]
 	public class Data {
@@ -18,13 +16,5 @@ public class CarrotData {
 		public float rate;		// 나올 가중치
 
 		public string name { get { return DataManager.GetText(nameKey); } }
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int index) {
-		return rows[index];
 	}
 }

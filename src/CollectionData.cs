@@ -1,10 +1,8 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 짝 토끼 모음 테이블 (Data/Collection.json). mates 를 모두 가지면 reward 보석을 한 번 받는다 (UserData.Collection[index]).
 /// </summary>
 [System.Serializable]
-public class CollectionData {
+public class CollectionData : DataTable<CollectionData.Data> {
 
 	[System.Serializable]
 	public class Data {
@@ -14,13 +12,5 @@ public class CollectionData {
 		public int reward;		// 보석
 
 		public string name { get { return DataManager.GetText(nameKey); } }
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int index) {
-		return rows[index];
 	}
 }

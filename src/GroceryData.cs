@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// 주스는 당근 등급 C, B, A, S, SS 다섯 가지 (CarrotFactoryPopup.CARROT_GRADE).
 /// </summary>
 [System.Serializable]
-public class GroceryData {
+public class GroceryData : DataTable<GroceryData.eType, GroceryData.Data> {
 
 	public enum eType {
 		Food = 0,
@@ -27,21 +26,7 @@ public class GroceryData {
 		public Sprite image { get { return DataManager.GetSprite(sprite); } }
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
-	}
-
-	public int Count(eType type) {
-		return GetList(type).Count;
-	}
-
-	public Data GetData(eType type, int index) {
-		return GetList(type)[index];
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 }

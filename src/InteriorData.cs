@@ -1,11 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// 방 인테리어 테이블 (Data/Interior.json). 방마다 UserData.HaveInterior[room][index], 0 번은 처음부터 있다.
 /// </summary>
 [System.Serializable]
-public class InteriorData {
+public class InteriorData : DataTable<InteriorData.Data> {
 
 	[System.Serializable]
 	public class Data {
@@ -17,13 +16,5 @@ public class InteriorData {
 
 		public string name { get { return DataManager.GetText(nameKey); } }
 		public Sprite image { get { return DataManager.GetSprite(sprite); } }
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int index) {
-		return rows[index];
 	}
 }

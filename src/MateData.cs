@@ -6,7 +6,7 @@ using UnityEngine;
 /// 행은 참조로 비교된다 (RabbitShopPopup 의 합성 칸).
 /// </summary>
 [System.Serializable]
-public class MateData {
+public class MateData : DataTable<MateData.Data> {
 
 	[System.Serializable]
 	public class Data {
@@ -26,14 +26,6 @@ public class MateData {
 		public string desc { get { return DataManager.GetText(descKey); } }
 		public Sprite image { get { return DataManager.GetSprite(sprite); } }
 		public Sprite body { get { return DataManager.GetSprite(bodySprite); } }
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int index) {
-		return rows[index];
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// 행은 참조로 비교된다 (RocketListPanel 의 IndexOf), 그래서 테이블이 같은 객체를 계속 돌려준다.
 /// </summary>
 [System.Serializable]
-public class PlanetData {
+public class PlanetData : DataTable<PlanetData.Data> {
 
 	/// <summary> 로켓 업그레이드 값이 레벨마다 늘어나는 비율 </summary>
 	public const double PRICE_RATE = 1.09;
@@ -54,17 +53,5 @@ public class PlanetData {
 		double CapacityAt(int level) {
 			return System.Math.Floor(capacity * (1 + CAPACITY_RATE * (level - 1)));
 		}
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int index) {
-		return rows[index];
-	}
-
-	public List<Data> GetList() {
-		return rows;
 	}
 }

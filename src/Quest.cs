@@ -11,7 +11,7 @@ public class Quest
 		Fever = 1001,
 		RocketLevelUp = 1002,
 		RabbitLevelUp = 1003,
-		Daily4 = 1004,
+		Gacha = 1004,
 		RabbitTouch = 1005,
 		Daily6 = 1006,
 		Daily7 = 1007,

@@ -1,12 +1,10 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 퀘스트 테이블 (Data/Quest.json). 단계는 UserData.Quest[index], 카운터는 UserData.QuestCount 의
 /// 일일: index + 1001 (index 0..8, 매일 초기화, index 7 은 플레이 초 / 60 = 분), 누적: seq + 2000.
 /// 누적 퀘스트의 index 는 20 부터 (일일 0..8 과 친구 보상 100 과 겹치지 않게).
 /// </summary>
 [System.Serializable]
-public class QuestData {
+public class QuestData : DataTable<QuestData.eType, QuestData.Data> {
 
 	public enum eType {
 		Daily = 0,
@@ -28,17 +26,11 @@ public class QuestData {
 		}
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 
 	public int GetCount(eType type) {
-		return GetList(type).Count;
+		return Count(type);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// 레벨은 UserData.RabbitLevel[index] 에 저장된다.
 /// </summary>
 [System.Serializable]
-public class RabbitData {
+public class RabbitData : DataTable<RabbitData.Data> {
 
 	/// <summary> 레벨업 값이 레벨마다 늘어나는 비율 </summary>
 	public const double PRICE_RATE = 1.08;
@@ -43,15 +42,5 @@ public class RabbitData {
 		public double Income { get { return income * Level; } }
 		/// <summary> 초당 태어나는 토끼 수 </summary>
 		public double Productivity { get { return Income / cooltime; } }
-	}
-
-	public List<Data> rows;
-
-	public Data GetData(int index) {
-		return rows[index];
-	}
-
-	public List<Data> GetList() {
-		return rows;
 	}
 }

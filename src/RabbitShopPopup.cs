@@ -338,7 +338,7 @@ public class RabbitShopPopup : BasePopup
         // until AnimResult ends, which also blocks Close.
         Timing.RunCoroutine(AnimLine());
 
-        UserData.Current.QuestCount[4]++;
+        UserData.Current.QuestCount[1004]++;
     }
 
     // Animations

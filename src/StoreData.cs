@@ -1,11 +1,9 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// 상점 테이블 (Data/Store.json). 탭은 (StoreData.eType)탭번호: Gem 0, Item 1, Special 2.
 /// currency 도 같은 enum 을 쓴다 (StorePopup.texCurrency[(int)currency]): 보석 Gem, 결제 Money, 광고 Ads.
 /// </summary>
 [System.Serializable]
-public class StoreData {
+public class StoreData : DataTable<StoreData.eType, StoreData.Data> {
 
 	public enum eType {
 		Gem = 0,
@@ -25,21 +23,11 @@ public class StoreData {
 		public int sale;		// 0 보다 크면 할인 표시 (%)
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 
 	public int GetCount(eType type) {
-		return GetList(type).Count;
-	}
-
-	public Data GetData(eType type, int index) {
-		return GetList(type)[index];
+		return Count(type);
 	}
 }

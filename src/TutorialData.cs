@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// 마지막 단계에서 UserData.Tutorial = Count 로 끝낸다.
 /// </summary>
 [System.Serializable]
-public class TutorialData {
+public class TutorialData : DataTable<TutorialData.Data> {
 
 	[System.Serializable]
 	public class Data {
@@ -22,13 +21,5 @@ public class TutorialData {
 
 		public string text { get { return DataManager.GetText(textKey); } }
 		public string waitText { get { return DataManager.GetText(waitTextKey); } }
-	}
-
-	public List<Data> rows;
-
-	public int Count { get { return rows.Count; } }
-
-	public Data GetData(int step) {
-		return rows[step];
 	}
 }

@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// Soap bubbles over the rabbit while it is being cleaned. Play runs them for PLAY_TIME seconds, then calls onEnd.
 /// </summary>
-public class UIBubble : MonoBehaviour
+public class UIBubble : UITimedOverlay
 {
 	private const float PLAY_TIME = 3.0f;
 
@@ -17,7 +17,6 @@ public class UIBubble : MonoBehaviour
 	public ParticleSystem particle = null;
 
 	private Action onEnd = null;
-	private float time = 0.0f;
 
 	private void Awake()
 	{
@@ -26,19 +25,14 @@ public class UIBubble : MonoBehaviour
 		this.gameObject.SetActive(false);
 	}
 
-	private void Update()
+	protected override void TimeUp()
 	{
-		this.time -= Time.deltaTime;
+		Action end = this.onEnd;
 
-		if(this.time <= 0.0f)
-		{
-			Action end = this.onEnd;
+		this.Stop();
 
-			this.Stop();
-
-			if(end != null)
-				end();
-		}
+		if(end != null)
+			end();
 	}
 
 	public void Play(Action onEnd)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Short message on screen. Messages that arrive while one is showing wait their turn, each shown for SHOW_TIME seconds.
 /// </summary>
-public class UIMessage : MonoBehaviour
+public class UIMessage : UITimedOverlay
 {
 	private const float SHOW_TIME = 3.0f;
 
@@ -18,7 +18,6 @@ public class UIMessage : MonoBehaviour
 	public Text txtMessage = null;
 
 	private Queue<string> queue = new Queue<string>();
-	private float time = 0.0f;
 
 	private void Awake()
 	{
@@ -27,13 +26,8 @@ public class UIMessage : MonoBehaviour
 		this.gameObject.SetActive(false);
 	}
 
-	private void Update()
+	protected override void TimeUp()
 	{
-		this.time -= Time.deltaTime;
-
-		if(this.time > 0.0f)
-			return;
-
 		if(this.queue.Count > 0)
 			this.Next();
 		else

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// One notice line; a new notice replaces the one showing and restarts the SHOW_TIME countdown.
 /// </summary>
-public class UINotice : MonoBehaviour
+public class UINotice : UITimedOverlay
 {
 	private const float SHOW_TIME = 2.0f;
 
@@ -16,8 +16,6 @@ public class UINotice : MonoBehaviour
 
 	public Text txtNotice = null;
 
-	private float time = 0.0f;
-
 	private void Awake()
 	{
 		Instance = this;
@@ -25,12 +23,9 @@ public class UINotice : MonoBehaviour
 		this.gameObject.SetActive(false);
 	}
 
-	private void Update()
+	protected override void TimeUp()
 	{
-		this.time -= Time.deltaTime;
-
-		if(this.time <= 0.0f)
-			this.gameObject.SetActive(false);
+		this.gameObject.SetActive(false);
 	}
 
 	public void Show(string text)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// The rabbit's speech bubble on the home screen: tips, wolf warnings, tutorial and visit lines. A line stays for
 /// SHOW_TIME seconds; after it hides, the next automatic line waits at least INTERVAL seconds.
 /// </summary>
-public class UIRabbitTalk : MonoBehaviour
+public class UIRabbitTalk : UITimedOverlay
 {
 	private const float SHOW_TIME = 4.0f;
 	private const float INTERVAL = 5.0f;
@@ -42,7 +42,6 @@ public class UIRabbitTalk : MonoBehaviour
 	public Text txtTalk = null;
 
 	private int menu = 0;
-	private float time = 0.0f;
 	private float nextTime = 0.0f;
 
 	private void Awake()
@@ -52,12 +51,9 @@ public class UIRabbitTalk : MonoBehaviour
 		this.gameObject.SetActive(false);
 	}
 
-	private void Update()
+	protected override void TimeUp()
 	{
-		this.time -= Time.deltaTime;
-
-		if(this.time <= 0.0f)
-			this.Hide();
+		this.Hide();
 	}
 
 	public void Show(eType type)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +5,7 @@ using UnityEngine;
 /// 화면이 다음 레벨(level + 1)을 미리 보여 주므로 마지막 행은 미리보기용이다.
 /// </summary>
 [System.Serializable]
-public class UpgradeData {
+public class UpgradeData : DataTable<UpgradeData.eType, UpgradeData.Data> {
 
 	/// <summary> UserData.UPGRADE_* 순서 </summary>
 	public enum eType {
@@ -28,21 +27,7 @@ public class UpgradeData {
 		public Sprite image { get { return DataManager.GetSprite(sprite); } }
 	}
 
-	public List<Data> rows;
-	Dictionary<eType, List<Data>> lists;
-
-	public List<Data> GetList(eType type) {
-		if (lists == null) lists = new Dictionary<eType, List<Data>>();
-		List<Data> list;
-		if (!lists.TryGetValue(type, out list)) lists[type] = list = rows.FindAll(d => d.type == type);
-		return list;
-	}
-
-	public int Count(eType type) {
-		return GetList(type).Count;
-	}
-
-	public Data GetData(eType type, int level) {
-		return GetList(type)[level];
+	protected override eType TypeOf(Data row) {
+		return row.type;
 	}
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,23 +12,6 @@ using Xunit;
 
 public class CoreTests : GameTest
 {
-    void Finished()
-    {
-        UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        Restart();
-    }
-
-    /// <summary>Runs frames until the condition holds (server answers come in a later frame).</summary>
-    void WaitFor(Func<bool> condition)
-    {
-        for (int i = 0; i < 200 && !condition(); i++)
-        {
-            Thread.Sleep(10);
-            Run("wait 0.05");
-        }
-        Assert.True(condition());
-    }
-
     /// <summary>What the game server stand-in keeps (null while it is being written).</summary>
     JObject Server()
     {
@@ -68,7 +50,7 @@ public class CoreTests : GameTest
         UserData.Current.HaveAccessory[1][2] = true;
         UserData.Current.QuestCount[(int)Quest.eQuest.Fever] = 1;
         UserData.Current.Coin = 12345;
-        Finished();
+        FinishTutorial();
         Assert.Equal(7, UserData.Current.RabbitLevel[0]);
         Assert.True(UserData.Current.HaveAccessory[1][2]);
         Assert.False(UserData.Current.HaveAccessory[1][3]);
@@ -123,7 +105,7 @@ public class CoreTests : GameTest
     [Fact]
     public void TheHomeScreenShowsTextNotKeys()
     {
-        Finished();
+        FinishTutorial();
         Dictionary<string, string> sheet = GoogleDocsLocalization.Instance.values;
         foreach (Match m in Regex.Matches(Run("screen"), "\"(.*)\"$", RegexOptions.Multiline))
         {
@@ -231,7 +213,7 @@ public class CoreTests : GameTest
     [Fact]
     public void WithoutTheTimeServerTheClockKeepsItsOwnTime()
     {
-        Finished();
+        FinishTutorial();
         long before = TimeManager.CurrentTime;
         host.TimeServerUrl = "http://127.0.0.1:9/";
         Restart();

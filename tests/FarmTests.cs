@@ -6,8 +6,7 @@ public class FarmTests : GameTest
 {
     void Finished()
     {
-        UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        Restart();
+        FinishTutorial();
         UnityEngine.Random.InitState(7);
     }
 

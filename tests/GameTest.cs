@@ -1,6 +1,7 @@
 // Tests start the game through the host's own start (scene builder, frame loop, commands), one fresh game each.
 using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +31,24 @@ public abstract class GameTest : IDisposable
     {
         host.Stop();
         host.Start();
+    }
+
+    /// <summary>A player past the tutorial (an unfinished one is wiped at every start), started again.</summary>
+    protected void FinishTutorial()
+    {
+        UserData.Current.Tutorial = DataManager.Tutorial.Count;
+        Restart();
+    }
+
+    /// <summary>Runs frames until the condition holds (server answers come in real time, in a later frame).</summary>
+    protected void WaitFor(Func<bool> condition, int frames = 200, int sleep = 10)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            Thread.Sleep(sleep);
+            Run("wait 0.05");
+        }
+        Assert.True(condition());
     }
 
     public void Dispose()

@@ -1,7 +1,6 @@
 // Progress and rewards through the start: quests, attendance, level-up, the store, the free charger, profile, tutorial.
 using System;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 public class ProgressTests : GameTest
@@ -11,21 +10,9 @@ public class ProgressTests : GameTest
     // A player past the tutorial, started again: the start's time sync pays the day's attendance; quests see the date.
     void Finished()
     {
-        UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        Restart();
+        FinishTutorial();
         WaitFor(() => UserData.Current.LastPlayedDate == Today && UserData.Current.QuestDate == Today);
         SdkRecords.Clear();
-    }
-
-    // Runs frames until the condition holds (the time server answers in real time).
-    void WaitFor(Func<bool> condition)
-    {
-        for (int i = 0; i < 200 && !condition(); i++)
-        {
-            Thread.Sleep(10);
-            Run("wait 0.05");
-        }
-        Assert.True(condition());
     }
 
     // Resumes the app and waits for its time sync.

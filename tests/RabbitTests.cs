@@ -10,14 +10,6 @@ public class RabbitTests : GameTest
     static string T(string key) { return L.Get(key); }
 
     // A player past the tutorial (an unfinished one is wiped at each start), after the start's time sync.
-    void Finished()
-    {
-        U.Tutorial = DataManager.Tutorial.Count;
-        Restart();
-        for (int i = 0; i < 200 && !TimeManager.Instance.IsSynced; i++)
-            host.Wait(GameHost.FrameTime);
-    }
-
     string Screen(params string[] commands) { return Run(commands.Concat(new[] { "screen" }).ToArray()); }
 
     int[] Mates() { return Enumerable.Range(0, DataManager.Mate.Count).Select(i => U.Mate[i]).ToArray(); }
@@ -27,7 +19,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void IdleRabbitsAreBoughtLeveledSearchedAndBreed()
     {
-        Finished();
+        FinishTutorial();
         U.Coin = 10;
         Assert.Contains(T("not_enough_coin"), Screen("press RabbitCellView#0 OnBtnBuy 0"));
         Assert.Equal(new[] { 1.0, 10 }, new[] { U.RabbitLevel[0], U.Coin });
@@ -52,7 +44,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void LevelStopsAtTheMaximumAndEvolvingFollowsTheChain()
     {
-        Finished();
+        FinishTutorial();
         U.Coin = 1e12;
         double max = DataManager.Rabbit.GetData(0).PriceMax;
         Run("press RabbitCellView#0 OnBtnBuy 2");
@@ -81,22 +73,22 @@ public class RabbitTests : GameTest
     [Fact]
     public void OfflineIncomeIsPaidOnTheSyncAfterMoreThanTenMinutesCappedAtADay()
     {
-        Finished();
+        FinishTutorial();
         U.RabbitLevel[0] = 10;
         UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400;
-        Finished();
+        FinishTutorial();
         // Income 10 a cycle x 86400 s (the cap) / 10000.
         Assert.Contains("UIMessage/txtMessage \"" + L.Format("message_rabbit_birth", "86.4"), Screen());
 
         UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300;
-        Finished();
+        FinishTutorial();
         Assert.DoesNotContain("UIMessage/txtMessage", Screen());
     }
 
     [Fact]
     public void TapsFillTheFeverAndFeverMultipliesBirths()
     {
-        Finished();
+        FinishTutorial();
         // A tap's heart flies to the gauge.
         MatePanel.Instance.OnPointDown(new PointerEventData(null));
         Assert.Contains("MatePanel/txtFever \"1/100\"", Screen("wait 1.1"));
@@ -118,7 +110,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void ItemsAreBoughtWithGemsAndCountDown()
     {
-        Finished();
+        FinishTutorial();
         U.Gem = 25;
         Assert.Contains("UseItemPopup/txtPrice \"5\"", Screen("press MatePanel OnBtnItem"));
         string screen = Screen("press UseItemPopup OnBtnOK", "wait 2");
@@ -143,7 +135,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void GachaGivesAMateByStarForATicketOrGems()
     {
-        Finished();
+        FinishTutorial();
         U.GachaTicket = 1;
         U.Gem = 22;
         int[] had = Mates();
@@ -160,12 +152,14 @@ public class RabbitTests : GameTest
         Assert.Contains("RabbitShopPopup/txtName \"" + Got(had).name + "\"", screen);
         Assert.Contains("RabbitShopPopup/txtGachaPrice1 \"20\"", screen);
         Assert.Contains(T("not_enough_gem"), Screen("press RabbitShopPopup OnBtnGachaGem"));
+        // Both pulls count toward the daily mate quest.
+        Assert.Equal(2, U.QuestCount[(int)Quest.eQuest.Gacha]);
     }
 
     [Fact]
     public void MixingThreeOfAStarGivesAMateOfTheNextStar()
     {
-        Finished();
+        FinishTutorial();
         U.Mate[0] = U.Mate[1] = U.Mate[2] = U.Mate[8] = U.Mate[18] = 1;
         U.Coin = 88;
         Run("press RabbitShopPopup Show", "press RabbitShopPopup OnBtnToggle 1",
@@ -186,7 +180,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void SellingRabbitsPaysTheCardsMultipleWithOneRetry()
     {
-        Finished();
+        FinishTutorial();
         U.Rabbit = 15;
         Assert.Contains(T("message_not_enough_rabbit_to_launch"), Screen("press RabbitSellPopup Show", "press RabbitSellPopup OnBtnSell 0"));
         U.Rabbit = 1000;
@@ -215,7 +209,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void AlbumShowsOwnedAndLockedMatesWithTheirIncome()
     {
-        Finished();
+        FinishTutorial();
         U.Mate[2] = 1;
         string screen = Screen("press RabbitAlbumPopup Show");
         Assert.Contains("UIRabbitAlbumItem(Clone)/txtName \"Lulu\"", screen);
@@ -246,7 +240,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void TheMateFieldSendsATurtleThenAWolfAndBothPayGems()
     {
-        Finished();
+        FinishTutorial();
         U.Gem = 0;
         Run("wait 301");
         Assert.True(UITurtle.Instance.Visible);
@@ -271,7 +265,7 @@ public class RabbitTests : GameTest
     [Fact]
     public void AnUnbeatenWolfLeavesAndTheRainbowHintsOnce()
     {
-        Finished();
+        FinishTutorial();
         U.Gem = 0;
         Assert.Contains(T("popup_message_wolf_lose"), Screen("press UIWolf Show", "wait 100"));
         Assert.Equal(0, U.Gem);

@@ -8,13 +8,6 @@ public class RocketTests : GameTest
     static UserData U { get { return UserData.Current; } }
     static PlanetData.Data Planet(int index) { return DataManager.Planet.GetData(index); }
 
-    /// <summary>A player past the tutorial (an unfinished one is wiped at every start).</summary>
-    void Player()
-    {
-        U.Tutorial = DataManager.Tutorial.Count;
-        Restart();
-    }
-
     /// <summary>Rocket slot 0 (the Moon) full and launched by its launcher.</summary>
     void LaunchMoon()
     {
@@ -26,7 +19,7 @@ public class RocketTests : GameTest
     [Fact]
     public void UpgradePaysCoinsForOneOrTenLevelsAndIsRefusedWithoutThem()
     {
-        Player();
+        FinishTutorial();
         U.Coin = 1000;
         double one = Planet(1).UpgradePrice;
         Run("press RocketCellView#0 OnBtnUpgrade 0");
@@ -53,7 +46,7 @@ public class RocketTests : GameTest
     [Fact]
     public void MaxBuysTheLevelsLeftTo100AndNothingAfter()
     {
-        Player();
+        FinishTutorial();
         U.RocketLevel[1] = 95;
         U.Coin = 1e9;
         double max = Planet(1).UpgradePriceMax;
@@ -71,7 +64,7 @@ public class RocketTests : GameTest
     [Fact]
     public void TheNextRocketUnlocksForItsStars()
     {
-        Player();
+        FinishTutorial();
         U.Star = 2;
         string screen = Run("press RocketCellView#1 OnBtnDevelopStart", "screen");
         Assert.Contains("MessagePopup/txtMessage \"Not enough stars.\"", screen);
@@ -91,7 +84,7 @@ public class RocketTests : GameTest
     [Fact]
     public void ARocketAtLevel100EvolvesToThePlanetSevenFurtherButNotInFlight()
     {
-        Player();
+        FinishTutorial();
         U.RocketLevel[1] = 100;
         U.Star = 1;
         U.PlanetReward[1] = true;
@@ -123,7 +116,7 @@ public class RocketTests : GameTest
     [Fact]
     public void BirthsFillAndLaunchTheRocketWhichPaysPerRabbitOnArrival()
     {
-        Player();
+        FinishTutorial();
         U.Rabbit = 100;
         // The first birth (3 s) loads the 10 seats and launches.
         string screen = Run("wait 4", "screen");
@@ -146,7 +139,7 @@ public class RocketTests : GameTest
         U.RocketOpened = 2;
         U.RocketEvolve[2] = 1;
         U.RocketRabbitCount[1] = 0;
-        Player();
+        FinishTutorial();
         LaunchMoon();
         Run("press RocketCellView#0 OnBtnDown");
         Assert.Equal(2, U.RocketSlot[0]);
@@ -171,7 +164,7 @@ public class RocketTests : GameTest
     [Fact]
     public void APlanetWithEnoughRabbitsIsConqueredAndPaysItsStarsOnce()
     {
-        Player();
+        FinishTutorial();
         U.PlanetRabbit[1] = 195;
         LaunchMoon();
         string screen = Run("wait 31", "press MenuPanel OnBtnMenu 3", "screen");
@@ -199,7 +192,7 @@ public class RocketTests : GameTest
     [Fact]
     public void TheStarMapNamesReachedPlanetsAndOpensTheirInfo()
     {
-        Player();
+        FinishTutorial();
         string screen = Run("press MenuPanel OnBtnMenu 3", "press UIStarItem#1 OnBtnClicked", "screen");
         Assert.DoesNotContain("UIStarItem1/txtDesc", screen);
         Assert.DoesNotContain("PlanetInfoPopup/", screen);
@@ -213,7 +206,7 @@ public class RocketTests : GameTest
     [Fact]
     public void ExploreItemsRaiseTheExploreRateThenCoolDown()
     {
-        Player();
+        FinishTutorial();
         string screen = Run("press ExploreItemPopup Show", "press UIExploreItem#1 OnBtnUse", "wait 0.2", "screen");
         Assert.Equal(0.03f, U.PlanetExploreRate[1], 3);
         Assert.Contains("UIMessage/txtMessage \"Moon explored 3 %!\"", screen);
@@ -226,7 +219,7 @@ public class RocketTests : GameTest
     [Fact]
     public void TheLauncherItemDoublesTheFlightForGems()
     {
-        Player();
+        FinishTutorial();
         string screen = Run("press LauncherPanel OnBtnItem", "press UseItemPopup OnBtnOK", "screen");
         Assert.Contains("Not enough gems.", screen);
 
@@ -245,7 +238,7 @@ public class RocketTests : GameTest
     [Fact]
     public void StarshipDashQuickMatchAndInvitationLoadItsScene()
     {
-        Player();
+        FinishTutorial();
         // Not signed in: the first tap signs in only.
         string screen = Run("press StarshipDashPopup Show", "press StarshipDashPopup OnBtnRandom", "screen");
         Assert.Contains("StarshipDashPopup/txtMessage \"Please wait.\"", screen);

@@ -13,10 +13,7 @@ public class RoomTests : GameTest
     {
         // The first frame's "update" gives the player its server ID; an unfinished tutorial would wipe the player.
         Until(() => UserData.Current.ID != "");
-        UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        Restart();
-        // The clock's first sync pays the day's attendance gems: let it land before the test sets gems.
-        Until(() => TimeManager.Instance.IsSynced);
+        FinishTutorial();
     }
 
     static JObject Post(string path, object body)
@@ -30,17 +27,9 @@ public class RoomTests : GameTest
         return (string)Post("update", new { User = new { Name = name, Level = 7, Glasses = -1, Hat = 2, Neck = 1, Rabbit = 3 } })["User"]["UserID"];
     }
 
-    /// <summary>Runs frames until a server answer (it comes back on another thread) has landed.</summary>
-    void Until(System.Func<bool> done)
-    {
-        // At most 3 s of game time: less than the 10 s between the game's own "update" posts.
-        for (int i = 0; i < 60 && !done(); i++)
-        {
-            System.Threading.Thread.Sleep(50);
-            Run("wait 0.05");
-        }
-        Assert.True(done());
-    }
+    /// <summary>Runs frames until a server answer (it comes back on another thread) has landed.
+    /// At most 3 s of game time: less than the 10 s between the game's own "update" posts.</summary>
+    void Until(System.Func<bool> done) { WaitFor(done, 60, 50); }
 
     static string[] Names(string screen) { return screen.Split('\n').Where(l => l.StartsWith(Room + "txtName")).ToArray(); }
 
