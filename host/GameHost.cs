@@ -55,7 +55,7 @@ public class GameHost
         Engine.SceneBuilder = SceneBuilder.Build;
         Engine.LoadScene("Loading");
 
-        for (int frame = 0; MainPanel.Instance == null || MainPanel.Instance.Equals(null); frame++)
+        for (int frame = 0; MainPanel.Instance == null; frame++)
         {
             if (frame > 2000)
                 throw new InvalidOperationException("the Main scene was not reached");
@@ -81,9 +81,12 @@ public class GameHost
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 Type[] args = f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments() : new Type[0];
-                if (!f.IsLiteral && args.Any(a => typeof(Component).IsAssignableFrom(a)) && f.GetValue(null) is System.Collections.IDictionary dictionary)
+                if (f.IsLiteral || !args.Any(a => typeof(Component).IsAssignableFrom(a)))
+                    continue;
+                object value = f.GetValue(null);
+                if (value is System.Collections.IDictionary dictionary)
                     dictionary.Clear();
-                else if (!f.IsLiteral && args.Any(a => typeof(Component).IsAssignableFrom(a)) && f.GetValue(null) is System.Collections.IList list)
+                else if (value is System.Collections.IList list)
                     list.Clear();
             }
         UserDataManager.ClearCache();
