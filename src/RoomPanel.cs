@@ -55,6 +55,7 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
 
     void Start() {
         UserDataManager.AddIntValueChangedHandler("key_user_total_sell_count", OnTotalSellCountChanged);
+        TimeManager.Instance.AfterEverySync(OnTimeSync);
 
         // update total sell count
         txtTotalSellCount.text = UserData.Current.TotalSellCount.ToString("N0");

@@ -75,6 +75,8 @@ public class RabbitTests : GameTest
     {
         FinishTutorial();
         U.RabbitLevel[0] = 10;
+        // No mate in a room, whose babies born while away would show a message too.
+        U.CaveMate[0] = -1;
         UserDataManager.LastPlayedTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400;
         FinishTutorial();
         // Income 10 a cycle x 86400 s (the cap) / 10000.

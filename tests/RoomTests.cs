@@ -57,6 +57,18 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void RoomsWithAMateHaveABabyAMinuteWhileAwayUpToSixty()
+    {
+        // Momo is in room 1 from the start; the player was away 5 minutes, then 3 days.
+        UserDataManager.LastPlayedTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300;
+        Restart();
+        Assert.Equal(5, UserData.Current.CaveBabies[0]);
+        UserDataManager.LastPlayedTime = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 86400;
+        Restart();
+        Assert.Equal(65, UserData.Current.CaveBabies[0]);
+    }
+
+    [Fact]
     public void MovingAMateEmptiesItsOldRoomAndUnownedMatesAreRefused()
     {
         UserData.Current.Coin = 1000;
