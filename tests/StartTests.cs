@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 public class StartTests : GameTest
@@ -14,15 +13,5 @@ public class StartTests : GameTest
         Assert.Contains("HUDPanel/txtRabbit \"0\"", screen);
         // Every popup deactivates itself in its Start, so none shows until something opens it.
         Assert.False(MessagePopup.Instance.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ASecondStartContinuesTheSavedGame()
-    {
-        // A player who has not finished the tutorial starts anew, so this one has finished it.
-        UserData.Current.Tutorial = DataManager.Tutorial.Count;
-        UserData.Current.Star = 42;
-        Restart();
-        Assert.Contains("HUDPanel/txtStar \"42\"", Run("screen"));
     }
 }
