@@ -212,7 +212,9 @@ public class GameHost
             target = target.Substring(0, hash);
         }
         // A button may be wired to a handler on an inactive object too (e.g. a popup's Show): those come after the active ones.
-        return Actives().Concat(Engine.RootObjects.Where(r => r.name != "Prefabs").SelectMany(All)).Distinct().SelectMany(go => go.GetComponents<MonoBehaviour>())
+        GameObject[] roots = Engine.RootObjects.ToArray();
+        return roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())
+            .Concat(roots.Where(r => r.name != "Prefabs").SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true))).Distinct()
             .Where(c => (c.GetType().Name == target || c.gameObject.name == target) && c.GetType().GetMethods().Any(x => x.Name == method)).Skip(n).FirstOrDefault();
     }
 
@@ -251,31 +253,6 @@ public class GameHost
         return "";
     }
 
-    static IEnumerable<GameObject> Actives()
-    {
-        foreach (GameObject root in Engine.RootObjects.ToList())
-            foreach (GameObject go in Walk(root))
-                yield return go;
-    }
-
-    static IEnumerable<GameObject> All(GameObject go)
-    {
-        yield return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-            foreach (GameObject child in All(go.transform.GetChild(i).gameObject))
-                yield return child;
-    }
-
-    static IEnumerable<GameObject> Walk(GameObject go)
-    {
-        if (!go.activeInHierarchy)
-            yield break;
-        yield return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-            foreach (GameObject child in Walk(go.transform.GetChild(i).gameObject))
-                yield return child;
-    }
-
     /// <summary>What the screen shows: each active object with what it displays, popups on top (last).</summary>
     public static string Screen()
     {
@@ -284,11 +261,11 @@ public class GameHost
         foreach (GameObject root in Engine.RootObjects.ToList())
         {
             StringBuilder to = root.GetComponent<BasePopup>() != null ? popups : screen;
-            foreach (GameObject go in Walk(root))
+            foreach (Transform t in root.GetComponentsInChildren<Transform>())
             {
-                string shown = Shows(go);
+                string shown = Shows(t.gameObject);
                 if (shown.Length > 0)
-                    to.Append(Path(go)).Append(shown).Append('\n');
+                    to.Append(Path(t.gameObject)).Append(shown).Append('\n');
             }
         }
         return screen.Append(popups).ToString();

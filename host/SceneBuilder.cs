@@ -63,6 +63,7 @@ public static class SceneBuilder
 
     // Components an object carries beside its own (Type or Type.field -> types).
     static readonly Dictionary<string, string[]> Extras = new Dictionary<string, string[]> {
+        { "GoogleDocsLocalization", new[] { "DontDestroyOnLoad" } }, // lives on through scene loads: Main's texts look it up by name
         { "BackgroundManager", new[] { "SpriteRenderer" } },
         { "HUDPanel", new[] { "CanvasGroup" } },
         { "TutorialPopup", new[] { "Image" } },
@@ -105,15 +106,8 @@ public static class SceneBuilder
         { "QuestPopup.tabs", Pair("OnBtnTab", 0) }, { "StorePopup.tabs", Pair("OnBtnTab", 1) },
     };
 
-    // Plain inspector values the code depends on (Type.field -> value).
-    static Dictionary<string, object> Values {
-        get {
-            return new Dictionary<string, object> {
-                { "GoogleDocsLocalization.languages", new List<string> { "Korean", "English" } },
-                { "TimeManager.timeServer", TimeServerUrl },
-            };
-        }
-    }
+    // Plain inspector values the code depends on (Type.field -> value); made by each Build, as the time server is a setting.
+    static Dictionary<string, object> values;
 
     static Dictionary<Type, Component> singletons;
     static Transform prefabRoot;
@@ -126,6 +120,10 @@ public static class SceneBuilder
     {
         game = typeof(UserData).Assembly;
         singletons = new Dictionary<Type, Component>();
+        values = new Dictionary<string, object> {
+            { "GoogleDocsLocalization.languages", new List<string> { "Korean", "English" } },
+            { "TimeManager.timeServer", TimeServerUrl },
+        };
         prefabRoot = null;
         List<Type> roots = new List<Type>();
         if (scene == "Loading")
@@ -145,9 +143,6 @@ public static class SceneBuilder
         foreach (Type t in roots)
         {
             GameObject go = new GameObject(t == typeof(GoogleDocsLocalization) ? "Localization" : t.Name);
-            // The sheet's object lives on through scene loads: Main's texts look it up by name.
-            if (t == typeof(GoogleDocsLocalization))
-                go.AddComponent<DontDestroyOnLoad>();
             foreach (string extra in ExtrasOf(t.Name))
                 Add(go, Find(extra), null, 0);
             Component c = go.AddComponent(t);
@@ -241,7 +236,7 @@ public static class SceneBuilder
         {
             string key = type.Name + "." + f.Name;
             object value;
-            if (Values.TryGetValue(key, out value))
+            if (values.TryGetValue(key, out value))
             {
                 f.SetValue(c, value);
                 continue;

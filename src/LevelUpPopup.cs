@@ -46,7 +46,17 @@ public class LevelUpPopup : BasePopup
         this.pool.Init( this.tmGrid );
 
         // Shown whenever the level changes (UserData.Level fires onLevelChanged).
-        UserData.Current.onLevelChanged += level => Show();
+        UserData.Current.onLevelChanged += OnLevelChanged;
+    }
+
+    void OnLevelChanged(int level)
+    {
+        Show();
+    }
+
+    void OnDestroy()
+    {
+        UserData.Current.onLevelChanged -= OnLevelChanged;
     }
 
     protected override void Update()

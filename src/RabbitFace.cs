@@ -41,7 +41,6 @@ public class RabbitFace : MonoBehaviour {
 		Current = this;
 		Cry = UserData.Current.Dirty == 0.0f;
 		Dirt = true;
-		Idle();
 	}
 
 	private void Update() {

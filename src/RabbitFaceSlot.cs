@@ -34,10 +34,7 @@ public class RabbitFaceSlot : MonoBehaviour {
 		face.Idle();
 		face.ClearAccessory();
 		for (int i = 0; i < TYPES.Length; i++) {
-			int index = UserData.Current.Accessory[(int)TYPES[i]];
-			if (index >= 0 && index < DataManager.Accessory.Count(TYPES[i])) {
-				face.SetAccessory(DataManager.Accessory.GetData(TYPES[i], index));
-			}
+			face.SetAccessory(DataManager.Accessory.GetData(TYPES[i], UserData.Current.Accessory[(int)TYPES[i]]));
 		}
 		face.Cry = UserData.Current.Dirty == 0.0f;
 	}

@@ -26,7 +26,7 @@ public class SpriteManager : MonoBehaviour {
 	/// </summary>
 	public Sprite this[string name] {
 		get {
-			return ResourceCache.Load<Sprite>(string.Format("{0}/{1}", PATH, name));
+			return DataManager.GetSprite(name);
 		}
 	}
 }

@@ -7,28 +7,8 @@ using System.Collections;
 /// listener given to Init. The offerwall itself is the Tapjoy SDK's;
 /// the balance only changes through Spend.
 /// </summary>
-public class TapjoyHandler : MonoBehaviour
+public class TapjoyHandler : SSingleton<TapjoyHandler>
 {
-	public static TapjoyHandler Instance
-	{
-		get
-		{
-			if(_instance == null)
-			{
-				_instance = (TapjoyHandler)FindObjectOfType(typeof(TapjoyHandler));
-				if(_instance == null)
-				{
-					_instance = new GameObject().AddComponent<TapjoyHandler>();
-					_instance.gameObject.name = _instance.GetType().Name;
-				}
-				DontDestroyOnLoad(_instance);
-			}
-
-			return _instance;
-		}
-	}
-
-	private static TapjoyHandler _instance = null;
 	private Action<int> onBalance;
 
 	public int Balance { get; private set; }

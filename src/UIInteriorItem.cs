@@ -25,14 +25,7 @@ public class UIInteriorItem : MonoBehaviour {
 		bool owned = UserData.Current.HaveInterior[room][data.index];
 		imgOwned.SetActive(owned);
 		txtPrice.gameObject.SetActive(!owned);
-
-		float booster = 1.0f;
-		for (int i = 0; i < DataManager.Interior.Count; i++) {
-			if (UserData.Current.HaveInterior[room][i]) {
-				booster += DataManager.Interior.GetData(i).value;
-			}
-		}
-		RoomInteriorPanel.Instance.txtBooster.text = booster.ToString("P0");
+		RoomInteriorPanel.Instance.txtBooster.text = UIRoomItem.Booster(room).ToString("P0");
 	}
 
 	public void OnBtnBuy() {

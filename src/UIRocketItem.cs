@@ -64,7 +64,7 @@ public class UIRocketItem : MonoBehaviour
 		user.RocketLaunchedRabbits[index] = count;
 		user.RocketLaunchedReward[index] = planet.reward;
 		user.RocketLaunchedTime[index] = now;
-		user.RocketArriveTime[index] = now + (long)Convert.ToDouble(planet.Time(planet.Level));
+		user.RocketArriveTime[index] = now + planet.Time(planet.Level);
 		user.RocketRabbitCount[index] = -1;
 		user.RocketLaunched++;
 

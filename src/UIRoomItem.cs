@@ -113,6 +113,17 @@ public class UIRoomItem : EnhancedScrollerCellView {
 		});
 	}
 
+	/// <summary> 방의 아기 판매 배율: 1 + 그 방에 가진 인테리어 value 합 </summary>
+	public static float Booster(int room) {
+		float booster = 1.0f;
+		for (int i = 0; i < DataManager.Interior.Count; i++) {
+			if (UserData.Current.HaveInterior[room][i]) {
+				booster += DataManager.Interior.GetData(i).value;
+			}
+		}
+		return booster;
+	}
+
 	/// <summary>
 	/// 아기를 모두 판다: 아기 수 x 짝 토끼 income x (1 + 가진 인테리어 value 합), 내림.
 	/// </summary>
@@ -123,13 +134,7 @@ public class UIRoomItem : EnhancedScrollerCellView {
 			return;
 		}
 
-		float booster = 1.0f;
-		for (int i = 0; i < DataManager.Interior.Count; i++) {
-			if (UserData.Current.HaveInterior[Index][i]) {
-				booster += DataManager.Interior.GetData(i).value;
-			}
-		}
-		int coin = Mathf.FloorToInt(rabbits * DataManager.Mate.GetData(mate).income * booster);
+		int coin = Mathf.FloorToInt(rabbits * DataManager.Mate.GetData(mate).income * Booster(Index));
 
 		UserData.Current.TotalSellCount += rabbits;
 		UserData.Current.Coin += coin;

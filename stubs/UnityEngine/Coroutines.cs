@@ -16,12 +16,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -30,7 +27,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -64,9 +60,9 @@ namespace UnityEngine.StandIn
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var c in Coroutines.Where(c => c.m_Owner == (object)owner && which(c)).ToList()) Stop(c);
+            foreach (var c in Coroutines.Where(c => c.m_Owner == (object)owner).ToList()) Stop(c);
         }
 
         static void Stop(Coroutine c) { c.m_Done = true; Coroutines.Remove(c); }
@@ -92,13 +88,12 @@ namespace UnityEngine.StandIn
                 return;
             }
             co.m_Wait = null; co.m_EndOfFrame = false; co.m_Until = float.NegativeInfinity;
-            switch (co.m_Routine.Current)
+            var current = co.m_Routine.Current;
+            switch (current)
             {
                 case WaitForSeconds w: co.m_Until = Time.time + w.m_Seconds; break;
                 case WaitForEndOfFrame _: co.m_EndOfFrame = true; break;
-                case Coroutine c: co.m_Wait = c; break;
-                case AsyncOperation a: co.m_Wait = a; break;
-                case CustomYieldInstruction y: co.m_Wait = y; break;
+                case Coroutine _: case AsyncOperation _: case CustomYieldInstruction _: co.m_Wait = current; break;
                 case IEnumerator e: co.m_Wait = co.m_Owner.StartCoroutine(e); break;
             }
         }

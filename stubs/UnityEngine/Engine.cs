@@ -42,7 +42,6 @@ namespace UnityEngine.StandIn
         static HashSet<KeyCode> s_KeysNext = new HashSet<KeyCode>();
 
         public static IEnumerable<GameObject> RootObjects => Objects.Where(g => g.m_Transform.m_Parent == null).ToArray();
-        internal static int RootIndex(GameObject g) => RootObjects.ToList().IndexOf(g);
 
         public static void RunOnMainThread(Action a) { if (a != null) s_MainQueue.Enqueue(a); }
         public static void PressKey(KeyCode key) => s_KeysNext.Add(key);
@@ -140,7 +139,7 @@ namespace UnityEngine.StandIn
             return null;
         }
 
-        internal static void Report(Exception e)
+        public static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);
@@ -155,17 +154,8 @@ namespace UnityEngine.StandIn
         internal static void Awaken(GameObject root)
         {
             if (Building || root.m_Destroyed || !root.activeInHierarchy) return;
-            var list = new List<MonoBehaviour>();
-            Collect(root.m_Transform, list);
-            foreach (var b in list)
+            foreach (var b in root.GetComponentsInChildren<MonoBehaviour>())
                 if (!b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy) { b.m_Awoken = true; Send(b, "Awake"); }
-        }
-
-        static void Collect(Transform t, List<MonoBehaviour> list)
-        {
-            if (!t.m_GameObject.m_Active) return;
-            foreach (var c in t.m_GameObject.m_Components) if (c is MonoBehaviour b && !b.m_Awoken) list.Add(b);
-            foreach (var ch in t.m_Children) Collect(ch, list);
         }
 
         internal static void ActivationChanged(GameObject go, bool wasActive)
@@ -187,8 +177,7 @@ namespace UnityEngine.StandIn
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) throw new ArgumentException("AddComponent: not a component type: " + type);
             if (typeof(Transform).IsAssignableFrom(type)) return go.m_Transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
+                if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
             var c = (Component)New(type);
             Attach(go, c);
             if (c is MonoBehaviour b && !Building && go.activeInHierarchy) { b.m_Awoken = true; Send(b, "Awake"); }
@@ -236,7 +225,7 @@ namespace UnityEngine.StandIn
                     foreach (var go in all)
                         foreach (var b in go.m_Components.OfType<MonoBehaviour>().ToArray())
                         {
-                            StopCoroutines(b, c => true);
+                            StopCoroutines(b);
                             if (b.m_Awoken && !b.m_Destroyed) Send(b, "OnDestroy");
                         }
                     g.m_Transform.m_Parent?.m_Children.Remove(g.m_Transform);
@@ -255,7 +244,7 @@ namespace UnityEngine.StandIn
                 case Component c:
                     if (c is MonoBehaviour mb)
                     {
-                        StopCoroutines(mb, x => true);
+                        StopCoroutines(mb);
                         if (mb.m_Awoken) Send(mb, "OnDestroy");
                         Behaviours.Remove(mb);
                     }
@@ -281,24 +270,16 @@ namespace UnityEngine.StandIn
         }
 
         // ---- Instantiate: deep copy with remapping of references inside the copied tree ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            var srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null) return original.CloneAsset();
+            var srcGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var root = CloneTree(srcGo.m_Transform, map);
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
             root.name = srcGo.name + "(Clone)";
-            if (parent != null)
-            {
-                var t = root.m_Transform;
-                Vector3 pos = t.localPosition; Quaternion rot = t.localRotation;
-                t.m_Parent = parent; parent.m_Children.Add(t);
-                if (worldStays) { t.position = pos; if (!parent.rotation.Equals(Quaternion.identity)) t.rotation = rot; }
-            }
-            if (position.HasValue) { root.m_Transform.position = position.Value; root.m_Transform.rotation = rotation; }
+            if (parent != null) { root.m_Transform.m_Parent = parent; parent.m_Children.Add(root.m_Transform); }
             Awaken(root);
             return map[original];
         }

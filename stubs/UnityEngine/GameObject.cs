@@ -14,14 +14,12 @@ namespace UnityEngine
         [NonSerialized] internal bool m_KeepOnLoad;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, null) { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             m_Transform = new RectTransform();
             Engine.Attach(this, m_Transform);
             Engine.Objects.Add(this);
-            if (components != null) foreach (var t in components) AddComponent(t);
         }
 
         public Transform transform => m_Transform;
@@ -42,22 +40,12 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)InChildren(typeof(T), includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform as Transform; t != null; t = t.m_Parent)
-                if (t.m_GameObject.activeInHierarchy && t.m_GameObject.GetComponent(typeof(T)) is Component c) return (T)(object)c;
-            return default;
-        }
 
         // Depth-first, self first; inactive objects (and their children) skipped unless includeInactive.
         IEnumerable<Component> InChildren(Type type, bool includeInactive)

@@ -23,8 +23,8 @@ namespace UnityEngine
             string key = type.FullName + ":" + path;
             if (s_Cache.TryGetValue(key, out var cached)) return cached;
             Object result = null;
-            string file = FindText(path);
-            if (file != null && type.IsAssignableFrom(typeof(TextAsset))) result = new TextAsset(File.ReadAllBytes(file), LastSegment(path));
+            string file = type.IsAssignableFrom(typeof(TextAsset)) ? FindText(path) : null;
+            if (file != null) result = new TextAsset(File.ReadAllBytes(file), LastSegment(path));
             else if (type == typeof(Object)) result = path.StartsWith("Sound", StringComparison.OrdinalIgnoreCase) ? Placeholder(typeof(AudioClip), path) : null;
             else result = Placeholder(type, path);
             if (result != null) s_Cache[key] = result;
@@ -85,17 +85,8 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, object value) { Values[key] = value; s_Dirty = true; }
-        public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) s_Dirty = true; }
-        public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
-        public static void Save() { s_Dirty = true; Flush(); }
+        public static void SetFloat(string key, float value) { Values[key] = (double)value; s_Dirty = true; }
+        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
 
         internal static void Flush()
         {

@@ -6,8 +6,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() => !string.IsNullOrEmpty(name);
     }
 
     public static class SceneManager
@@ -15,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(Engine.SceneName(sceneBuildIndex));
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestSceneAsync(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.RequestSceneAsync(Engine.SceneName(sceneBuildIndex));
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene, buildIndex = System.Array.IndexOf(Engine.BuildScenes, Engine.ActiveScene) };
+        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
     }
 }

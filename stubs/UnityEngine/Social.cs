@@ -12,19 +12,12 @@ namespace UnityEngine
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
         public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
     }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
@@ -33,11 +26,9 @@ namespace UnityEngine.SocialPlatforms
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
-        void Authenticate(ILocalUser user, Action<bool> callback);
         void ReportScore(long score, string board, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
         void ShowAchievementsUI();
-        void ShowLeaderboardUI();
     }
 
     // Unity's built-in local platform: the user authenticates at once; scores and progress are accepted.
@@ -45,18 +36,14 @@ namespace UnityEngine.SocialPlatforms
     {
         sealed class LocalUser : ILocalUser
         {
-            public string userName => "Local User";
-            public string id => "0";
             public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         }
 
         readonly LocalUser m_User = new LocalUser();
         public ILocalUser localUser => m_User;
-        public void Authenticate(ILocalUser user, Action<bool> callback) => user.Authenticate(callback);
         public void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(true);
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) => callback?.Invoke(true);
         public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
     }
 }

@@ -65,13 +65,12 @@ namespace EnhancedUI.EnhancedScroller
             float top = Mathf.Clamp01(scrollPositionFactor) * Mathf.Max(0f, total - view);
 
             float offset = 0f;
-            bool first = true;
             for (int i = 0; i < count; i++)
             {
                 float end = offset + sizes[i];
                 if (end > top && offset < top + view)
                 {
-                    if (first) { StartDataIndex = i; first = false; }
+                    if (EndDataIndex < 0) StartDataIndex = i;
                     EndDataIndex = i;
                     var cell = _delegate.GetCellView(this, i, activeCells.Count);
                     if (cell != null)

@@ -9,12 +9,11 @@ namespace SA.GoogleDoc
 {
     public enum RanageDirection { Collumn }
 
-    /// <summary>A start cell such as "A2" and the direction the keys run in.</summary>
+    /// <summary>A start cell such as "A2"; the keys run down a column (the only direction there is).</summary>
     public class CellRange
     {
         public readonly int Column;
         public readonly int Row;
-        public readonly RanageDirection Direction;
 
         public CellRange(string startCell, RanageDirection direction)
         {
@@ -23,7 +22,6 @@ namespace SA.GoogleDoc
                 col = col * 26 + (char.ToUpperInvariant(startCell[i++]) - 'A' + 1);
             Column = col - 1;
             Row = int.Parse(startCell.Substring(i)) - 1;
-            Direction = direction;
         }
     }
 

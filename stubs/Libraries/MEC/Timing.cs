@@ -117,8 +117,7 @@ namespace MovementEffects
             catch (Exception e)
             {
                 // Logged and recorded like the engine's own failures; the coroutine ends.
-                Engine.Exceptions.Add(e);
-                Debug.LogException(e);
+                Engine.Report(e);
                 more = false;
             }
             if (!more) { r.Done = true; return; }

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 /// <summary>
-/// Loaded lazily (again when Application.persistentDataPath changes or after Engine.Reset); every change is written to the file at once.
+/// Loaded lazily (again when Engine.DataPath changes or after Engine.Reset); every change is written to the file at once.
 /// </summary>
 public static class SecurityPlayerPrefs
 {
@@ -13,7 +14,7 @@ public static class SecurityPlayerPrefs
     static string loadedFrom;
     static int lastFrame;
 
-    static string FilePath { get { return Path.Combine(Application.persistentDataPath, "prefs.json"); } }
+    static string FilePath { get { return Path.Combine(Engine.DataPath, "prefs.json"); } }
 
     static Dictionary<string, string> Values
     {
@@ -59,11 +60,6 @@ public static class SecurityPlayerPrefs
     public static string GetRawValue(string key)
     {
         return GetString(key, "");
-    }
-
-    public static void DeleteKey(string key)
-    {
-        if (Values.Remove(key)) Save();
     }
 
     public static void DeleteAll()

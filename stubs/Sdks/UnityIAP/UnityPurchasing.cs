@@ -71,8 +71,8 @@ namespace UnityEngine.Purchasing {
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 		public bool availableToPurchase { get { return true; } }
-		/// <summary>False unless a test called UnityPurchasing.TestCompletePurchase for a non-consumable.</summary>
-		public bool hasReceipt { get; internal set; }
+		/// <summary>Nothing is ever paid, so no product has a receipt.</summary>
+		public bool hasReceipt { get { return false; } }
 
 		internal Product(ProductDefinition definition) {
 			this.definition = definition;
@@ -86,35 +86,19 @@ namespace UnityEngine.Purchasing {
 		public Product WithID(string id) { return all.Find(p => p.definition.id == id); }
 	}
 
+	/// <summary>Never raised: no purchase is paid.</summary>
 	public class PurchaseEventArgs {
 		public Product purchasedProduct { get; private set; }
-		internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
 	}
 
 	public static class UnityPurchasing {
-		static Store store;
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder) {
 			var s = new Store(listener, builder.products);
-			store = s;
 			Engine.RunOnMainThread(() => listener.OnInitialized(s, s));
 		}
 
-		/// <summary>
-		/// TEST-ONLY: the only way a purchase is ever paid. A test calls it to make the store report that
-		/// productId was bought: non-consumables get a receipt and the listener's ProcessPurchase runs at once.
-		/// Nothing in the game, the host or any setting calls it.
-		/// </summary>
-		public static PurchaseProcessingResult TestCompletePurchase(string productId) {
-			if (store == null) throw new InvalidOperationException("UnityPurchasing.Initialize was not called");
-			Product product = store.products.WithID(productId);
-			if (product == null) throw new ArgumentException("unknown product " + productId);
-			if (product.definition.type == ProductType.NonConsumable) product.hasReceipt = true;
-			return store.listener.ProcessPurchase(new PurchaseEventArgs(product));
-		}
-
 		class Store : IStoreController, IExtensionProvider, IAppleExtensions {
-			internal readonly IStoreListener listener;
+			readonly IStoreListener listener;
 			readonly ProductCollection collection = new ProductCollection();
 
 			public Store(IStoreListener listener, List<ProductDefinition> definitions) {
