@@ -143,6 +143,7 @@ public class CarrotFactoryPopup : BasePopup
 
 		isOnePlusOne = false;
 		scaleOnePlusOne.gameObject.SetActive(false);
+		btnMake.SetActive(true);
 	}
 
 	public void OnBtnMake()

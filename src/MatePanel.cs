@@ -82,6 +82,8 @@ public class MatePanel : MonoBehaviour
             toggleFilter.interactable = false;
             txtFilter.SetActive(true);
         }
+        // The level-up popup lists the filter toggle among level 10's unlocks.
+        LevelUpPopup.AddLevelUpData(10, new UILevelUpItem.Data { name = GoogleDocsLocalization.Instance.Get("levelup_mate_filter"), image = SpriteManager.Instance["icon_mate_filter"] });
 
         for (int i = 0; i < mates.Length; i++)
         {

@@ -136,6 +136,7 @@ public class ProfilePopup : BasePopup
                             // The flag is set only on confirm, so cancelling keeps the free change
                             // available.
                             UserData.Current.Tutorials[12] = true;
+                            UserData.Current.QuestCount[(int)Quest.eQuest.NameChange]++;
 
                             txtChangePrice.text = CHANGE_PRICE.ToString();
                         },
@@ -169,6 +170,7 @@ public class ProfilePopup : BasePopup
                         UserData.Current.Name = name;
                         SimpleChatListener.Instance.ChangeName();
                         UIProfile.Instance.UpdateName();
+                        UserData.Current.QuestCount[(int)Quest.eQuest.NameChange]++;
                     },
                     () =>
                     {

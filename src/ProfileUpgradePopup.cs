@@ -204,9 +204,6 @@ public class ProfileUpgradePopup : BasePopup
                 }
 
                 txtPrice.text = data[1].price.ToString();
-                // The farm panel's auto timer shows the Mole value at the new level, formatted as
-                // "N0".
-                FarmPanel.Instance.txtAutoTime.text = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]).value.ToString("N0");
                 MessagePopup.Show(GoogleDocsLocalization.Instance.Get("message_upgrade_complete"));
             }
             else
@@ -214,6 +211,9 @@ public class ProfileUpgradePopup : BasePopup
                 MessagePopup.Show(GoogleDocsLocalization.Instance.Get("message_reach_knife_max_level"));
                 OnBtnCancel();
             }
+            // The farm panel's auto timer shows the Mole value at the new level, the last one too, formatted as
+            // "N0".
+            FarmPanel.Instance.txtAutoTime.text = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]).value.ToString("N0");
 
             break;
         case UpgradeData.eType.Punch:

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using SoldeFen;
 
 /// <summary>
 /// Details for one rabbit. While open, it subscribes to that rabbit's baby-total value.
@@ -80,6 +81,7 @@ public class RabbitInfoPopup : BasePopup
         // Show adds a handler and Close removes it for the same mate, so calling Show twice
         // without Close registers it twice.
         UserDataManager.AddDoubleValueChangedHandler(UserData.Current.BabyTotal.GetKey(this.mate.index), OnBabyCountChanged);
+        OnBabyCountChanged(UserData.Current.BabyTotal[this.mate.index]);
     }
 
     protected override void Close()
@@ -92,5 +94,6 @@ public class RabbitInfoPopup : BasePopup
 
     void OnBabyCountChanged(double count)
     {
+        txtTotal.text = GoogleDocsLocalization.Instance.Format("total_rabbit_count", count.ToMetricPrefixString());
     }
 }

@@ -93,7 +93,8 @@ public class RabbitListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
         // Earlier notifications are cancelled first so only one 24-hour reminder is ever pending.
         AndroidNotificationManager.Instance.CancelAllLocalNotifications();
 
-        UserData.Current.RabbitPush = AndroidNotificationManager.Instance.ScheduleLocalNotification(GoogleDocsLocalization.Instance.Get("title"), GoogleDocsLocalization.Instance.Get("push_rabbit_waiting"), (int)NOTI_TIME);
+        if (AppData.PushMessage)
+            UserData.Current.RabbitPush = AndroidNotificationManager.Instance.ScheduleLocalNotification(GoogleDocsLocalization.Instance.Get("title"), GoogleDocsLocalization.Instance.Get("push_rabbit_waiting"), (int)NOTI_TIME);
     }
 
     public int GetNumberOfCells(EnhancedScroller scroller)

@@ -3,15 +3,14 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// Glue for the Tapjoy offerwall: keeps the player's Tapjoy currency balance and reports it to the
-/// listener given to Init. The offerwall itself is the Tapjoy SDK's;
-/// the balance only changes through Spend.
+/// Glue for the Tapjoy offerwall: reads the player's Tapjoy currency balance from the Tapjoy SDK, which holds it,
+/// spends it through the SDK and reports it to the listener given to Init.
 /// </summary>
 public class TapjoyHandler : SSingleton<TapjoyHandler>
 {
 	private Action<int> onBalance;
 
-	public int Balance { get; private set; }
+	public int Balance { get { return TapjoyUnity.Tapjoy.GetCurrencyBalance(); } }
 
 	/// <summary>
 	/// Registers the balance listener and reports the current balance once.
@@ -34,8 +33,7 @@ public class TapjoyHandler : SSingleton<TapjoyHandler>
 	/// </summary>
 	public void Spend(int amount, Action<int> onSpent)
 	{
-		int spent = Mathf.Min(amount, Balance);
-		Balance -= spent;
+		int spent = TapjoyUnity.Tapjoy.SpendCurrency(amount);
 		if (onSpent != null)
 			onSpent(spent);
 		if (onBalance != null)

@@ -1,14 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 /// <summary>
-/// 미니게임 고르기 한 칸: 최고 점수 (UserData.MiniGameHighScore[index]). 0 번은 RabbitPop, 그 뒤는 빌드 씬 index + 2.
+/// 미니게임 고르기 한 칸: 최고 점수 (UserData.MiniGameHighScore[index]). 0 번은 RabbitPop, 1 번은 StarshipDash 의 대전 찾기 창.
 /// </summary>
 public class UISelectGameItem : MonoBehaviour {
-	private const int FIRST_GAME_SCENE = 2;
-
 	public Text txtScore;
+	public StarshipDashPopup starshipDash;
 
 	private int index;
 
@@ -22,7 +20,7 @@ public class UISelectGameItem : MonoBehaviour {
 		if (index == 0) {
 			SelectGamePopup.Instance.OnBtnPlay();
 		} else {
-			SceneManager.LoadScene(FIRST_GAME_SCENE + index);
+			starshipDash.Show();
 		}
 	}
 }

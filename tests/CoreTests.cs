@@ -208,6 +208,9 @@ public class CoreTests : GameTest
         // The paused reminder is cancelled; the sync schedules one fresh 24 h reminder.
         Assert.DoesNotContain(SdkRecords.Notifications, n => n.StartsWith(paused + "|"));
         Assert.Single(SdkRecords.Notifications, n => n.StartsWith(UserData.Current.RabbitPush + "|") && n.EndsWith("|86400"));
+        // Notifications turned off in the settings: nothing is scheduled.
+        Run("press SettingsPopup Show", "press SettingsPopup OnBtnNotification true", "pause");
+        Assert.Empty(SdkRecords.Notifications);
     }
 
     [Fact]

@@ -115,6 +115,8 @@ public class FarmTests : GameTest
         Assert.Equal(3, UserData.Current.Juice[1]);
         Assert.All(Carrots(), n => Assert.Equal(0, n));
         Assert.Equal(5, screen.Split('\n').Count(l => l.Contains("tmJuicer/UIJuice(Clone)/imgJuice")));
+        Run("press CarrotFactoryPopup OnBtnCancel", "wait 1", "press CarrotFactoryPopup Show");
+        Assert.True(CarrotFactoryPopup.Instance.btnMake.activeSelf);
     }
 
     [Fact]
@@ -181,6 +183,9 @@ public class FarmTests : GameTest
         UserData.Current.Juice[2] = 1;
         UserData.Current.Energy = 0;
         Assert.Contains("JuicePanel/items2/txtCount \"1\"", Run("press JuicePanel Show", "screen"));
+        // Every row reads its count again each time the panel opens.
+        UserData.Current.Juice[0] = 2;
+        Assert.Contains("JuicePanel/items0/txtCount \"2\"", Run("press JuicePanel Hide", "press JuicePanel Show", "screen"));
         string screen = Run("press UIJuiceItem#2 OnBtnDrink", "screen");
         Assert.Equal(0, UserData.Current.Juice[2]);
         Assert.Equal(3, UserData.Current.Energy);
@@ -242,14 +247,15 @@ public class FarmTests : GameTest
         Assert.Contains("FarmPanel/txtAutoTime \"15\"", screen);
         Run("press MessagePopup OnBtnOK", "press ProfileUpgradePopup OnBtnCancel", "wait 1");
 
-        // The punch's last level closes the dialog and hides its button.
-        UserData.Current.UpgradeLevel[3] = 9;
-        UserData.Current.Coin = 102400;
-        screen = Run("press ProfilePopup OnBtnUpgrade 3", "press ProfileUpgradePopup OnBtnUpgrade", "wait 1", "screen");
-        Assert.Equal(10, UserData.Current.UpgradeLevel[3]);
+        // The mole's last level closes the dialog, hides its button and still sets the auto round's seconds.
+        UserData.Current.UpgradeLevel[2] = 9;
+        UserData.Current.Coin = 153600;
+        screen = Run("press ProfilePopup OnBtnUpgrade 2", "press ProfileUpgradePopup OnBtnUpgrade", "wait 1", "screen");
+        Assert.Equal(10, UserData.Current.UpgradeLevel[2]);
         Assert.Contains("\"Already at the max level.\"", screen);
+        Assert.Contains("FarmPanel/txtAutoTime \"60\"", screen);
         Assert.DoesNotContain("ProfileUpgradePopup/txtTitle", screen);
-        Assert.False(ProfilePopup.Instance.btnUpgrade[3].activeSelf);
+        Assert.False(ProfilePopup.Instance.btnUpgrade[2].activeSelf);
         Assert.True(ProfilePopup.Instance.btnUpgrade[1].activeSelf);
     }
 }

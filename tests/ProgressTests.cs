@@ -151,21 +151,22 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void FoodExpCrossingALevelRaisesItRefillsEnergyAndShowsTheLevelUp()
+    public void ALevelUpRefillsEnergyAndShowsTheLevelWithItsUnlocks()
     {
         Finished();
-        UserData.Current.Coin = 100;
         UserData.Current.Energy = 0;
         UserData.Current.Dirty = 0.5f;
-        Run("press GroceryPanel Show 0", "press UIGroceryItem#0 OnBtnClicked", "wait 0.5");
-        Run("press RabbitFace OnBtnTouch", "press RabbitFace OnBtnTouch", "press RabbitFace OnBtnTouch", "wait 1");
-        Assert.Equal(2, UserData.Current.Level);
+        UserData.Current.Exp = DataManager.Level.GetLevelData(9).totalExp;
+        Run("wait 1");
+        Assert.Equal(10, UserData.Current.Level);
         Assert.Equal(UserData.Current.EnergyMax, UserData.Current.Energy);
         Assert.Equal(1f, UserData.Current.Dirty);
         Assert.True(LevelUpPopup.Instance.Visible);
         string screen = Run("screen");
-        Assert.Contains("LevelUpPopup/imgLevel0 sprite=texLevel2", screen);
-        Assert.Contains("UIProfile/txtLevel \"Lv.2\"", screen);
+        Assert.Contains("LevelUpPopup/imgLevel0 sprite=texLevel0", screen);
+        Assert.Contains("LevelUpPopup/imgLevel1 sprite=texLevel1", screen);
+        Assert.Contains("UILevelUpItem(Clone)/txtName \"Mate filter\"", screen);
+        Assert.Contains("UIProfile/txtLevel \"Lv.10\"", screen);
     }
 
     [Fact]
@@ -218,16 +219,24 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void TheFreeChargerOpensTheOfferwallAndGivesNothingWithoutAnOffer()
+    public void TheFreeChargerPaysTheOfferwallsEarnedCurrencyInGems()
     {
         Finished();
         int gem = UserData.Current.Gem;
         Run("press StorePopup ShowGem", "press UIStoreItem#0 OnBtnBuy", "wait 0.2");
         Assert.True(FreeChargerPopup.Instance.Visible);
         Assert.Contains("FreeChargerPopup/txtCoin0 \"0 earned / claim 0\"", Run("screen"));
-        Run("press FreeChargerPopup OnBtnFreeCoin 0", "press FreeChargerPopup OnBtnGetCoin 0", "wait 0.2");
-        Assert.Equal(2, SdkRecords.Ads.Count(a => a == "offerwall Tapjoy"));
+        // Nothing earned: the claim button opens the offerwall instead.
+        Run("press FreeChargerPopup OnBtnGetCoin 0", "wait 0.2");
+        Assert.Equal(1, SdkRecords.Ads.Count(a => a == "offerwall Tapjoy"));
         Assert.Equal(gem, UserData.Current.Gem);
+
+        TapjoyUnity.Tapjoy.AwardCurrency(30);
+        Run("press FreeChargerPopup OnBtnCancel", "wait 0.5", "press StorePopup ShowGem", "press UIStoreItem#0 OnBtnBuy", "wait 0.2");
+        Assert.Contains("FreeChargerPopup/txtCoin0 \"30 earned / claim 30\"", Run("screen"));
+        Run("press FreeChargerPopup OnBtnGetCoin 0", "wait 0.2");
+        Assert.Equal(gem + 30, UserData.Current.Gem);
+        Assert.Equal(0, TapjoyHandler.Instance.Balance);
         Assert.False(FreeChargerPopup.Instance.btnCoin[0].interactable);
     }
 
@@ -247,6 +256,7 @@ public class ProgressTests : GameTest
         Assert.Equal(gem, UserData.Current.Gem);
         Assert.Contains("UIProfile/txtName \"Bunny\"", screen);
         Assert.Contains("ProfilePopup/txtChangePrice \"10\"", screen);
+        Assert.Equal(1, UserData.Current.QuestCount[(int)Quest.eQuest.NameChange]);
 
         UserData.Current.Gem = 9;
         screen = Run("wait 0.5", "press ProfilePopup OnNameChanged Hopper", "screen");
@@ -257,5 +267,6 @@ public class ProgressTests : GameTest
         Run("press MessagePopup OnBtnOK", "wait 0.5", "press ProfilePopup OnNameChanged Hopper", "press MessagePopup OnBtnOK");
         Assert.Equal("Hopper", UserData.Current.Name);
         Assert.Equal(5, UserData.Current.Gem);
+        Assert.Equal(2, UserData.Current.QuestCount[(int)Quest.eQuest.NameChange]);
     }
 }

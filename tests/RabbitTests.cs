@@ -213,12 +213,16 @@ public class RabbitTests : GameTest
     {
         FinishTutorial();
         U.Mate[2] = 1;
+        U.BabyTotal[2] = 5;
         string screen = Screen("press RabbitAlbumPopup Show");
         Assert.Contains("UIRabbitAlbumItem(Clone)/txtName \"Lulu\"", screen);
         Assert.Equal(DataManager.Mate.Count - 2, screen.Split('\n').Count(l => l.EndsWith("UIRabbitAlbumItem(Clone)/txtName \"?\"")));
         screen = Screen("press UIRabbitAlbumItem#2 OnBtnClick");
         Assert.Contains("RabbitInfoPopup/txtName \"Lulu\"", screen);
         Assert.Contains("RabbitInfoPopup/txtIncome \"7\"", screen);
+        Assert.Contains("RabbitInfoPopup/txtTotal \"Rabbits born so far: 5\"", screen);
+        U.BabyTotal[2] = 12;
+        Assert.Contains("RabbitInfoPopup/txtTotal \"Rabbits born so far: 12\"", Screen());
         Run("press RabbitInfoPopup OnBtnCancel", "press UIRabbitAlbumItem#1 OnBtnClick");
         Assert.Equal(UnityEngine.Color.black, RabbitInfoPopup.Instance.imgRabbit.color);
 

@@ -240,7 +240,7 @@ public class RocketTests : GameTest
     {
         FinishTutorial();
         // Not signed in: the first tap signs in only.
-        string screen = Run("press StarshipDashPopup Show", "press StarshipDashPopup OnBtnRandom", "screen");
+        string screen = Run("press SelectGamePopup Show", "press UISelectGameItem#1 OnBtnClicked", "press StarshipDashPopup OnBtnRandom", "screen");
         Assert.Contains("StarshipDashPopup/txtMessage \"Please wait.\"", screen);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Run("press StarshipDashPopup OnBtnRandom", "wait 0.1");

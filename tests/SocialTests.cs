@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Threading;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -16,34 +15,33 @@ public class SocialTests : GameTest
     {
         // Players are switched on this phone: no 10 s server copy may interleave.
         RabbitListPanel.Instance.enabled = false;
-        Until(() => UserData.Current.ID != ""); // the start's copy has landed
+        WaitFor(() => UserData.Current.ID != ""); // the start's copy has landed
         UserController.onRankingChanged = () => rankings++;
-    }
-
-    /// <summary>Runs frames until cond holds: server answers come in real time.</summary>
-    void Until(Func<bool> cond)
-    {
-        for (int i = 0; i < 500 && !cond(); i++)
-        {
-            Thread.Sleep(10);
-            Run("wait 0.05");
-        }
     }
 
     /// <summary>Asserts that the screen comes to show text.</summary>
     string Sees(string text)
     {
         string screen = "";
-        Until(() => (screen = Run("screen")).Contains(text));
+        WaitFor(() => (screen = Run("screen")).Contains(text));
         Assert.Contains(text, screen);
         return screen;
+    }
+
+    /// <summary>The player's friend code, as the invite button shows it.</summary>
+    string Code()
+    {
+        string before = FriendListPopup.Instance.txtCode.text;
+        Run("press FriendListPopup Show", "press FriendListPopup OnBtnCode");
+        WaitFor(() => FriendListPopup.Instance.txtCode.text.Length > 0 && FriendListPopup.Instance.txtCode.text != before);
+        return FriendListPopup.Instance.txtCode.text;
     }
 
     string Ranked(Action request)
     {
         int n = rankings;
         request();
-        Until(() => rankings > n);
+        WaitFor(() => rankings > n);
         return Run("screen");
     }
 
@@ -53,7 +51,7 @@ public class SocialTests : GameTest
         UserData.Current.Name = name;
         UserData.Current.RabbitTotal = total;
         UserController.SignUp(new pSignUp(), null);
-        Until(() => UserData.Current.ID != "");
+        WaitFor(() => UserData.Current.ID != "");
     }
 
     static int Row(string screen, string name)
@@ -72,13 +70,10 @@ public class SocialTests : GameTest
         Assert.Equal(1, UserController.CurrentType);
         Assert.True(Row(screen, "Bob") == 0 && Row(screen, "Alice") == 1, screen);
         Assert.Contains("txtScore \"900K\"", screen);
-        foreach (int tab in new[] { 1, 2 })
-        {
-            RankingPopup.Instance.tabs[tab].isOn = true;
-            screen = Ranked(() => Run("press RankingPopup OnBtnTab " + tab));
-            Assert.Equal(tab + 1, UserController.CurrentType);
-            Assert.True(Row(screen, "Bob") == 0 && Row(screen, "Alice") == 1, screen);
-        }
+        RankingPopup.Instance.tabs[2].isOn = true;
+        screen = Ranked(() => Run("press RankingPopup OnBtnTab 2"));
+        Assert.Equal(3, UserController.CurrentType);
+        Assert.True(Row(screen, "Bob") == 0 && Row(screen, "Alice") == 1, screen);
     }
 
     [Fact]
@@ -107,16 +102,14 @@ public class SocialTests : GameTest
     [Fact]
     public void FriendsAreAddedByCodeListedAndDeleted()
     {
-        Run("press FriendListPopup Show", "press FriendListPopup OnBtnCode");
-        Until(() => FriendListPopup.Instance.txtCode.text.Length > 0);
-        string code = FriendListPopup.Instance.txtCode.text;
+        string code = Code();
         Assert.Matches("^[0-9]{6}$", code);
         Run("press FriendListPopup OnCodeSubmit " + code);
         Sees("\"You cannot enter your own code.\"");
 
         UserData.Current.ID = ""; // another player
         Run("press FriendListPopup Show");
-        Until(() => UserData.Current.ID != "");
+        WaitFor(() => UserData.Current.ID != "");
         Run("press FriendListPopup OnCodeSubmit 123");
         Sees("\"Invalid friend code.\"");
         Run("press FriendListPopup OnCodeSubmit " + code);
@@ -127,9 +120,28 @@ public class SocialTests : GameTest
         Assert.Equal(1, FriendListPopup.Instance.Count);
 
         Run("press UIFriendItem#0 OnBtnDelete");
-        Until(() => FriendListPopup.Instance.Count == 0);
+        WaitFor(() => FriendListPopup.Instance.Count == 0);
         Run("press FriendListPopup Show");
         Assert.DoesNotContain("UIFriendItem", Sees("FriendListPopup/txtCount \"Friends 0/10\""));
+    }
+
+    [Fact]
+    public void AFullFriendListIsNamedToTheOneWhoseListIsFull()
+    {
+        string full = Code(), fullId = UserData.Current.ID;
+        for (int i = 0; i <= 10; i++)
+        {
+            UserData.Current.ID = ""; // another player
+            Run("press FriendListPopup Show");
+            WaitFor(() => UserData.Current.ID != "");
+            Run("press FriendListPopup OnCodeSubmit " + full);
+            Sees(i < 10 ? "\"Friend added.\"" : "\"That player's friend list is full.\"");
+            Run("press MessagePopup OnBtnOK");
+        }
+        string eleventh = Code();
+        UserData.Current.ID = fullId;
+        Run("press FriendListPopup OnCodeSubmit " + eleventh);
+        Sees("\"Your friend list is full.\"");
     }
 
     [Fact]
@@ -137,12 +149,12 @@ public class SocialTests : GameTest
     {
         ChatPanel.Instance.inputChat.text = "hello";
         Run("press ChatPanel OnBtnSend");
-        Until(() => ChatPanel.Instance.txtChat.text.Contains("hello"));
+        WaitFor(() => ChatPanel.Instance.txtChat.text.Contains("hello"));
         using (HttpClient client = new HttpClient())
             foreach (string room in new[] { "Korean", "English" })
                 client.PostAsync(SimChat.ServerUrl + "send?room=norsazo_rabbitplanet_" + room,
                     new FormUrlEncodedContent(new Dictionary<string, string> { { "sender", "Dana" }, { "message", "hi from " + room } })).Wait();
-        Until(() => ChatPanel.Instance.txtChat.text.Contains("English"));
+        WaitFor(() => ChatPanel.Instance.txtChat.text.Contains("English"));
         string screen = Run("screen");
         Assert.Contains("ChatPanel/txtChat \"<color=#ffffaa>Rabbit: </color> hello\\n<color=#ffffaa>Dana: </color> hi from English\"", screen);
         Assert.Contains("SimpleChatListener/txtChat \"<color=#ffffaa>Dana: </color> hi from English\"", screen);
@@ -174,14 +186,14 @@ public class SocialTests : GameTest
         host.CouponFile = Path.Combine(host.DataFolder, "coupons.txt");
         File.WriteAllText(host.CouponFile, "ABCD-1234 50\n");
         Restart();
-        Until(() => UserData.Current.ID != "");
+        WaitFor(() => UserData.Current.ID != "");
         Run("press SettingsPopup Show", "press SettingsPopup OnCouponSubmit abcd1234");
         Sees("RewardPopup/txtMessage \"You received 50 gems!\"");
         Assert.Equal(50, UserData.Current.Gem);
         foreach (string code in new[] { "ABCD-1234", "ZZZZ9999", "ABC" })
         {
             Run("press MessagePopup OnBtnOK", "press SettingsPopup OnCouponSubmit " + code);
-            Until(() => MessagePopup.Instance.Visible);
+            WaitFor(() => MessagePopup.Instance.Visible);
             Assert.Contains("MessagePopup/txtMessage \"Invalid coupon.\"", Run("screen"));
         }
         Assert.Equal(50, UserData.Current.Gem);

@@ -87,7 +87,7 @@ namespace UnityEngine.StandIn
             try { SceneBuilder?.Invoke(name); }
             catch (Exception e) { Report(e); }
             finally { Building = false; }
-            foreach (var root in RootObjects) Awaken(root);
+            foreach (var root in RootObjects) Awaken(root, false);
         }
 
         internal static void RequestScene(string name) => s_PendingScene = name;
@@ -150,12 +150,17 @@ namespace UnityEngine.StandIn
             try { a(); } catch (Exception e) { Report(e); }
         }
 
-        // Runs Awake on every not yet awoken behaviour of the active part of the subtree (not while a scene is being built).
-        internal static void Awaken(GameObject root)
+        // Runs Awake on every not yet awoken behaviour of the active part of the subtree (not while a scene is being built),
+        // then OnEnable on each enabled one: on all of them when the subtree has just become active, else on the new ones.
+        internal static void Awaken(GameObject root, bool activated = true)
         {
             if (Building || root.m_Destroyed || !root.activeInHierarchy) return;
             foreach (var b in root.GetComponentsInChildren<MonoBehaviour>())
-                if (!b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy) { b.m_Awoken = true; Send(b, "Awake"); }
+            {
+                if (b.m_Destroyed || !b.gameObject.activeInHierarchy || (b.m_Awoken && !activated)) continue;
+                if (!b.m_Awoken) { b.m_Awoken = true; Send(b, "Awake"); }
+                if (b.enabled) Send(b, "OnEnable");
+            }
         }
 
         internal static void ActivationChanged(GameObject go, bool wasActive)
@@ -180,7 +185,7 @@ namespace UnityEngine.StandIn
                 if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
             var c = (Component)New(type);
             Attach(go, c);
-            if (c is MonoBehaviour b && !Building && go.activeInHierarchy) { b.m_Awoken = true; Send(b, "Awake"); }
+            if (c is MonoBehaviour b && !Building && go.activeInHierarchy) { b.m_Awoken = true; Send(b, "Awake"); Send(b, "OnEnable"); }
             return c;
         }
 
