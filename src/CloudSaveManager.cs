@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Saves every non-empty saved key to a Google Play snapshot, along with a screenshot.
+/// Saves every non-empty AppData key to a Google Play snapshot, along with a screenshot.
 /// </summary>
 public class CloudSaveManager : MonoBehaviour
 {
@@ -45,7 +45,7 @@ public class CloudSaveManager : MonoBehaviour
             yield return new WaitForEndOfFrame();
 
         var dict = new Dictionary<string, string>();
-        foreach (var key in SecurityPlayerPrefs.Keys.ToArray())
+        foreach (var key in AppData.Keys.ToArray())
         {
             var value = SecurityPlayerPrefs.GetRawValue(key);
             // Empty values are left out, so on restore those keys are missing from the data.

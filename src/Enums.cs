@@ -3,24 +3,7 @@
 /// </summary>
 public enum eTutorial
 {
-	Wolf = 0,
-	Turtle,
-	Space,
-	Rainbow,
-	Interior,
-	Mars,
-	Visting,
-	Cloth,
-	Mission,
-	VisitHand,
-	UseItem,
-	Gem999,
-	ChangeNickname,
-	Patch170804,
-	SellRabbit,
-	RabbitEvolve,
-	RocketEvolve,
-	Ranking,
+	Visting = 6,
 }
 
 /// <summary>
@@ -28,9 +11,7 @@ public enum eTutorial
 /// </summary>
 public enum eState
 {
-	locked = 0,
-	amplification,
-	evolved,
+	amplification = 1,
 }
 
 /// <summary>
@@ -38,14 +19,7 @@ public enum eState
 /// </summary>
 public enum eRocket
 {
-	Rocket0 = 0,
-	Rocket1,
-	Rocket2,
-	Rocket3,
-	Rocket4,
-	Rocket5,
-	Rocket6,
-	Max,
+	Max = 7,
 }
 
 /// <summary>
@@ -63,13 +37,7 @@ public enum eInteriorPopup
 /// </summary>
 public enum eAccessory
 {
-	Glasses = 0,
-	Hat = 1,
-	Neck = 2,
-	Rabbit = 3,
 	Sky = 10,
-	Hill = 11,
-	Flower = 20,
 }
 
 /// <summary>

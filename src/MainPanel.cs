@@ -130,6 +130,18 @@ public class MainPanel : MonoBehaviour
         barDirty.value = UserData.Current.Dirty;
         txtDirty.text = UserData.Current.Dirty.ToString("0%");
 
+        // The rainbow shows when its wait runs out, with the hint hand until the first one is tapped.
+        if (!Rainbow)
+        {
+            timeRainbow -= delta;
+            if (timeRainbow <= 0)
+            {
+                Rainbow = true;
+                UISky.Current.imgRainbow.gameObject.SetActive(true);
+                UISky.Current.imgHand.SetActive(!UserData.Current.Tutorials[3]);
+            }
+        }
+
         if (!TutorialPopup.Instance.IsTutorial && !TutorialPopup.Instance.QuestTutorial)
         {
             // Talk checks run every 0.5 s; the timer adds 0.5 instead of resetting, so frame

@@ -1,6 +1,6 @@
 /// <summary>
-/// UserData.QuestCount keys. Daily counters are QuestData index + 1001 (reset by QuestPopup every day),
-/// lifetime counters are QuestData seq + 2000.
+/// UserData.QuestCount keys. Daily counters are QuestData index + 1001 (reset by QuestPopup every day; 1006 and 1007
+/// are UserData.eQuest.WATCH_AD and CONTENT_SHARE), lifetime counters are QuestData seq + 2000.
 /// </summary>
 public class Quest
 {
@@ -13,8 +13,6 @@ public class Quest
 		RabbitLevelUp = 1003,
 		Gacha = 1004,
 		RabbitTouch = 1005,
-		Daily6 = 1006,
-		Daily7 = 1007,
 		PlayTime = 1008,
 		Gem = 1009,
 

@@ -135,11 +135,18 @@ public class RocketListPanel : MonoBehaviour {
     /// A rocket in flight keeps its own times and payout when its slot moves.
     /// </summary>
     void SwapFlight(int a, int b) {
-        UserData user = UserData.Current;
-        long time = user.RocketLaunchedTime[a]; user.RocketLaunchedTime[a] = user.RocketLaunchedTime[b]; user.RocketLaunchedTime[b] = time;
-        time = user.RocketArriveTime[a]; user.RocketArriveTime[a] = user.RocketArriveTime[b]; user.RocketArriveTime[b] = time;
-        double value = user.RocketLaunchedRabbits[a]; user.RocketLaunchedRabbits[a] = user.RocketLaunchedRabbits[b]; user.RocketLaunchedRabbits[b] = value;
-        value = user.RocketLaunchedReward[a]; user.RocketLaunchedReward[a] = user.RocketLaunchedReward[b]; user.RocketLaunchedReward[b] = value;
+        long launched = UserData.Current.RocketLaunchedTime[a];
+        UserData.Current.RocketLaunchedTime[a] = UserData.Current.RocketLaunchedTime[b];
+        UserData.Current.RocketLaunchedTime[b] = launched;
+        long arrive = UserData.Current.RocketArriveTime[a];
+        UserData.Current.RocketArriveTime[a] = UserData.Current.RocketArriveTime[b];
+        UserData.Current.RocketArriveTime[b] = arrive;
+        double rabbits = UserData.Current.RocketLaunchedRabbits[a];
+        UserData.Current.RocketLaunchedRabbits[a] = UserData.Current.RocketLaunchedRabbits[b];
+        UserData.Current.RocketLaunchedRabbits[b] = rabbits;
+        double reward = UserData.Current.RocketLaunchedReward[a];
+        UserData.Current.RocketLaunchedReward[a] = UserData.Current.RocketLaunchedReward[b];
+        UserData.Current.RocketLaunchedReward[b] = reward;
     }
 
     /// <summary>

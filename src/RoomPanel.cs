@@ -156,7 +156,7 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
     /// Coins are rabbits times income times booster, floored. Example: 3 rabbits, income 10,
     /// booster 1.5 gives 45.
     /// </summary>
-    private int SellRabbits(int room, int rabbits) {
+    public int SellRabbits(int room, int rabbits) {
         int income = DataManager.Mate.GetData(UserData.Current.CaveMate[room]).income;
 
         int coin = Mathf.FloorToInt(rabbits * income * Booster(room));
@@ -210,7 +210,7 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
     }
 
     // business functions
-    private float Booster(int room) {
+    public float Booster(int room) {
         float booster = 1f;
         for (int i = 0; i < DataManager.Interior.Count; i++) {
             if (UserData.Current.HaveInterior[room][i]) {

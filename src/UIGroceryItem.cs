@@ -49,9 +49,7 @@ public class UIGroceryItem : MonoBehaviour {
 					MessagePopup.Show(GoogleDocsLocalization.Instance.Get("not_enough_carrot"));
 					return;
 				}
-				UserData.Current.Juice[data.index]--;
-				UserData.Current.Energy = Mathf.Min(UserData.Current.EnergyMax, UserData.Current.Energy + (int)data.value);
-				FieldPanel.Instance.EmitParticleJuice();
+				UIJuiceItem.Drink(data);
 				break;
 		}
 		Refresh();

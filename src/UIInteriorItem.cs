@@ -25,7 +25,7 @@ public class UIInteriorItem : MonoBehaviour {
 		bool owned = UserData.Current.HaveInterior[room][data.index];
 		imgOwned.SetActive(owned);
 		txtPrice.gameObject.SetActive(!owned);
-		RoomInteriorPanel.Instance.txtBooster.text = UIRoomItem.Booster(room).ToString("P0");
+		RoomInteriorPanel.Instance.txtBooster.text = RoomPanel.Instance.Booster(room).ToString("P0");
 	}
 
 	public void OnBtnBuy() {

@@ -34,16 +34,25 @@ public class UIJuiceItem : MonoBehaviour {
 	}
 
 	public void OnBtnDrink() {
-		if (UserData.Current.Juice[index] <= 0 || UserData.Current.Energy >= UserData.Current.EnergyMax) {
+		if (!Drink(data)) {
 			return;
 		}
 
-		UserData.Current.Juice[index]--;
-		UserData.Current.Energy = Mathf.Min(UserData.Current.EnergyMax, UserData.Current.Energy + (int)data.value);
-		FieldPanel.Instance.EmitParticleJuice();
 		SoundManager.Instance.Play("button");
 
 		Refresh(UserData.Current.Energy);
+	}
+
+	/// <summary> 한 병 마셔 에너지를 채운다 (식료품의 주스 칸도 이것으로 마신다). 병이 없거나 에너지가 가득하면 false. </summary>
+	public static bool Drink(GroceryData.Data data) {
+		if (UserData.Current.Juice[data.index] <= 0 || UserData.Current.Energy >= UserData.Current.EnergyMax) {
+			return false;
+		}
+
+		UserData.Current.Juice[data.index]--;
+		UserData.Current.Energy = Mathf.Min(UserData.Current.EnergyMax, UserData.Current.Energy + (int)data.value);
+		FieldPanel.Instance.EmitParticleJuice();
+		return true;
 	}
 
 	private void Refresh(int energy) {

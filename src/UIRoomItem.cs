@@ -113,34 +113,16 @@ public class UIRoomItem : EnhancedScrollerCellView {
 		});
 	}
 
-	/// <summary> 방의 아기 판매 배율: 1 + 그 방에 가진 인테리어 value 합 </summary>
-	public static float Booster(int room) {
-		float booster = 1.0f;
-		for (int i = 0; i < DataManager.Interior.Count; i++) {
-			if (UserData.Current.HaveInterior[room][i]) {
-				booster += DataManager.Interior.GetData(i).value;
-			}
-		}
-		return booster;
-	}
-
 	/// <summary>
-	/// 아기를 모두 판다: 아기 수 x 짝 토끼 income x (1 + 가진 인테리어 value 합), 내림.
+	/// 아기를 모두 판다 (RoomPanel.SellRabbits): 아기 수 x 짝 토끼 income x (1 + 가진 인테리어 value 합), 내림.
 	/// </summary>
 	public void OnBtnSell() {
-		int mate = UserData.Current.CaveMate[Index];
 		int rabbits = UserData.Current.CaveBabies[Index];
-		if (mate == -1 || rabbits <= 0) {
+		if (UserData.Current.CaveMate[Index] == -1 || rabbits <= 0) {
 			return;
 		}
 
-		int coin = Mathf.FloorToInt(rabbits * DataManager.Mate.GetData(mate).income * Booster(Index));
-
-		UserData.Current.TotalSellCount += rabbits;
-		UserData.Current.Coin += coin;
-		UserData.Current.TotalBabyCoin += coin;
-		RoomPanel.Instance.BabyCount -= rabbits;
-		UserData.Current.CaveBabies[Index] -= rabbits;
+		int coin = RoomPanel.Instance.SellRabbits(Index, rabbits);
 
 		SoundManager.Instance.Play("sell_rabbit");
 		UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Format("message_reward_coin", coin));

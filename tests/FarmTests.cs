@@ -194,7 +194,7 @@ public class FarmTests : GameTest
         Assert.Equal(3, UserData.Current.Energy);
         UserData.Current.Juice[2] = 1;
         UserData.Current.Energy = UserData.Current.EnergyMax;
-        Run("press UIJuiceItem#2 OnBtnDrink");
+        Run("press UIJuiceItem#2 OnBtnDrink", "press GroceryPanel Show 2", "press UIGroceryItem#2 OnBtnClicked");
         Assert.Equal(1, UserData.Current.Juice[2]);
     }
 

@@ -9,7 +9,7 @@ public class RabbitTests : GameTest
     static GoogleDocsLocalization L { get { return GoogleDocsLocalization.Instance; } }
     static string T(string key) { return L.Get(key); }
 
-    // A player past the tutorial (an unfinished one is wiped at each start), after the start's time sync.
+    // Runs the commands, then shows the screen.
     string Screen(params string[] commands) { return Run(commands.Concat(new[] { "screen" }).ToArray()); }
 
     int[] Mates() { return Enumerable.Range(0, DataManager.Mate.Count).Select(i => U.Mate[i]).ToArray(); }
@@ -276,9 +276,17 @@ public class RabbitTests : GameTest
         Assert.Contains(T("popup_message_wolf_lose"), Screen("press UIWolf Show", "wait 100"));
         Assert.Equal(0, U.Gem);
 
-        Assert.Contains(T("message_rainbow_tutorial"), Screen("press MessagePopup OnBtnOK", "press MainPanel OnBtnRainbow"));
+        // The rainbow comes 100 to 200 s after the start, with the hint hand the first time.
+        Run("press MessagePopup OnBtnOK", "wait 100");
+        Assert.True(UISky.Current.imgRainbow.gameObject.activeSelf);
+        Assert.True(UISky.Current.imgHand.activeSelf);
+        Assert.Contains(T("message_rainbow_tutorial"), Screen("press UISky OnBtnRainbow"));
         Assert.True(U.Tutorials[3]);
-        Run("press MessagePopup OnBtnOK", "wait 0.5", "press MainPanel OnBtnRainbow");
+        Assert.False(UISky.Current.imgRainbow.gameObject.activeSelf);
+        Run("press MessagePopup OnBtnOK", "wait 200");
+        Assert.True(UISky.Current.imgRainbow.gameObject.activeSelf);
+        Assert.False(UISky.Current.imgHand.activeSelf);
+        Run("press UISky OnBtnRainbow");
         Assert.False(MessagePopup.Instance.Visible);
     }
 }

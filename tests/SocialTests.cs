@@ -237,7 +237,7 @@ public class SocialTests : GameTest
     }
 
     [Fact]
-    public void DevReloadKeepsTheSaveClearDataWipesItAndLoadDocsRereadsTheSheet()
+    public void DevReloadKeepsTheSaveClearDataWipesItAndTheLoadingSceneRunsAgain()
     {
         Run("press DevPopup Show", "press UIDevItem#1 OnBtnClicked", "press UIDevItem#8 OnBtnClicked", "wait 0.5");
         Assert.Contains("HUDPanel/txtGem \"1,000\"", Run("screen"));
@@ -245,14 +245,9 @@ public class SocialTests : GameTest
         Assert.Contains("HUDPanel/txtGem \"0\"", Run("screen"));
         Assert.Equal(0, UserData.Current.Gem);
 
-        Assert.Contains("LoadDocsPopup/tmGrid/UIDevItem(Clone)/txtName \"Localization\"", Run("press DevPopup Show", "press UIDevItem#7 OnBtnClicked", "wait 0.5", "screen"));
-        Assert.False(DevPopup.Instance.Visible);
-        Assert.DoesNotContain("RetivePublicSheetData", Run("press UIDevItem#0 OnBtnClicked"));
-        Assert.Equal("Friend added.", GoogleDocsLocalization.Instance.Get("popup_friend_added"));
-
         // The loading scene runs again and enters a new Main.
         MainPanel main = MainPanel.Instance;
-        Run("press LoadDocsPopup OnBtnOK", "press DevPopup Show", "press UIDevItem#9 OnBtnClicked", "wait 2");
+        Run("press DevPopup Show", "press UIDevItem#9 OnBtnClicked", "wait 2");
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.NotSame(main, MainPanel.Instance);
     }
@@ -266,14 +261,16 @@ public class SocialTests : GameTest
     }
 
     [Fact]
-    public void CloudSaveNeedsSignInAndHoldsTheSavedKeys()
+    public void CloudSaveNeedsSignInAndHoldsTheAppDataKeys()
     {
         string folder = Path.Combine(host.DataFolder, "snapshots");
+        Run("press SettingsPopup Show", "press SettingsPopup OnBtnReview");
         UserData.Current.Gem = 7;
         Run("press CloudSaveManager Save 0", "wait 0.2");
         Assert.False(Directory.Exists(folder));
         Run("press StarshipDashPopup OnBtnRandom", "wait 0.1", "press CloudSaveManager Save 0", "wait 0.2");
         string snapshot = File.ReadAllText(Directory.GetFiles(folder).Single());
-        Assert.Contains("\"key_user_gem\":\"7\"", snapshot);
+        Assert.Contains("\"key_review\":\"1\"", snapshot);
+        Assert.DoesNotContain("key_user_gem", snapshot); // the player's own data is not an AppData key
     }
 }

@@ -18,16 +18,16 @@ public sealed class LocalServers {
 	readonly List<HttpListener> listeners = new List<HttpListener>();
 
 	/// <summary>
-	/// Port 0 picks a free port. dataFolder: where the game server keeps its players (game-server.json);
+	/// Each listens on a free port. dataFolder: where the game server keeps its players (game-server.json);
 	/// null keeps them in memory only. couponFile: "CODE GEMS" per line (default: coupons.txt beside this assembly).
 	/// </summary>
-	public static LocalServers Start(int gamePort = 0, int timePort = 0, int chatPort = 0, string dataFolder = null, string couponFile = null) {
+	public static LocalServers Start(string dataFolder = null, string couponFile = null) {
 		var s = new LocalServers();
 		var game = new GameServer(dataFolder, couponFile ?? Path.Combine(AppContext.BaseDirectory, "coupons.txt"));
 		var chat = new ChatServer();
-		s.GameUrl = s.Listen(gamePort, game.Handle);
-		s.TimeUrl = s.Listen(timePort, r => DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
-		s.ChatUrl = s.Listen(chatPort, chat.Handle);
+		s.GameUrl = s.Listen(game.Handle);
+		s.TimeUrl = s.Listen(r => DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+		s.ChatUrl = s.Listen(chat.Handle);
 		return s;
 	}
 
@@ -38,13 +38,11 @@ public sealed class LocalServers {
 		listeners.Clear();
 	}
 
-	string Listen(int port, Func<ServerRequest, string> handle) {
-		if (port == 0) {
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+	string Listen(Func<ServerRequest, string> handle) {
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
 		string url = "http://127.0.0.1:" + port + "/";
 		var l = new HttpListener();
 		l.Prefixes.Add(url);

@@ -34,9 +34,6 @@ public static class SecurityPlayerPrefs
         }
     }
 
-    /// <summary>Every stored key (a copy, safe to delete from while iterating).</summary>
-    public static List<string> Keys { get { return new List<string>(Values.Keys); } }
-
     public static bool HasKey(string key)
     {
         return Values.ContainsKey(key);

@@ -16,8 +16,6 @@ namespace GooglePlayGames {
 
 	public class PlayGamesPlatform : ISocialPlatform {
 		sealed class LocalUser : ILocalUser {
-			public string userName { get { return GooglePlayRTM.PlayerName; } }
-			public string id { get { return "local"; } }
 			public bool authenticated { get; private set; }
 			public void Authenticate(Action<bool> callback) {
 				authenticated = true;
@@ -39,8 +37,6 @@ namespace GooglePlayGames {
 
 		public ILocalUser localUser { get { return user; } }
 
-		public void Authenticate(ILocalUser user, Action<bool> callback) { user.Authenticate(callback); }
-
 		public void ReportScore(long score, string board, Action<bool> callback) {
 			SdkRecords.GameServices.Add("score " + board + " " + score);
 			if (callback != null) callback(true);
@@ -52,7 +48,6 @@ namespace GooglePlayGames {
 		}
 
 		public void ShowAchievementsUI() { SdkRecords.GameServices.Add("achievements screen"); }
-		public void ShowLeaderboardUI() { SdkRecords.GameServices.Add("leaderboard screen"); }
 		public void ShowLeaderboardUI(string leaderboardId) { SdkRecords.GameServices.Add("leaderboard screen " + leaderboardId); }
 	}
 }
