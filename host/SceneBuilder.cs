@@ -15,8 +15,7 @@ public static class SceneBuilder
 
     // Types that make themselves on first use (lazy singletons), or that no scene holds.
     static readonly HashSet<string> SelfMade = new HashSet<string> {
-        "IgaworksManager", "CaulyPlugin", "PurpleFriendsPlugin", "DontDestroyOnLoad", "IntroPanel", "LoadingPanel",
-        "GoogleDocsLocalization", "ParticleCamera",
+        "IgaworksManager", "CaulyPlugin", "PurpleFriendsPlugin", "IntroPanel", "LoadingPanel", "GoogleDocsLocalization",
     };
 
     // Scene objects without a static Instance that the Main scene still holds.
@@ -87,7 +86,7 @@ public static class SceneBuilder
         { "FarmResultPopup.pool", "UIFarmResultItem" }, { "FriendListPopup.pool", "UIFriendItem" },
         { "GroceryPanel.pool", "UIGroceryItem" }, { "LevelUpPopup.pool", "UILevelUpItem" },
         { "MatePanel.poolBirth", "WARabbitBirth" }, { "MatePanel.poolHeart", "UITouchHeart" },
-        { "MatePanel.poolMate", "WARabbitMate" }, { "MatePopup.prefabs", "Text" }, { "CouplingPopup.prefabs", "Text" },
+        { "MatePanel.poolMate", "WARabbitMate" }, { "MatePopup.prefabs", "Text" },
         { "RabbitAlbumPopup.pool", "UIRabbitAlbumItem" }, { "RabbitAlbumPopup.poolCollection", "UIRabbitCollectionItem" },
         { "RabbitPopup.pool", "UIRabbitItem" }, { "RabbitShopPopup.pool", "UIRabbitMixItem" },
         { "RoomInteriorPanel.pool#0", "UIInteriorItem" },

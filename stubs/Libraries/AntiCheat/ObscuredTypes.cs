@@ -9,18 +9,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredFloat(float value) { this.value = value; }
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value.value; }
-        public override string ToString() { return value.ToString(); }
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 
-    public struct ObscuredLong : IFormattable
+    public struct ObscuredLong
     {
         readonly long value;
         ObscuredLong(long value) { this.value = value; }
         public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
         public static implicit operator long(ObscuredLong value) { return value.value; }
-        public override string ToString() { return value.ToString(); }
-        public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 
     public struct ObscuredBool
@@ -28,7 +25,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         readonly bool value;
         ObscuredBool(bool value) { this.value = value; }
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
-        public static implicit operator bool(ObscuredBool value) { return value.value; }
-        public override string ToString() { return value.ToString(); }
     }
 }
