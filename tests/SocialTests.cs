@@ -131,9 +131,7 @@ public class SocialTests : GameTest
         string full = Code(), fullId = UserData.Current.ID;
         for (int i = 0; i <= 10; i++)
         {
-            UserData.Current.ID = ""; // another player
-            Run("press FriendListPopup Show");
-            WaitFor(() => UserData.Current.ID != "");
+            NewPlayer("Friend" + i, 0);
             Run("press FriendListPopup OnCodeSubmit " + full);
             Sees(i < 10 ? "\"Friend added.\"" : "\"That player's friend list is full.\"");
             Run("press MessagePopup OnBtnOK");
