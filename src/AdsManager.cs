@@ -133,8 +133,8 @@ public class AdsManager : MonoBehaviour
 				break;
 		}
 
-        // Always true after the loop, so every Show counts as a watched ad.
-        if (Index >= 0 && Index < Count)
+        // Only a Show with an ad ready counts as a watched ad.
+        if (Available[Index])
         {
             lastVideoAd = TimeManager.CurrentTime;
             AppData.AdsCount++;

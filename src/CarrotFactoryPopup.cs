@@ -54,9 +54,10 @@ public class CarrotFactoryPopup : BasePopup
 	private bool isOnePlusOne;
 
 	/// <summary>
-	/// Holds the pooled juice objects by slot so Close and MakeJuice can return them to the pool.
+	/// Holds the pooled juice objects by slot, SHOW_RESULT_JUICE_MAX slots per juice type, so Close
+	/// and MakeJuice can return them to the pool.
 	/// </summary>
-	private GameObject[] objJuice = new GameObject[SHOW_RESULT_JUICE_MAX];
+	private GameObject[] objJuice;
 	/// <summary>
 	/// Snapshot of carrot counts by grade, used to drive the falling-carrot animation after the
 	/// stored counts are cleared.
@@ -91,6 +92,7 @@ public class CarrotFactoryPopup : BasePopup
 		// Sized by the juice count, which must be no larger than CARROT_GRADE.Length - 1 or the
 		// grade lookups overrun.
 		result = new int[DataManager.Grocery.Count(GroceryData.eType.Juice)];
+		objJuice = new GameObject[SHOW_RESULT_JUICE_MAX * result.Length];
 		recipes = tmRecipe.GetComponentsInChildren<UIJuicerRecipeItem>();
 
 		rtmOnePlusOne = scaleOnePlusOne.transform as RectTransform;
@@ -183,7 +185,7 @@ public class CarrotFactoryPopup : BasePopup
 
 	protected override void Close()
 	{
-		for (int i = 0; i < SHOW_RESULT_JUICE_MAX; i++)
+		for (int i = 0; i < objJuice.Length; i++)
 		{
 			if (objJuice[i] != null)
 			{
@@ -218,9 +220,9 @@ public class CarrotFactoryPopup : BasePopup
 			while (totalN > 0 && time < duration)
 			{
 				yield return new WaitForEndOfFrame();
-				int count = Mathf.RoundToInt(time * totalF);
+				int count = Mathf.RoundToInt(time / duration * totalF);
 				time += Time.deltaTime;
-				count = Mathf.RoundToInt(time * totalF) - count;
+				count = Mathf.RoundToInt(Mathf.Min(time / duration, 1f) * totalF) - count;
 				totalN -= count;
 				for (int j = 0; j < count; j++)
 				{
@@ -288,9 +290,7 @@ public class CarrotFactoryPopup : BasePopup
 				{
 					var juice = poolJuice.FastInstantiate<UIJuice>(tmJuicer);
 					juice.Show(i, j);
-					// Slots are indexed by j alone, so with several juice types a later type
-					// overwrites the slot of an earlier one.
-					objJuice[j] = juice.gameObject;
+					objJuice[i * SHOW_RESULT_JUICE_MAX + j] = juice.gameObject;
 				}
 			}
 
@@ -400,6 +400,9 @@ public class CarrotFactoryPopup : BasePopup
 
 		if (UserData.Current.Carrots[0] < SHOW_RESULT_JUICE_MAX * count * (index + 1))
 			return eError.NotEnoughCarrot;
+
+		if (UserData.Current.Coin < price)
+			return eError.NotEnoughMoney;
 		
 		return eError.None;
 	}
@@ -425,18 +428,17 @@ public class CarrotFactoryPopup : BasePopup
 				scaleOnePlusOne.enabled = false;
 				rtmOnePlusOne.gameObject.SetActive(false);
 
+				UserData.Current.Coin -= price;
 				UserData.Current.Carrots[0] -= carrots[0];
-				// Only one carrot of each grade is removed, whatever count is, while the check
-				// required count of each.
 				for (int i = CARROT_GRADE[index]; i < CARROT_GRADE[index + 1]; i++)
-					UserData.Current.Carrots[i]--;
+					UserData.Current.Carrots[i] -= count;
 
 				for (int i = 0; i < DataManager.Grocery.Count(GroceryData.eType.Juice); i++)
 					UserData.Current.Juice[i] += result[i];
 
 				btnMake.SetActive(false);
 
-				for (int i = 0; i < SHOW_RESULT_JUICE_MAX; i++)
+				for (int i = 0; i < objJuice.Length; i++)
 				{
 					if (objJuice[i] != null)
 					{

@@ -71,6 +71,7 @@ public class CloudSaveManager : MonoBehaviour
         // their own subscription.
         GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
         GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(currentSaveName, description, Screenshot, data, UserDataManager.PlayTime * 1000L);
+        Destroy(Screenshot);
     }
 
     void ActionGameSaveResult(GP_SpanshotLoadResult result)

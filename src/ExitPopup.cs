@@ -21,9 +21,9 @@ public class ExitPopup : BasePopup {
 		base.Show();
 		
 		// A value of -2 in slot 1 selects the rocket countdown text.
+		formatDesc = GoogleDocsLocalization.Instance.Get("popup_exit_rocket");
 		if (UserData.Current.RocketRabbitCount[1] == -2)
 		{
-			formatDesc = GoogleDocsLocalization.Instance.Get("popup_exit_rocket");
 			txtDesc.text = string.Format(formatDesc, TimeManager.ToString((long)UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
 		}
 		else
@@ -39,8 +39,8 @@ public class ExitPopup : BasePopup {
 		// ticks down on screen.
 		if (Visible && UserData.Current.RocketRabbitCount[1] == -2)
 		{
-			// Update reuses formatDesc set by Show; if the rocket state turns -2 after Show took
-			// the bonus branch, formatDesc is still null here.
+			// Update reuses formatDesc set by Show, also when the rocket state turns -2 after Show
+			// took the bonus branch.
 			txtDesc.text = string.Format(formatDesc, TimeManager.ToString((long)UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
 		}
 	}

@@ -339,9 +339,9 @@ public class FarmPanel : MonoBehaviour {
 	}
 
 	public void FeverStart() {
-		FarmStart();
+		if(!CheckStart())
+			return;
 		
-		// FarmStart may refuse to start a round, yet fever time is still set here.
 		timeFever = DataManager.Upgrade.GetData(UpgradeData.eType.Turtle, UserData.Current.UpgradeLevel[1]).value;
 		MainPanel.Instance.imgFilter.gameObject.SetActive(true);
 		tmStars.gameObject.SetActive(true);

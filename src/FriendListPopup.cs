@@ -95,7 +95,6 @@ public class FriendListPopup : BasePopup
         UserController.FriendList( p, (BaseProtocol res) => {
             //삭제
             int count = this.items.Count;
-            this.buttons[1].interactable = count < FRIEND_LIMIT;
             // Old rows go back to the pool before new ones are taken. Rows are reused, and each
             // refresh gets no extra copies.
             for( int f=0; f<count; ++f ) {
@@ -106,6 +105,7 @@ public class FriendListPopup : BasePopup
             //추가
             pFriendList pa = res as pFriendList;
             count = pa.Friends.Count;
+            this.buttons[1].interactable = count < FRIEND_LIMIT;
             for( int f=0; f<count; ++f ) {
                 UIFriendItem item = this.pool.FastInstantiate<UIFriendItem>(this.tmGrid);
                 item.Init( pa.Friends[f] );

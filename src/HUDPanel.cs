@@ -21,6 +21,7 @@ public class HUDPanel : MonoBehaviour {
 	public GameObject btnGem999;
 
 public GameObject handRabbit;
+	private UserDataManager.OnDoubleValueChanged onRabbitChanged;
 
 	private void Awake() {
 		Instance = this;
@@ -37,7 +38,7 @@ public GameObject handRabbit;
 		UserDataManager.AddIntValueChangedHandler("key_user_star", OnStarChanged);
 		txtStar.text = UserData.Current.Star.ToString("N0");
 
-		UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", (double value) => {
+		UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged = (double value) => {
 			txtRabbit.text = SoldeFen.Utils.ToMetricPrefixString(value);
 // The sell-rabbit tutorial fires only once, the first time the rabbit count goes past 1000 outside
 // the quest tutorial.
@@ -72,6 +73,7 @@ CheckQuest();
 		UserDataManager.RemoveDoubleValueChangedHandler("key_user_coin", OnCoinChanged);
 		UserDataManager.RemoveIntValueChangedHandler("key_user_gem", OnMoneyChanged);
 		UserDataManager.RemoveIntValueChangedHandler("key_user_star", OnStarChanged);
+		UserDataManager.RemoveDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged);
 		// These ranges must match the ones used in Start, or handlers are left registered after
 		// destroy.
 		for(int i=(int)Quest.eQuest.Login;i<=(int)Quest.eQuest.Gem;i++) {

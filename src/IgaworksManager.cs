@@ -122,6 +122,7 @@ public class IgaworksManager : MonoBehaviour
 			{
 				rewards.Remove(reward);
 				int gem=reward.gem;
+				UserData.Current.Gem += gem;
 			}
 		}
 	}

@@ -113,10 +113,10 @@ public abstract class ListPanel<TCell> : BasePanel where TCell : UIListItem
         cells.Clear();
         pooledCells.Clear();
 
-        Transform inst = grid.transform;
-
         if (grid != null)
         {
+            Transform inst = grid.transform;
+
 			for (int i = 0; i < inst.childCount; i++)
 			{
 				Destroy(grid.transform.GetChild(i).gameObject);

@@ -93,6 +93,11 @@ public class MatePanel : MonoBehaviour
         txtQuest.text = GoogleDocsLocalization.Instance.Format("rabbit_search_quest", 0);
     }
 
+    void OnDestroy()
+    {
+        UserDataManager.RemoveIntValueChangedHandler("key_user_level", OnLevelChanged);
+    }
+
     void OnLevelChanged(int value)
     {
         // A level-up fills the fever bar to its new max and starts fever right away.

@@ -26,6 +26,12 @@ public class ParticleCamera : MonoBehaviour
         GetComponent<Camera>().targetTexture = _renderTexture;
     }
 
+    void OnDestroy()
+    {
+        _renderTexture.Release();
+        Destroy(_renderTexture);
+    }
+
     System.Collections.IEnumerator RenderParticles()
     {
         while(true)

@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 행성/로켓 테이블 (Data/Planet.json). 0 은 집 행성, 1..7 은 처음 로켓 7대, 로켓은 레벨 100 에서 index + 7 로 진화한다.
+/// 별 지도 (SpacePopup) 가 여섯 행성씩 한 칸에 그리므로 행 수는 6 의 배수다.
 /// 행은 참조로 비교된다 (RocketListPanel 의 IndexOf), 그래서 테이블이 같은 객체를 계속 돌려준다.
 /// </summary>
 [System.Serializable]

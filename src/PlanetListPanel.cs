@@ -27,12 +27,19 @@ public class PlanetListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
 
         cell.gameObject.SetActive(false);
 
-        UserDataManager.AddIntValueChangedHandler("key_user_planet_count", (int value) =>
-        {
-            scroller.ReloadData(0.0f);
-        });
+        UserDataManager.AddIntValueChangedHandler("key_user_planet_count", OnPlanetCountChanged);
 
         RefreshCellViews();
+    }
+
+    void OnDestroy()
+    {
+        UserDataManager.RemoveIntValueChangedHandler("key_user_planet_count", OnPlanetCountChanged);
+    }
+
+    void OnPlanetCountChanged(int value)
+    {
+        scroller.ReloadData(0.0f);
     }
 
     public int GetNumberOfCells(EnhancedScroller scroller)

@@ -166,7 +166,7 @@ public class QuestPopup : BasePopup
             // 14 and hours 10, shown as 10:14:40. At exactly 00:00:00 it shows 00:00:00.
             int seconds = (60 - dateTime.Second) % 60;
             int minutes = (60 - dateTime.Minute - (seconds > 0 ? 1 : 0)) % 60;
-            int hours = (24 - dateTime.Hour - (minutes > 0 ? 1 : 0)) % 24;
+            int hours = (24 - dateTime.Hour - (minutes > 0 || seconds > 0 ? 1 : 0)) % 24;
 
             txtTime.text = string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
         }

@@ -41,8 +41,9 @@ public class RabbitCellView : EnhancedScrollerCellView
 
 		// Uses the previous Index before it is reassigned, so the hint hand hides when a recycled
 		// cell leaves the tutorial row.
-		if ((Index == 0 && !MatePanel.Instance.txtQuest.gameObject.activeInHierarchy)
-			|| (Index == 1 && MatePanel.Instance.txtQuest.gameObject.activeInHierarchy))
+		if (Index != index
+			&& ((Index == 0 && !MatePanel.Instance.txtQuest.gameObject.activeInHierarchy)
+			|| (Index == 1 && MatePanel.Instance.txtQuest.gameObject.activeInHierarchy)))
 		{
 			RabbitListPanel.Instance.tmHand.gameObject.SetActive(false);
 		}
@@ -123,7 +124,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 				btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(data.Price10)
 					&& data.Level + 10 < 100);
 				btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(data.PriceMax)
-					&& data.Level + 10 < 100);
+					&& data.Level < 100);
 			}
 		}
 		else if (closeTime > 0f)
@@ -273,7 +274,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 			btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(data.Price10)
 				&& data.Level + 10 < 100);
 			btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(data.PriceMax)
-				&& data.Level + 10 < 100);
+				&& data.Level < 100);
 
 			btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= 100);
 			btnMaxLevel.SetActive(data.Level >= 100);
@@ -320,6 +321,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 		MatePanel.Instance.OpenMate(data.evolveTo);
 
 		data = DataManager.Rabbit.GetData(data.evolveTo);
+		data.Level = UserData.Current.RabbitLevel[data.index];
 		imgRabbit.sprite = data.image;
 		CheckOpened();
 		btnEvolve.SetActive(false);

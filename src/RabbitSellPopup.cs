@@ -38,6 +38,7 @@ public class RabbitSellPopup : BasePopup
     /// </summary>
     private static float[] RABBIT_PERCENTAGE = { 0.2f, 0.5f, 1f };
     private readonly double[] prices = new double[3];
+    private UserDataManager.OnDoubleValueChanged onRabbitChanged;
 
     // Private Fields
     private readonly int[] cards = { 0, 1, 2, 3, 4, 5 };
@@ -58,13 +59,18 @@ public class RabbitSellPopup : BasePopup
         items = tmGrid.GetComponentsInChildren<UIRabbitSellItem>();
     }
 
+    void OnDestroy()
+    {
+        UserDataManager.RemoveDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged);
+    }
+
     protected override void Start()
     {
         base.Start();
 
         // Offers only refresh while Idle so the amount shown stays fixed once a sale has started
         // and rabbits have been deducted.
-        UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", value =>
+        UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged = value =>
         {
             if (State == eState.Idle)
             {

@@ -8,9 +8,9 @@ public static class ResourceCache {
 
     public static T Load<T>(string path) where T : UnityEngine.Object
     {
-        if (!resourceCache.ContainsKey(path))
+        if (!resourceCache.ContainsKey(path) || resourceCache[path] == null)
             resourceCache[path] = Resources.Load<T>(path);
-        if (!resourceCache.ContainsKey(path))
+        if (resourceCache[path] == null)
         {
             Debug.LogWarning(path);
             return null;
@@ -71,6 +71,14 @@ public static class ResourceCache {
     {
         WWW www = new WWW(url);
         yield return www;
+        // A failed download is neither cached nor handed on as a sprite, so a later call tries again.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            if (callback != null)
+                callback(null);
+            yield break;
+        }
         Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f);
         resourceCache[url] = sprite;
         www.Dispose();

@@ -102,7 +102,7 @@ public class RocketCellView : MonoBehaviour
 				btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePrice10)
 					&& planet.Level + 10 < 100);
 				btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePriceMax)
-					&& planet.Level + 10 < 100);
+					&& planet.Level < 100);
 			}
 		}
 		else if (closeTime > 0f)
@@ -210,7 +210,7 @@ public class RocketCellView : MonoBehaviour
 			btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePrice10)
 				&& planet.Level + 10 < 100);
 			btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePriceMax)
-				&& planet.Level + 10 < 100);
+				&& planet.Level < 100);
 
 			if (planet.Level >= 100)
 			{

@@ -101,6 +101,7 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 			MessagePopup.Show(GoogleDocsLocalization.Instance.Get("not_enough_star"));
 			return;
 		}
+		int star = planet.Star;
 
 		if (UserData.Current.RocketLevel[planet.index] >= 100)
 		{
@@ -128,9 +129,8 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 		}
 		btnStart.gameObject.SetActive(false);
 
-		// Stars are taken after planet is replaced, so an evolve charges the new form's Star
-		// value, not the one checked above.
-		UserData.Current.Star -= planet.Star;
+		// The Star value checked above is charged, also when planet now holds the evolved form.
+		UserData.Current.Star -= star;
 
 		CheckOpened();
 

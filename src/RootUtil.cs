@@ -13,7 +13,7 @@ public class RootUtil : MonoBehaviour
     {
         // Requires the Android plugin class at runtime; the constructor throws rather than
         // returning null if the class is absent.
-        AndroidJavaClass _java = new AndroidJavaClass(CLASS_NAME);
+        using AndroidJavaClass _java = new AndroidJavaClass(CLASS_NAME);
 		if (_java != null)
             return _java.CallStatic<bool>("isDeviceRooted");
         return false;

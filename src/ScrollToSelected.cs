@@ -47,8 +47,13 @@ public class ScrollToSelected : MonoBehaviour
         Vector3 normalizedPosition = m_RectTransform.localPosition - m_SelectedRectTransform.localPosition;
 
         // The scrollable range. If the content is no taller than the viewport this is 0 or less,
-        // and the division below breaks.
+        // and there is nothing to scroll.
         float areaHeight = m_ContentRectTransform.rect.height - m_RectTransform.rect.height;
+        if (areaHeight <= 0)
+        {
+            selected = null;
+            return;
+        }
         float selectedPosY = m_ContentRectTransform.rect.height - normalizedPosition.y;
         float curPosY = m_ScrollRect.normalizedPosition.y * areaHeight;
 

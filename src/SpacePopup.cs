@@ -39,13 +39,11 @@ public class SpacePopup : MonoBehaviour,IEnhancedScrollerDelegate {
 		LauncherPanel.Instance.imgHand.SetActive (false);
 		hand.gameObject.SetActive (false);
 		// Only groups currently loaded in the scroller have cell views to refresh.
-		for(int i = scroller.StartDataIndex;i < scroller.EndDataIndex;i ++){
-			stars[GetStarGroup(i)].Check(GetStarGroupIndex(i));
-		}
+		Check();
 	}
 
 	public void Check(){
-		for(int i = scroller.StartDataIndex;i < scroller.EndDataIndex;i ++){
+		for(int i = scroller.StartDataIndex;i <= scroller.EndDataIndex;i ++){
 			for(int j = 0;j < 6;j ++){
 				stars[i].Check(j);
 			}
@@ -70,11 +68,11 @@ public class SpacePopup : MonoBehaviour,IEnhancedScrollerDelegate {
 	}
 
 	/// <summary>
-	/// Cell count is the group of the last planet; with six stars per group, 12 planets give 11 / 6
-	/// = 1.
+	/// Cell count is the group of the last planet plus one; with six stars per group, 12 planets
+	/// give 11 / 6 + 1 = 2.
 	/// </summary>
 	public int GetNumberOfCells(EnhancedScroller scroller){
-		return GetStarGroup(DataManager.Planet.Count - 1);
+		return GetStarGroup(DataManager.Planet.Count - 1) + 1;
 	}
 
 	public float GetCellViewSize(EnhancedScroller scroller, int dataIndex){

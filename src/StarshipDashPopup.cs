@@ -40,7 +40,8 @@ public class StarshipDashPopup : BasePopup {
 	}
 
 	private void OnPlayerConnected(){
-		GooglePlayInvitationManager.Instance.RegisterInvitationListener();
+		if (Visible)
+			GooglePlayInvitationManager.Instance.RegisterInvitationListener();
 	}
 
 	public void OnBtnRandom(){

@@ -141,7 +141,7 @@ public class TimeManager : SSingleton<TimeManager>
 	private IEnumerator Sync()
 	{
         // 타임 서버에 연결
-		WWW www = new WWW(timeServer);
+		using WWW www = new WWW(timeServer);
 		yield return www;
 
         // 숫자로 변환되지 않으면 종료
@@ -340,9 +340,13 @@ public class TimeManager : SSingleton<TimeManager>
 
         public static long GetDaySeconds(long time, bool local)
         {
-            long dd = System.DateTime.Now.Ticks / 10000000 + time * 10000000;
-            
-            return dd ;
+            DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+
+            if (local == true)
+                DT = DT.ToLocalTime();
+
+            // Seconds since that day's midnight, e.g. 01:02:03 gives 3723.
+            return (long)DT.TimeOfDay.TotalSeconds;
         }
 
         public static int Now

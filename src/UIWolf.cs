@@ -115,7 +115,7 @@ public class UIWolf : MonoBehaviour
 		this.barTimer.value	-= Time.deltaTime;
 		this.txtTimer.text	= TimeManager.ToString(this.barTimer.value, TimeManager.TimeFormat.Cooltime);
 		
-		if(this.barTimer.value == 0.0f)
+		if(this.barTimer.value == 0.0f && this.Visible)
 		{
 			MovementEffects.Timing.RunCoroutine(this.AnimShow(false));
 			

@@ -128,7 +128,7 @@ public class UserData
     const string KEY_ROCKET_OPENED = "key_user_rocket_opened";
     public const string KEY_PLANET_COUNT = "key_user_planet_count";
     const string KEY_ROCKET_DEVELOPMENT = "key_user_rocket_development_{0:00}";
-    const string KEY_ROCKET_DEVELOPMENT_TIME = "key_user_rocket_development_{0:00}";
+    const string KEY_ROCKET_DEVELOPMENT_TIME = "key_user_rocket_development_time_{0:00}";
     const string KEY_SECOND_ROCKET_TIME = "key_user_second_rocket_time";
 
     /// <summary>
@@ -576,7 +576,7 @@ public class UserData
     public UserDataManager._Int RocketLevel = new UserDataManager._Int(KEY_ROCKET_LEVEL, 1);
     public UserDataManager._Int RocketEvolve = new UserDataManager._Int(KEY_ROCKET_EVOLVE, 0);
     public UserDataManager._Float RocketDevelopment = new UserDataManager._Float(KEY_ROCKET_DEVELOPMENT, 0);
-    public UserDataManager._Long RocketDevelopmentTime = new UserDataManager._Long(KEY_ROCKET_DEVELOPMENT, 0);
+    public UserDataManager._Long RocketDevelopmentTime = new UserDataManager._Long(KEY_ROCKET_DEVELOPMENT_TIME, 0);
     /// <summary>
     /// Defaults to 600 until a value is stored.
     /// </summary>
@@ -690,6 +690,7 @@ public class UserData
         CalculateBoosterAccessory(AccessoryData.eType.Hat, ref MaxFeverBooster);
         CalculateBoosterAccessory(AccessoryData.eType.Glasses, ref FeverBooster);
         CalculateBoosterAccessory(AccessoryData.eType.Neck, ref RabbitBooster);
+        CalculateExpBoosterAccessory(AccessoryData.eType.Rabbit);
     }
 
     /// <summary>

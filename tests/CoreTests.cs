@@ -44,13 +44,32 @@ public class CoreTests : GameTest
     }
 
     [Fact]
+    public void AfterTheGameReloadsOnlyTheNewHudFollowsTheRabbitCount()
+    {
+        FinishTutorial();
+        HUDPanel before = HUDPanel.Instance;
+        Run("press DevPopup OnBtnItem 9");
+        WaitFor(() => HUDPanel.Instance != before && HUDPanel.Instance != null);
+        Run("wait 1");
+        string old = before.txtRabbit.text;
+        UserData.Current.Rabbit = 2000;
+        Assert.Equal("2K", HUDPanel.Instance.txtRabbit.text);
+        Assert.Equal(old, before.txtRabbit.text);
+    }
+
+    [Fact]
     public void IndexedAndTypedSavedValuesSurviveARestart()
     {
         UserData.Current.RabbitLevel[0] = 7;
         UserData.Current.HaveAccessory[1][2] = true;
         UserData.Current.QuestCount[(int)Quest.eQuest.Fever] = 1;
         UserData.Current.Coin = 12345;
+        // A rocket's development progress and time are kept apart.
+        UserData.Current.RocketDevelopment[2] = 0.5f;
+        UserData.Current.RocketDevelopmentTime[2] = 600L;
         FinishTutorial();
+        Assert.Equal(0.5f, UserData.Current.RocketDevelopment[2]);
+        Assert.Equal(600L, UserData.Current.RocketDevelopmentTime[2]);
         Assert.Equal(7, UserData.Current.RabbitLevel[0]);
         Assert.True(UserData.Current.HaveAccessory[1][2]);
         Assert.False(UserData.Current.HaveAccessory[1][3]);

@@ -115,8 +115,10 @@ public class FarmTests : GameTest
         Assert.Equal(3, UserData.Current.Juice[1]);
         Assert.All(Carrots(), n => Assert.Equal(0, n));
         Assert.Equal(5, screen.Split('\n').Count(l => l.Contains("tmJuicer/UIJuice(Clone)/imgJuice")));
-        Run("press CarrotFactoryPopup OnBtnCancel", "wait 1", "press CarrotFactoryPopup Show");
+        // Closing returns the juices of both kinds to the pool.
+        screen = Run("press CarrotFactoryPopup OnBtnCancel", "wait 1", "press CarrotFactoryPopup Show", "screen");
         Assert.True(CarrotFactoryPopup.Instance.btnMake.activeSelf);
+        Assert.DoesNotContain("UIJuice(Clone)", screen);
     }
 
     [Fact]
@@ -136,7 +138,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void RecipeMakesOneJuiceOnlyWithEveryCarrotItNeeds()
+    public void RecipeMakesOneJuiceOnlyWithEveryCarrotItNeedsAndItsCoins()
     {
         Finished();
         // Juice B: 20 small carrots and one of each kind 1..3.
@@ -147,10 +149,24 @@ public class FarmTests : GameTest
         Assert.Equal(20, UserData.Current.Carrots[0]);
         Run("press MessagePopup OnBtnOK");
         UserData.Current.Carrots[3] = 1;
-        string screen = Run("press UIJuicerRecipeItem#1 OnBtnMake", "wait 3", "screen");
+        // A juice B costs 2 coins.
+        UserData.Current.Coin = 1;
+        Assert.Contains("\"Not enough coins.\"", Run("press UIJuicerRecipeItem#1 OnBtnMake", "screen"));
+        Assert.Equal(0, UserData.Current.Juice[1]);
+        UserData.Current.Coin = 5;
+        string screen = Run("press MessagePopup OnBtnOK", "press UIJuicerRecipeItem#1 OnBtnMake", "wait 3", "screen");
+        Assert.Equal(3, UserData.Current.Coin);
         Assert.Equal(1, UserData.Current.Juice[1]);
         Assert.Equal(new[] { 0, 0, 0, 0 }, Carrots().Take(4));
         Assert.Contains("UIJuicerRecipeItem1/txtCount \"1\"", screen);
+
+        // Two juices at once take two of each kind and 4 coins.
+        UserData.Current.Coin = 4;
+        UserData.Current.Carrots[0] = 40;
+        UserData.Current.Carrots[1] = UserData.Current.Carrots[2] = UserData.Current.Carrots[3] = 2;
+        Run("press CarrotFactoryPopup MakeJuice 1 2", "wait 3");
+        Assert.Equal(new[] { 0, 0, 0, 0 }, Carrots().Take(4));
+        Assert.Equal(3, UserData.Current.Juice[1]);
     }
 
     [Fact]

@@ -35,6 +35,9 @@ public class ProgressTests : GameTest
         Assert.False(TutorialPopup.Instance.gameObject.activeSelf);
         Assert.True(TutorialPopup.Instance.QuestTutorial);
         Assert.Equal(1000, UserData.Current.Coin, 0);
+        // The quest list scrolls to the hinted row only where it is taller than its view.
+        Run("press QuestPopup Show", "wait 0.5", "press QuestPopup OnBtnCancel");
+        Assert.Equal(1f, QuestPopup.Instance.scroll.GetComponent<UnityEngine.UI.ScrollRect>().normalizedPosition.y);
 
         // The quest tutorial: searching the second rabbit to the end pays 5000 coins and opens the attendance.
         for (int i = 0; i < 10; i++)
@@ -238,6 +241,10 @@ public class ProgressTests : GameTest
         Assert.Equal(gem + 30, UserData.Current.Gem);
         Assert.Equal(0, TapjoyHandler.Instance.Balance);
         Assert.False(FreeChargerPopup.Instance.btnCoin[0].interactable);
+
+        // An AdPopcorn reward that the SDK reports pending and then confirms pays its gems.
+        Run("press IgaworksManager OnRewardRequestResult 0,1,2,cv,Offer,campaign,key,5", "press IgaworksManager OnRewardCompleteResult 0,Success,0,key");
+        Assert.Equal(gem + 35, UserData.Current.Gem);
     }
 
     [Fact]

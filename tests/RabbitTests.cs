@@ -273,11 +273,15 @@ public class RabbitTests : GameTest
     {
         FinishTutorial();
         U.Gem = 0;
-        Assert.Contains(T("popup_message_wolf_lose"), Screen("press UIWolf Show", "wait 100"));
+        // The timer runs out at 99 s; the lose message comes once, not again while the wolf walks off.
+        Assert.Contains(T("popup_message_wolf_lose"), Screen("press UIWolf Show", "wait 99.2"));
+        Run("press MessagePopup OnBtnOK", "wait 0.8");
+        Assert.False(MessagePopup.Instance.Visible);
+        Assert.False(UIWolf.Instance.gameObject.activeSelf);
         Assert.Equal(0, U.Gem);
 
         // The rainbow comes 100 to 200 s after the start, with the hint hand the first time.
-        Run("press MessagePopup OnBtnOK", "wait 100");
+        Run("wait 100");
         Assert.True(UISky.Current.imgRainbow.gameObject.activeSelf);
         Assert.True(UISky.Current.imgHand.activeSelf);
         Assert.Contains(T("message_rainbow_tutorial"), Screen("press UISky OnBtnRainbow"));

@@ -201,6 +201,10 @@ public class RocketTests : GameTest
         screen = Run("wait 31", "press UIStarItem#1 OnBtnClicked", "screen");
         Assert.Contains("UIStarItem1/txtDesc \"Moon\"", screen);
         Assert.Contains("PlanetInfoPopup/txtName \"Moon\"", screen);
+
+        // The last group of six stars is on the map too, and opening the map refreshes it.
+        U.PlanetRabbit[20] = 1;
+        Assert.Contains("UIStarItem2/txtDesc \"Rainbow Star\"", Run("back", "press MenuPanel OnBtnMenu 2", "press MenuPanel OnBtnMenu 3", "screen"));
     }
 
     [Fact]

@@ -140,6 +140,10 @@ public class SocialTests : GameTest
         UserData.Current.ID = fullId;
         Run("press FriendListPopup OnCodeSubmit " + eleventh);
         Sees("\"Your friend list is full.\"");
+        // The add button follows the list that came back: off at ten friends.
+        Run("press MessagePopup OnBtnOK", "press FriendListPopup Show");
+        WaitFor(() => FriendListPopup.Instance.Count == 10);
+        Assert.False(FriendListPopup.Instance.buttons[1].interactable);
     }
 
     [Fact]

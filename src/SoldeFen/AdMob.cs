@@ -111,10 +111,11 @@ namespace SoldeFen
                     interstital.Show();
                     return true;
                 }
-                else if (!isLoading)
+                else
                 {
                     showOnLoad = true;
-                    interstital.LoadAd(AdMob.GetAdRequest());
+                    if (!isLoading)
+                        interstital.LoadAd(AdMob.GetAdRequest());
                 }
                 return false;
             }
@@ -368,13 +369,12 @@ namespace SoldeFen
             if (checkPassed) return;
 
             this.bannerShowOnLoad = true;
-            // bannerInit only becomes true after a successful load, so before that a call here
-            // builds a new BannerView again.
-            if (!this.bannerInit)
+            // The BannerView is built once; until it has loaded, bannerShowOnLoad shows it on load.
+            if (this.BannerBottom == null)
             {
                 this.InitBanner();
             }
-            else
+            else if (this.bannerInit)
             {
                 this.BannerBottom.Show();
             }

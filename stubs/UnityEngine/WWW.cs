@@ -17,6 +17,7 @@ namespace UnityEngine
 
         public override bool keepWaiting => !m_Done;
         public string text => m_Done ? Encoding.UTF8.GetString(m_Bytes) : "";
+        public string error { get; private set; }
         public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(64, 64) { name = m_Url });
 
         public WWW(string url)
@@ -26,9 +27,13 @@ namespace UnityEngine
             {
                 try
                 {
-                    using (var resp = await s_Client.GetAsync(url)) m_Bytes = await resp.Content.ReadAsByteArrayAsync();
+                    using (var resp = await s_Client.GetAsync(url))
+                    {
+                        if (!resp.IsSuccessStatusCode) error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                        m_Bytes = await resp.Content.ReadAsByteArrayAsync();
+                    }
                 }
-                catch (Exception) { } // a failed request leaves text empty
+                catch (Exception e) { error = e.Message; } // a failed request leaves text empty
                 finally { m_Done = true; }
             });
         }
