@@ -77,11 +77,11 @@ public class AppData {
     }
     
     /// <summary>
-    /// Plain concatenation: SERVER_URL already ends in a slash, so post should not start with one,
-    /// or the path gets a double slash.
+    /// Plain concatenation: SERVER_URL already ends in a slash, so path should not start with one,
+    /// or the URL gets a double slash.
     /// </summary>
-    public static string ServerURL(string post) {
-        return string.Format("{0}{1}", SERVER_URL, post);
+    public static string ServerURL(string path) {
+        return string.Format("{0}{1}", SERVER_URL, path);
     }
 
     public static string MarketURL {

@@ -184,18 +184,16 @@ public class UserData
                 // app stops part way through, the next launch redoes the whole setup.
                 if (!current.Initialized)
                 {                    
-                    // Marks item 0 of accessory group 3 as owned from the start.
-                    current.HaveAccessory[3][0] = true;
+                    // Marks item 0 of the rabbit accessory group as owned from the start.
+                    current.HaveAccessory[UserInfo.ACCESSORY_RABBIT][0] = true;
                     // Item 0 of every interior group up to MAX_LEVEL is owned from the start, so
                     // each interior slot has something to show.
                     for (int i = 0; i < MAX_LEVEL; i++) current.HaveInterior[i][0] = true;                     
-                    // TUTORIAL_USE_ITEM and TUTORIAL_GEM999 are used here as group indexes into
-                    // Accessory and HaveAccessory, not as tutorial ids. The stored keys depend on
-                    // their values (10 and 11), so changing those constants moves these entries.
-                    current.Accessory[TUTORIAL_USE_ITEM] = 0;
-                    current.Accessory[TUTORIAL_GEM999] = 0;
-                    current.HaveAccessory[TUTORIAL_USE_ITEM][0] = true;
-                    current.HaveAccessory[TUTORIAL_GEM999][0] = true;                    
+                    // The first sky and hill are owned and shown from the start.
+                    current.Accessory[UserInfo.ACCESSORY_SKY] = 0;
+                    current.Accessory[UserInfo.ACCESSORY_HILL] = 0;
+                    current.HaveAccessory[UserInfo.ACCESSORY_SKY][0] = true;
+                    current.HaveAccessory[UserInfo.ACCESSORY_HILL][0] = true;                    
                     // Sets up breeding slot 0 so a new player has one mate entry at time 0 in slot
                     // 0. Without this, the stored defaults would leave it unset (MateTime -1,
                     // MateSlot -1, CaveMate -1).
@@ -203,9 +201,8 @@ public class UserData
                     current.MateTime[0] = 0f;
                     current.MateSlot[0] = 0;
                     current.CaveMate[0] = 0;                    
-                    // The price slot also reuses the TUTORIAL_USE_ITEM value, so the starting
-                    // price index is 10.
-                    current.MatePrice[0] = TUTORIAL_USE_ITEM;
+                    // The starting price index is 10.
+                    current.MatePrice[0] = 10;
                     current.RabbitEvolve[0] = 1;
 
                     current.RocketRabbitCount[0] = 0;
@@ -384,7 +381,7 @@ public class UserData
         // Reads Level through the shared Current instance rather than this one. The result is the
         // level table's stamina plus the bonus from owned hats. For example, stamina 100 with a
         // hat bonus of 5 gives 105.
-        get { return DataManager.Level.GetLevelData(Current.Level - 1).stamina + (float)MaxFeverBooster; }
+        get { return DataManager.Level.GetLevelData(Current.Level - 1).stamina + MaxFeverBooster; }
     }
 
     public float Dirty
@@ -629,15 +626,15 @@ public class UserData
     /// The boosters are held in obscured types and never written to storage. They are rebuilt in
     /// memory by CalculateBooster and CalculateBackgroundBooster.
     /// </summary>
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredLong RestoreBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredLong)0L;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat ExpBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat HarvestBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)0f;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat GemCarrotBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredBool MiniGameBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredBool)false;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredLong RestoreBooster = 0L;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat ExpBooster = 1f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat HarvestBooster = 0f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat GemCarrotBooster = 1f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredBool MiniGameBooster = false;
 
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat MaxFeverBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)0f;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat FeverBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat RabbitBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat MaxFeverBooster = 0f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat FeverBooster = 1f;
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat RabbitBooster = 1f;
 
     public float RabbitBoosterTime
     {
@@ -673,7 +670,6 @@ public class UserData
 
     public void Update()
     {
-        var t = Time.deltaTime;
     }
 
     /// <summary>
@@ -683,10 +679,10 @@ public class UserData
     /// </summary>
     public void CalculateBooster()
     {
-        ExpBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-        MaxFeverBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)0f;
-        FeverBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-        RabbitBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
+        ExpBooster = 1f;
+        MaxFeverBooster = 0f;
+        FeverBooster = 1f;
+        RabbitBooster = 1f;
         CalculateBoosterAccessory(AccessoryData.eType.Hat, ref MaxFeverBooster);
         CalculateBoosterAccessory(AccessoryData.eType.Glasses, ref FeverBooster);
         CalculateBoosterAccessory(AccessoryData.eType.Neck, ref RabbitBooster);
@@ -725,9 +721,9 @@ public class UserData
         // Same reset-then-sum pattern as CalculateBooster. The Hill total starts from 1 and the
         // Sky total starts from 0. Ownership is read from HaveAccessory using the background
         // type's integer value as the group index.
-        HarvestBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)0f;
-        GemCarrotBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)1f;
-        RestoreBooster = (CodeStage.AntiCheat.ObscuredTypes.ObscuredLong)0L;
+        HarvestBooster = 0f;
+        GemCarrotBooster = 1f;
+        RestoreBooster = 0L;
         CalculateBackgroundBooster(BackgroundData.eType.Sky);
         CalculateBackgroundBooster(BackgroundData.eType.Hill);
     }
