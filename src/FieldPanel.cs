@@ -58,9 +58,9 @@ public class FieldPanel : MonoBehaviour {
 	private void Start() {
 		RefreshBooster();
 
-		UserDataManager.AddIntValueChangedHandler(UserData.Current.QuestCount.GetKey(1005), OnTouchChanged);
+		UserDataManager.AddIntValueChangedHandler(UserData.Current.QuestCount.GetKey((int)Quest.eQuest.RabbitTouch), OnTouchChanged);
 
-		OnTouchChanged(UserData.Current.QuestCount[1005]);
+		OnTouchChanged(UserData.Current.QuestCount[(int)Quest.eQuest.RabbitTouch]);
 	}
 
 	private void Update() {

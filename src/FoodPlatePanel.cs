@@ -47,8 +47,7 @@ public class FoodPlatePanel : MonoBehaviour {
 			return;
 		}
 
-		float dt = Time.deltaTime;
-		timeEatSound -= dt;
+		timeEatSound -= Time.deltaTime;
 		if(timeEatSound <= 0.0f) {
 			timeEatSound += INTERVAL_EAT_SOUND;
 			SoundManager.Instance.Play("eat{0:00}", 0, 3);

@@ -63,8 +63,7 @@ public class LevelUpPopup : BasePopup
     {
         base.Update();
 
-        float delta = Time.deltaTime;
-        this.timeLevelup += delta;
+        this.timeLevelup += Time.deltaTime;
         if( this.timeLevelup >= TIME_LEVEL_UP_INTERVAL ) {
             this.timeLevelup -= TIME_LEVEL_UP_INTERVAL;
         }
@@ -135,7 +134,7 @@ public class LevelUpPopup : BasePopup
         while( time < duration ) {
             yield return 0f;
             time += Time.deltaTime;
-            float t = Mathf.Sin(time/duration*3.1415927f*0.5f);
+            float t = Mathf.Sin(time/duration*Mathf.PI*0.5f);
             this.rtmLevel.localScale = Vector3.Lerp( orig, dest, t );
             pos.y = Mathf.Lerp( 700f, 450f, t );
             this.rtmLevelUp.anchoredPosition = pos;
@@ -147,7 +146,7 @@ public class LevelUpPopup : BasePopup
         while( time < duration ) {
             yield return 0f;
             time += Time.deltaTime;
-            float t = Mathf.Sin(time/duration*3.1415927f*0.5f);
+            float t = Mathf.Sin(time/duration*Mathf.PI*0.5f);
             this.rtmLevel.localScale = Vector3.Lerp( orig, dest, t );
             pos.y = Mathf.Lerp( 450f, 150f, t );
             this.rtmLevelUp.anchoredPosition = pos;

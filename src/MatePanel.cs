@@ -70,7 +70,7 @@ public class MatePanel : MonoBehaviour
         barFever.maxValue = UserData.Current.MaxFever;
         txtFever.text = string.Format("{0:N0}/{1:N0}", barFever.value, barFever.maxValue);
 
-        UserDataManager.AddIntValueChangedHandler("key_user_level", OnLevelChanged);
+        UserDataManager.AddIntValueChangedHandler(UserData.KEY_LEVEL, OnLevelChanged);
 
         if (UserData.Current.Level >= 10)
         {
@@ -95,7 +95,7 @@ public class MatePanel : MonoBehaviour
 
     void OnDestroy()
     {
-        UserDataManager.RemoveIntValueChangedHandler("key_user_level", OnLevelChanged);
+        UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_LEVEL, OnLevelChanged);
     }
 
     void OnLevelChanged(int value)
@@ -168,9 +168,8 @@ public class MatePanel : MonoBehaviour
         if (sortTime >= SORT_TIME)
         {
             Sort();
-            // Subtracting 1 rather than zeroing keeps the one-second sort rhythm; this matches
-            // SORT_TIME only while it stays 1.
-            sortTime -= 1;
+            // Subtracting SORT_TIME rather than zeroing keeps the sort rhythm.
+            sortTime -= SORT_TIME;
         }
 
         // The animal timer pauses during tutorials and while a turtle or wolf is showing, so only
@@ -326,8 +325,7 @@ public class MatePanel : MonoBehaviour
 
     public void ResetCooltimeAll()
     {
-        // Walks every mate from 0 to Length-1.
-        for (int i = mates.Length, loopTo = i - 1, j = 0; j <= loopTo; j++)
+        for (int j = 0; j < mates.Length; j++)
         {
             mates[j].SetCooltime(false);
         }
@@ -375,8 +373,8 @@ public class MatePanel : MonoBehaviour
         imgFever[1].SetActive(true);
         imgFever[2].SetActive(true);
 
-        // Every fever start, including the level-up and tutorial ones, adds to quest counter 1001.
-        UserData.Current.QuestCount[1001]++;
+        // Every fever start, including the level-up and tutorial ones, adds to the Fever quest counter.
+        UserData.Current.QuestCount[(int)Quest.eQuest.Fever]++;
     }
 
     public void TutorialFever()

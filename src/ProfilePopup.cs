@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Profile screen showing level, experience, stats, tool levels and the nickname/greeting fields. A
-/// nickname change is free while Tutorials[12] is unset and then costs CHANGE_PRICE gems.
+/// nickname change is free while the TUTORIAL_CHANGE_NICKNAME flag is unset and then costs CHANGE_PRICE gems.
 /// </summary>
 public class ProfilePopup : BasePopup
 {
@@ -42,12 +42,12 @@ public class ProfilePopup : BasePopup
 
         // Subscribed in Awake and removed in OnDestroy, so the bar and label keep tracking
         // experience while the popup is hidden.
-        UserDataManager.AddIntValueChangedHandler("key_user_exp", OnExpChanged);
+        UserDataManager.AddIntValueChangedHandler(UserData.KEY_EXP, OnExpChanged);
     }
 
     void OnDestroy()
     {
-        UserDataManager.RemoveIntValueChangedHandler("key_user_exp", OnExpChanged);
+        UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_EXP, OnExpChanged);
     }
 
     void OnExpChanged(int value)
@@ -86,9 +86,9 @@ public class ProfilePopup : BasePopup
         txtTouchBooster.text = string.Format("+ {0:N0}", UserData.Current.FeverBooster);
         txtRabbitBooster.text = string.Format("{0:P0}", UserData.Current.RabbitBooster);
 
-        // Tutorials[12] marks the free change as used, so the label must follow the same flag that
+        // The TUTORIAL_CHANGE_NICKNAME flag marks the free change as used, so the label must follow the same flag that
         // OnNameChanged checks.
-        txtChangePrice.text = UserData.Current.Tutorials[12] ? CHANGE_PRICE.ToString() : GoogleDocsLocalization.Instance.Get("free");
+        txtChangePrice.text = UserData.Current.Tutorials[UserData.TUTORIAL_CHANGE_NICKNAME] ? CHANGE_PRICE.ToString() : GoogleDocsLocalization.Instance.Get("free");
 
         Refresh();
     }
@@ -122,7 +122,7 @@ public class ProfilePopup : BasePopup
 
         if(name.Length > 0)
         {
-            if(!UserData.Current.Tutorials[12])
+            if(!UserData.Current.Tutorials[UserData.TUTORIAL_CHANGE_NICKNAME])
             {
                 MessagePopup.Show
                     (
@@ -135,7 +135,7 @@ public class ProfilePopup : BasePopup
                             UIProfile.Instance.UpdateName();
                             // The flag is set only on confirm, so cancelling keeps the free change
                             // available.
-                            UserData.Current.Tutorials[12] = true;
+                            UserData.Current.Tutorials[UserData.TUTORIAL_CHANGE_NICKNAME] = true;
                             UserData.Current.QuestCount[(int)Quest.eQuest.NameChange]++;
 
                             txtChangePrice.text = CHANGE_PRICE.ToString();

@@ -32,7 +32,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 		{
 			if (index == 0
 				&& UserData.Current.Quest[2] == 0
-				&& UserData.Current.QuestCount[1003] < 3
+				&& UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] < 3
 				|| (index == 1 && MatePanel.Instance.txtQuest.gameObject.activeInHierarchy))
 			{
 				RabbitListPanel.Instance.tmHand.gameObject.SetActive(true);
@@ -211,7 +211,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 				// Post-increment opens the slot at the old RabbitOpened, then advances the count
 				// used for the quest.
 				MatePanel.Instance.OpenMate(UserData.Current.RabbitOpened++);
-				UserData.Current.QuestCount[2001] = UserData.Current.RabbitOpened;
+				UserData.Current.QuestCount[(int)Quest.eQuest.RabbitOpened] = UserData.Current.RabbitOpened;
 				RabbitListPanel.Instance.CheckOpened();
 				CheckOpened();
 
@@ -231,9 +231,9 @@ public class RabbitCellView : EnhancedScrollerCellView
 
 				// The evolve hint starts only for slot 2 the first time, and only if creature 0 is
 				// not yet at level 100.
-				if (Index == 2 && !UserData.Current.Tutorials[15])
+				if (Index == 2 && !UserData.Current.Tutorials[UserData.TUTORIAL_RABBIT_EVOLVE])
 				{
-					UserData.Current.Tutorials[15] = true;
+					UserData.Current.Tutorials[UserData.TUTORIAL_RABBIT_EVOLVE] = true;
 					if (UserData.Current.RabbitLevel[0] < 100)
 					{
 						TutorialEvolve = true;
@@ -279,12 +279,12 @@ public class RabbitCellView : EnhancedScrollerCellView
 			btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= 100);
 			btnMaxLevel.SetActive(data.Level >= 100);
 
-			// Quest 1003 counts levels bought, so an x10 purchase counts as 10.
-			UserData.Current.QuestCount[1003] += count;
+			// The RabbitLevelUp quest counts levels bought, so an x10 purchase counts as 10.
+			UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] += count;
 
 			if (TutorialPopup.Instance.QuestTutorial
 				&& UserData.Current.Quest[2] == 0
-				&& UserData.Current.QuestCount[1003] >= 3)
+				&& UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] >= 3)
 			{
 				RabbitListPanel.Instance.tmHand.gameObject.SetActive(false);
 				MenuPanel.Instance.imgHandMission.SetActive(true);
@@ -343,8 +343,8 @@ public class RabbitCellView : EnhancedScrollerCellView
 			}
 		}
 
-		UserData.Current.QuestCount[2002] = evolveCount;
-		UserData.Current.QuestCount[2003] = seriesCount;
+		UserData.Current.QuestCount[(int)Quest.eQuest.RabbitEvolve] = evolveCount;
+		UserData.Current.QuestCount[(int)Quest.eQuest.RabbitSeries] = seriesCount;
 	}
 
 	public void OnPointDown()

@@ -61,7 +61,7 @@ public class RabbitSellPopup : BasePopup
 
     void OnDestroy()
     {
-        UserDataManager.RemoveDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged);
+        UserDataManager.RemoveDoubleValueChangedHandler(UserData.KEY_RABBIT, onRabbitChanged);
     }
 
     protected override void Start()
@@ -70,7 +70,7 @@ public class RabbitSellPopup : BasePopup
 
         // Offers only refresh while Idle so the amount shown stays fixed once a sale has started
         // and rabbits have been deducted.
-        UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged = value =>
+        UserDataManager.AddDoubleValueChangedHandler(UserData.KEY_RABBIT, onRabbitChanged = value =>
         {
             if (State == eState.Idle)
             {

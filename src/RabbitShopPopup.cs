@@ -132,12 +132,12 @@ public class RabbitShopPopup : BasePopup
         // Slots 1 and 3 both show the gem price; UpdateGachaGemPrice keeps them in sync.
         txtGachaPrice[1].text = txtGachaPrice[3].text = PRICE_GACHA_GEM.ToString();
 
-        UserDataManager.AddIntValueChangedHandler("key_user_gacha_ticket", OnTicketChanged);
+        UserDataManager.AddIntValueChangedHandler(UserData.KEY_GACHA_TICKET, OnTicketChanged);
     }
 
     private void OnDestroy()
     {
-        UserDataManager.RemoveIntValueChangedHandler("key_user_gacha_ticket", OnTicketChanged);
+        UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_GACHA_TICKET, OnTicketChanged);
     }
 
     private void OnTicketChanged(int ticket)
@@ -188,8 +188,6 @@ public class RabbitShopPopup : BasePopup
     protected override void Update()
     {
         base.Update();
-
-        float delta = Time.deltaTime;
 
         angleRod.z = 15f + Mathf.Sin(Time.time * rodSpeed) * 2f;
         rtmRod.localEulerAngles = angleRod;
@@ -338,7 +336,7 @@ public class RabbitShopPopup : BasePopup
         // until AnimResult ends, which also blocks Close.
         Timing.RunCoroutine(AnimLine());
 
-        UserData.Current.QuestCount[1004]++;
+        UserData.Current.QuestCount[(int)Quest.eQuest.Gacha]++;
     }
 
     // Animations

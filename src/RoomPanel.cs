@@ -54,7 +54,7 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
     }
 
     void Start() {
-        UserDataManager.AddIntValueChangedHandler("key_user_total_sell_count", OnTotalSellCountChanged);
+        UserDataManager.AddIntValueChangedHandler(UserData.KEY_TOTAL_SELL_COUNT, OnTotalSellCountChanged);
         TimeManager.Instance.AfterEverySync(OnTimeSync);
 
         // update total sell count
@@ -96,7 +96,7 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
     }
 
     void OnDestroy() {
-        UserDataManager.RemoveIntValueChangedHandler("key_user_total_sell_count", OnTotalSellCountChanged);
+        UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_TOTAL_SELL_COUNT, OnTotalSellCountChanged);
     }
 
     private void OnTotalSellCountChanged(int value) {

@@ -36,8 +36,6 @@ public class SelectGenderPopup : BasePopup {
 	/// Index must match toggle order in Show: 0 all, 1 male, 2 female; other values change nothing.
 	/// </summary>
 	public void OnBtnClicked(int index){
-		string old = AppData.Gender;
-
 		switch(index){
 		case 0:
 			AppData.Gender = "all";
