@@ -24,7 +24,7 @@ public class ExitPopup : BasePopup {
 		formatDesc = GoogleDocsLocalization.Instance.Get("popup_exit_rocket");
 		if (UserData.Current.RocketRabbitCount[1] == -2)
 		{
-			txtDesc.text = string.Format(formatDesc, TimeManager.ToString((long)UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
+			txtDesc.text = string.Format(formatDesc, TimeManager.ToString(UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
 		}
 		else
 		{
@@ -41,7 +41,7 @@ public class ExitPopup : BasePopup {
 		{
 			// Update reuses formatDesc set by Show, also when the rocket state turns -2 after Show
 			// took the bonus branch.
-			txtDesc.text = string.Format(formatDesc, TimeManager.ToString((long)UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
+			txtDesc.text = string.Format(formatDesc, TimeManager.ToString(UserData.Current.SecondRocketTime.Value, TimeManager.TimeFormat.MS));
 		}
 	}
 

@@ -81,8 +81,6 @@ public class NewPlanetPopup : BasePopup
         tex.ReadPixels(new Rect(0, offset, width, height-offset), 0, 0);
         tex.Apply();
 
-        var place = SharePopup.ePlace.Main;
-
-        SharePopup.Instance.Show( tex, GoogleDocsLocalization.Instance.Get("popup_share_desc_new_planet"), place );
+        SharePopup.Instance.Show( tex, GoogleDocsLocalization.Instance.Get("popup_share_desc_new_planet"), SharePopup.ePlace.Main );
     }
 }

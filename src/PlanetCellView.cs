@@ -43,10 +43,10 @@ public class PlanetCellView : EnhancedScrollerCellView
 
 	public override void RefreshCellView ()
 	{
-		if (MenuPanel.Instance.screenScroll.CurrentScreen() == 3)
+		if (MenuPanel.Instance.screenScroll.CurrentScreen() == (int)MenuPanel.eButton.Space)
 		{
 			// Conquest ratio: 500 creatures on a planet needing 1000 gives 0.5; it only updates
-			// while screen 3 is showing.
+			// while the Space screen is showing.
 			barTimer.value = (float)(UserData.Current.PlanetRabbit[planet.index] / planet.conquer);
 			txtTimer.text = string.Format("{0}/{1}",
 			                              UserData.Current.PlanetRabbit[planet.index].ToMetricPrefixString(),
@@ -54,10 +54,10 @@ public class PlanetCellView : EnhancedScrollerCellView
 			txtDesc.text = GoogleDocsLocalization.Instance.Format("planet_cell_conquer", barTimer.value);
 		}
 
-		double a = UserData.Current.PlanetRabbit[planet.index];
-		// A planet with no creatures yet stays locked and drawn as a black silhouette.
-		objLock.SetActive(a <= 0);
-		imgRabbit.color = a <= 0 ? Color.black : Color.white;
+		double rabbitCount = UserData.Current.PlanetRabbit[planet.index];
+		// A planet with no creatures yet stays locked and drawn as rabbitCount black silhouette.
+		objLock.SetActive(rabbitCount <= 0);
+		imgRabbit.color = rabbitCount <= 0 ? Color.black : Color.white;
 	}
 
 	public void OnBtnInfo()

@@ -57,8 +57,8 @@ public class PlanetInfoPopup : BasePopup
             UserData.Current.PlanetVisit[this.planet.index] = true;
             NewPlanetPopup.Instance.Show( this.planet );
 
-            if( !UserData.Current.Tutorials[5] ) {
-                UserData.Current.Tutorials[5] = true;
+            if( !UserData.Current.Tutorials[UserData.TUTORIAL_MARS] ) {
+                UserData.Current.Tutorials[UserData.TUTORIAL_MARS] = true;
             }
         }
     }

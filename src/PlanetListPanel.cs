@@ -27,14 +27,14 @@ public class PlanetListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
 
         cell.gameObject.SetActive(false);
 
-        UserDataManager.AddIntValueChangedHandler("key_user_planet_count", OnPlanetCountChanged);
+        UserDataManager.AddIntValueChangedHandler(UserData.KEY_PLANET_COUNT, OnPlanetCountChanged);
 
         RefreshCellViews();
     }
 
     void OnDestroy()
     {
-        UserDataManager.RemoveIntValueChangedHandler("key_user_planet_count", OnPlanetCountChanged);
+        UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_PLANET_COUNT, OnPlanetCountChanged);
     }
 
     void OnPlanetCountChanged(int value)
@@ -58,22 +58,22 @@ public class PlanetListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
     {
         for (int i = 1, max = data.Length; i < max; i++)
         {
-            var _data = data[i];
+            var planet = data[i];
 
-            double rabbitCount = UserData.Current.PlanetRabbit[_data.index];
+            double rabbitCount = UserData.Current.PlanetRabbit[planet.index];
             // PlanetReward makes the star payout happen once per planet, however many times this
             // is checked.
-            if (!UserData.Current.PlanetReward[_data.index] && rabbitCount >= _data.conquer)
+            if (!UserData.Current.PlanetReward[planet.index] && rabbitCount >= planet.conquer)
             {
-                UserData.Current.PlanetReward[_data.index] = true;
-                UserData.Current.Star += _data.conquerReward;
-                UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Format("message_planet_conquered", _data.name, _data.conquerReward));
+                UserData.Current.PlanetReward[planet.index] = true;
+                UserData.Current.Star += planet.conquerReward;
+                UIMessage.Instance.Show(GoogleDocsLocalization.Instance.Format("message_planet_conquered", planet.name, planet.conquerReward));
 
                 // Conquering planet 1 points the player at the rocket tab with a hand hint.
-                if (_data.index == 1)
+                if (planet.index == 1)
                 {
                     RocketListPanel.Instance.imgHandNewRocket.SetActive(true);
-                    MenuPanel.Instance.ShowHand(2);
+                    MenuPanel.Instance.ShowHand((int)MenuPanel.eButton.Rocket);
                 }
             }
         }

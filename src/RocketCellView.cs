@@ -219,11 +219,11 @@ public class RocketCellView : MonoBehaviour
 			}
 
 			// Quest 1002 counts rocket levels bought, so bulk purchases add more than one.
-			UserData.Current.QuestCount[1002] += count;
+			UserData.Current.QuestCount[(int)Quest.eQuest.RocketLevelUp] += count;
 
 			if (TutorialPopup.Instance.QuestTutorial
 				&& UserData.Current.Quest[1] == 0
-				&& UserData.Current.QuestCount[1002] >= 3)
+				&& UserData.Current.QuestCount[(int)Quest.eQuest.RocketLevelUp] >= 3)
 			{
 				RabbitListPanel.Instance.tmHand.gameObject.SetActive(true);
 				RocketListPanel.Instance.imgHandUpgrade.gameObject.SetActive(false);
@@ -284,9 +284,9 @@ public class RocketCellView : MonoBehaviour
 			UIWolf.Instance.Show();
 		}
 		// The rocket evolve hint fires only once, the first time planet 3 starts.
-		if (planet.index == 3 && !UserData.Current.Tutorials[16])
+		if (planet.index == 3 && !UserData.Current.Tutorials[UserData.TUTORIAL_ROCKET_EVOLVE])
 		{
-			UserData.Current.Tutorials[16] = true;
+			UserData.Current.Tutorials[UserData.TUTORIAL_ROCKET_EVOLVE] = true;
 			TutorialEvolve = true;
 			UIMessage.Instance.ShowLocalized("tutorial_rocket_evolve");
 		}

@@ -90,7 +90,7 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 				btnStart.gameObject.SetActive(true);
 			}
 
-			UserData.Current.QuestCount[1002]++;
+			UserData.Current.QuestCount[(int)Quest.eQuest.RocketLevelUp]++;
 		}
 	}
 

@@ -44,7 +44,7 @@ public class SpacePopup : MonoBehaviour,IEnhancedScrollerDelegate {
 
 	public void Check(){
 		for(int i = scroller.StartDataIndex;i <= scroller.EndDataIndex;i ++){
-			for(int j = 0;j < 6;j ++){
+			for(int j = 0;j < UIStarGroupItem.STAR_COUNT;j ++){
 				stars[i].Check(j);
 			}
 		}
@@ -77,7 +77,7 @@ public class SpacePopup : MonoBehaviour,IEnhancedScrollerDelegate {
 
 	public float GetCellViewSize(EnhancedScroller scroller, int dataIndex){
 		// Six stars per group at 50 units each.
-		return 6 * 50;
+		return UIStarGroupItem.STAR_COUNT * 50;
 	}
 
 	public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex){
@@ -99,11 +99,11 @@ public class SpacePopup : MonoBehaviour,IEnhancedScrollerDelegate {
 	/// Six stars per group: star 13 is group 2, index 1.
 	/// </summary>
 	public static int GetStarGroup(int star){
-		return star / 6;
+		return star / UIStarGroupItem.STAR_COUNT;
 	}
 
 	public static int GetStarGroupIndex(int star){
-		return star % 6;
+		return star % UIStarGroupItem.STAR_COUNT;
 	}
 
 	private bool IsStarVisible(int star){

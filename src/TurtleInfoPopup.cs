@@ -28,7 +28,7 @@ public class TurtleInfoPopup : BasePopup {
 	{
 		// Leaving during the quest tutorial points the player to the next step.
 		if (TutorialPopup.Instance.QuestTutorial) {
-			MenuPanel.Instance.ShowHand(0);
+			MenuPanel.Instance.ShowHand((int)MenuPanel.eButton.Status);
 			AccessoryRoomPanel.Instance.imgHandGlass.SetActive(true);
 			AccessoryRoomPanel.Instance.scroller.ReloadData(0);
 		}
@@ -41,7 +41,7 @@ public class TurtleInfoPopup : BasePopup {
 		
 		if (TutorialPopup.Instance.QuestTutorial) {
 			UserData.Current.Gem += REWARD;
-			RewardPopup.Instance.Show(StorePopup.Instance.texGems[5], GoogleDocsLocalization.Instance.Format("message_reward_gem", REWARD), false);
+			RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_5000], GoogleDocsLocalization.Instance.Format("message_reward_gem", REWARD), false);
 			OnBtnCancel();
 		} else {
 			// Disabled until the ad finishes, so repeated taps cannot queue several ads or
@@ -50,7 +50,7 @@ public class TurtleInfoPopup : BasePopup {
 			// The reward and achievement are granted only in the ad completion callback.
 			AdsManager.Instance.Show (() => {
 				UserData.Current.Gem += REWARD;
-				RewardPopup.Instance.Show(StorePopup.Instance.texGems[5], GoogleDocsLocalization.Instance.Format("message_reward_gem", REWARD), false);
+				RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_5000], GoogleDocsLocalization.Instance.Format("message_reward_gem", REWARD), false);
 				OnBtnCancel();
 				
 				SoldeFen.GPGSManager.Instance.PostAchievementTurtle();

@@ -99,7 +99,7 @@ public class UIWolf : MonoBehaviour
 		this.rtm.anchorMax = anchorValue;
 		this.rtm.anchorMin = anchorValue;
 		this.rtm.pivot = anchorValue;
-		this.rtm.anchoredPosition = new Vector2(this.posLeft ? 0.0f : 1.0f, Random.Range(100.0f, X_HIDE));
+		this.rtm.anchoredPosition = new Vector2(this.posLeft ? 0.0f : 1.0f, Random.Range(100.0f, 200.0f));
 		this.rtmWolf.localScale = new Vector3(Mathf.Abs(this.rtmWolf.localScale.x) * (this.posLeft ? -1.0f : 1.0f), this.rtmWolf.localScale.y, this.rtmWolf.localScale.z);
 		
 		MovementEffects.Timing.RunCoroutine(this.AnimShow(true));
@@ -221,7 +221,7 @@ public class UIWolf : MonoBehaviour
 				UITurtle.Instance.imgHand.SetActive(true);
 			}
 			
-			GPGSManager.Instance.PostScore((int)UserData.Current.QuestCount[(int)Quest.eType.GlobalWolf]);
+			GPGSManager.Instance.PostScore(UserData.Current.QuestCount[(int)Quest.eType.GlobalWolf]);
 			GPGSManager.Instance.PostAchievementWolf();
 			
 		}
