@@ -127,7 +127,7 @@ public class CarrotFactoryPopup : BasePopup
 		for (int i = 0; i < recipes.Length; i++)
 			recipes[i].Init(i);
 
-		var level = UserData.Current.UpgradeLevel[0];
+		var level = UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer];
 		
 		juicerData = DataManager.Upgrade.GetData(UpgradeData.eType.Juicer, level);
 		imgKnife[0].sprite = imgKnife[1].sprite = juicerData.image;
@@ -207,23 +207,22 @@ public class CarrotFactoryPopup : BasePopup
 
 		SoundManager.Instance.Play("fruits_down");
 
-		// The count of 12 matches the size of the carrots array.
-		for (int i = 0; i < 12; i++)
+		for (int i = 0; i < carrots.Length; i++)
 		{
-			int totalN = carrots[i];
-			float totalF = totalN;
+			int remaining = carrots[i];
+			float total = remaining;
 
 			float time = 0;
 			// Basic carrots fall over one second and every other grade over 0.1 s. Spawning
 			// follows elapsed time, so 50 carrots at t = 0.5 s have put out about 25.
 			float duration = (i == 0) ? 1.0f : 0.1f; // 입력한 시간
-			while (totalN > 0 && time < duration)
+			while (remaining > 0 && time < duration)
 			{
 				yield return new WaitForEndOfFrame();
-				int count = Mathf.RoundToInt(time / duration * totalF);
+				int count = Mathf.RoundToInt(time / duration * total);
 				time += Time.deltaTime;
-				count = Mathf.RoundToInt(Mathf.Min(time / duration, 1f) * totalF) - count;
-				totalN -= count;
+				count = Mathf.RoundToInt(Mathf.Min(time / duration, 1f) * total) - count;
+				remaining -= count;
 				for (int j = 0; j < count; j++)
 				{
 					var carrot = poolCarrots.FastInstantiate<UICarrotFactoryItem>(tmCarrots);
@@ -232,9 +231,9 @@ public class CarrotFactoryPopup : BasePopup
 			}
 
 			// Spawns the rest if the frame timing left some behind when the duration ran out.
-			if (totalN > 0)
+			if (remaining > 0)
 			{
-				for (int j = 0; j < totalN; j++)
+				for (int j = 0; j < remaining; j++)
 				{
 					var carrot = poolCarrots.FastInstantiate<UICarrotFactoryItem>(tmCarrots);
 					carrot.Show(i);
@@ -423,7 +422,7 @@ public class CarrotFactoryPopup : BasePopup
 
 				// The juicer level value acts as a probability: the juices are doubled when
 				// Random.value falls below it.
-				isOnePlusOne = Random.value < DataManager.Upgrade.GetData(UpgradeData.eType.Juicer, UserData.Current.UpgradeLevel[0]).value;
+				isOnePlusOne = Random.value < DataManager.Upgrade.GetData(UpgradeData.eType.Juicer, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer]).value;
 				result[index] = isOnePlusOne ? count * 2 : count;
 				scaleOnePlusOne.enabled = false;
 				rtmOnePlusOne.gameObject.SetActive(false);
@@ -454,7 +453,7 @@ public class CarrotFactoryPopup : BasePopup
 
 	public void OnBtnUpgradeKnife()
 	{
-		if (UserData.Current.UpgradeLevel[0] < DataManager.Upgrade.Count(UpgradeData.eType.Juicer) - 1)
+		if (UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer] < DataManager.Upgrade.Count(UpgradeData.eType.Juicer) - 1)
 			ProfileUpgradePopup.Instance.Show(UpgradeData.eType.Juicer);
 		else
 			MessagePopup.Show(GoogleDocsLocalization.Instance.Get("message_reach_knife_max_level"));
@@ -462,7 +461,7 @@ public class CarrotFactoryPopup : BasePopup
 
 	public void OnBtnDrinkJuice()
 	{
-		MenuPanel.Instance.OnBtnMenu(1);
+		MenuPanel.Instance.OnBtnMenu((int)MenuPanel.eButton.Mate);
 		GroceryPanel.Instance.Show(2);
 		OnBtnCancel();
 	}

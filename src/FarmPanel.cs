@@ -104,7 +104,7 @@ public class FarmPanel : MonoBehaviour {
 	}
 	
 	private void Start() {
-		txtAutoTime.text = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[2]).value.ToString("N0");
+		txtAutoTime.text = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]).value.ToString("N0");
 	}
 
 	private void Update() {
@@ -324,7 +324,7 @@ public class FarmPanel : MonoBehaviour {
 				carrotCount[i] = 0;
 			}
 
-			MenuPanel.Instance.ChangeMenu(0, false);
+			MenuPanel.Instance.ChangeMenu((int)MenuPanel.eButton.Status, false);
 			btnAuto.SetActive(false);
 			imgTimer.SetActive(true);
 
@@ -342,7 +342,7 @@ public class FarmPanel : MonoBehaviour {
 		if(!CheckStart())
 			return;
 		
-		timeFever = DataManager.Upgrade.GetData(UpgradeData.eType.Turtle, UserData.Current.UpgradeLevel[1]).value;
+		timeFever = DataManager.Upgrade.GetData(UpgradeData.eType.Turtle, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Turtle]).value;
 		MainPanel.Instance.imgFilter.gameObject.SetActive(true);
 		tmStars.gameObject.SetActive(true);
 	}
@@ -350,7 +350,7 @@ public class FarmPanel : MonoBehaviour {
 	public void AutoStart() {
 		if(CheckStart()) {
 			Auto = true;
-			FarmTimeMax = FarmTime = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[2]).value;
+			FarmTimeMax = FarmTime = DataManager.Upgrade.GetData(UpgradeData.eType.Mole, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]).value;
 			barTimer.maxValue = FarmTimeMax;
 		}
 	}

@@ -78,7 +78,7 @@ public class FarmResultPopup : BasePopup
 
 	public void OnBtnAgain()
 	{
-		MenuPanel.Instance.screenScroll.SetScreen(0, false);
+		MenuPanel.Instance.screenScroll.SetScreen((int)MenuPanel.eButton.Status, false);
 		FarmPanel.Instance.FarmStart();
 		OnBtnOK();
 	}

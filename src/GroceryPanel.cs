@@ -54,12 +54,12 @@ public class GroceryPanel : MonoBehaviour {
 
 		//상점에 있을 수 있는값의 수 만큼 돌면서 아이템의 정보를 넣어줌
 		for (int i=0;i< list.Count; i++){
-			UIGroceryItem pgison = pool.FastInstantiate<UIGroceryItem>(tmGrid);
-			pgison.Init (list[i]);
+			UIGroceryItem groceryItem = pool.FastInstantiate<UIGroceryItem>(tmGrid);
+			groceryItem.Init (list[i]);
 			if(i == 0) {
 				// Only the first listed item is kept, for UseFirstGrocery; with an empty list it
 				// keeps the item from an earlier refresh.
-				item = pgison;
+				item = groceryItem;
 			}
 		}
 	}

@@ -39,8 +39,7 @@ public class UITouchHeart : MonoBehaviour
 		{
 			yield return 0.0f;
 			
-			float dt		= MovementEffects.Timing.DeltaTime;
-			time			+= dt;
+			time			+= MovementEffects.Timing.DeltaTime;
 			
 			// Rises from 0 to 1 over the 0.5 s loop. At 0.25 s, f ≈ 0.71, lifting about 57 and
 			// alpha ≈ 0.71.
@@ -66,8 +65,7 @@ public class UITouchHeart : MonoBehaviour
 			{
 				yield return 0.0f;
 				
-				float dt		= MovementEffects.Timing.DeltaTime;
-				time			+= dt;
+				time			+= MovementEffects.Timing.DeltaTime;
 				
 				// Lerping from the current position eases it in. It lands once time/duration
 				// reaches 1.
