@@ -113,7 +113,7 @@ public class QuestPopup : BasePopup
 
         RefreshItems(Type);
 
-        // TimeCheck runs once per timer tick; QuestCount[1008] is raised on each call, and index 7
+        // TimeCheck runs once per timer tick; the PlayTime counter is raised on each call, and index 7
         // divides it by 60.
         SSingleton<TimeManager>.Instance.AddTimerHandler(TimeCheck);
     }
@@ -140,16 +140,16 @@ public class QuestPopup : BasePopup
         }
 
         // 600 ticks equals 10 minutes, because quest index 7 compares count / 60 against its goal.
-        // 300 ticks, i.e. 5 minutes, shows the ranking hint once, guarded by Tutorials[17].
-        ++UserData.Current.QuestCount[1008];
-        if(UserData.Current.QuestCount[1008] == 600)
+        // 300 ticks, i.e. 5 minutes, shows the ranking hint once, guarded by the TUTORIAL_RANKING flag.
+        ++UserData.Current.QuestCount[(int)Quest.eQuest.PlayTime];
+        if(UserData.Current.QuestCount[(int)Quest.eQuest.PlayTime] == 600)
         {
             HUDPanel.Instance.CheckQuest(0);
         }
-        else if (UserData.Current.QuestCount[1008] == 300 && !UserData.Current.Tutorials[17])
+        else if (UserData.Current.QuestCount[(int)Quest.eQuest.PlayTime] == 300 && !UserData.Current.Tutorials[UserData.TUTORIAL_RANKING])
         {
-            UserData.Current.Tutorials[17] = true;
-            MenuPanel.Instance.ShowHand(0);
+            UserData.Current.Tutorials[UserData.TUTORIAL_RANKING] = true;
+            MenuPanel.Instance.ShowHand((int)MenuPanel.eButton.Status);
             FieldPanel.Instance.imgHandRanking.SetActive(true);
         }
 

@@ -97,7 +97,7 @@ public class TutorialPopup : MonoBehaviour {
 			break;
 
 		case 1:
-			MenuPanel.Instance.ChangeMenu(1, false);
+			MenuPanel.Instance.ChangeMenu((int)MenuPanel.eButton.Mate, false);
 			break;
 
 		case 3:
@@ -105,7 +105,7 @@ public class TutorialPopup : MonoBehaviour {
 			break;
 
 		case 4:
-			MenuPanel.Instance.OnBtnMenu(2);
+			MenuPanel.Instance.OnBtnMenu((int)MenuPanel.eButton.Rocket);
 			break;
 
 		case 5:
@@ -113,11 +113,11 @@ public class TutorialPopup : MonoBehaviour {
 			break;
 
 		case 6:
-			MenuPanel.Instance.OnBtnMenu(3);
+			MenuPanel.Instance.OnBtnMenu((int)MenuPanel.eButton.Space);
 			break;
 
 		case 8:
-			MenuPanel.Instance.OnBtnMenu(1);
+			MenuPanel.Instance.OnBtnMenu((int)MenuPanel.eButton.Mate);
 			break;
 
 		case 9:
@@ -127,7 +127,7 @@ public class TutorialPopup : MonoBehaviour {
 		case 10:
 			RewardPopup.Instance.Show(StorePopup.Instance.texCoins[5],GoogleDocsLocalization.Instance.Format("tutorial_reward_doing",REWARD),true);
 			// Adds the same amount shown in the message.
-			UserData.Current.Coin += 1000;
+			UserData.Current.Coin += REWARD;
 			break;
 
 		case 11:
@@ -142,7 +142,7 @@ public class TutorialPopup : MonoBehaviour {
 			QuestPopup.Instance.tmHand.gameObject.SetActive(true);
 			// Unlocks the full interface and starts the quest hints that QuestTutorial gates
 			// elsewhere.
-			QuestPopup.Instance.MoveHand(1002);
+			QuestPopup.Instance.MoveHand((int)Quest.eQuest.RocketLevelUp);
 
 			QuestTutorial = true;
 			break;

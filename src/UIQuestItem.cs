@@ -67,7 +67,7 @@ public class UIQuestItem : MonoBehaviour {
 		UserData.Current.Gem += reward;
 
 		SoundManager.Instance.Play("button");
-		RewardPopup.Instance.Show(StorePopup.Instance.texGems[0], GoogleDocsLocalization.Instance.Format("message_reward_gem", reward), false);
+		RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_25], GoogleDocsLocalization.Instance.Format("message_reward_gem", reward), false);
 
 		Check();
 		HUDPanel.Instance.CheckQuest();

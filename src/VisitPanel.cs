@@ -33,7 +33,7 @@ public class VisitPanel : MonoBehaviour {
         UIFade.Instance.Show(0.5f, delegate () {
             gameObject.SetActive(true);
 
-            MenuPanel.Instance.ChangeMenu(0, true);
+            MenuPanel.Instance.ChangeMenu((int)MenuPanel.eButton.Status, true);
             FieldPanel.Instance.menuPanel.SetActive(false);
 
             RabbitFace.Current.Dirt = false;
