@@ -128,10 +128,10 @@ public class DevPopup : BasePopup
 				UserData.Current.Juice[index - 14]++;
 				break;
 			case 19:
-				UserData.Current.UpgradeLevel[0]--;
+				UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer]--;
 				break;
 			case 20:
-				UserData.Current.UpgradeLevel[0]++;
+				UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer]++;
 				break;
 			case 21:
 				BillingManager.Instance.Purchase("rabbit_planet_test_00");

@@ -33,9 +33,9 @@ public class EventPopup : BasePopup
 		// Reward, flag and closing happen only in the purchase success callback.
 		InAppPurchaseManager.Instance.Buy(ID_GEM_999, delegate
 		{
-			RewardPopup.Instance.Show(StorePopup.Instance.texGems[6], GoogleDocsLocalization.Instance.Format("bought_gem", 999), false);
-			// Tutorial flag 11 marks the 999-gem offer as taken, alongside hiding its HUD button.
-			UserData.Current.Tutorials[11] = true;
+			RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_999], GoogleDocsLocalization.Instance.Format("bought_gem", 999), false);
+			// The tutorial flag marks the 999-gem offer as taken, alongside hiding its HUD button.
+			UserData.Current.Tutorials[UserData.TUTORIAL_GEM999] = true;
 			HUDPanel.Instance.btnGem999.SetActive(false);
 			base.OnBtnOK();
 		});

@@ -59,13 +59,13 @@ public class FriendListPopup : BasePopup
 
         //친구 가져오기 보상
         var data = new QuestData.Data( 100 );
-        data.level = FRIEND_LIMIT;
+        data.level = 10;
         data.type = QuestData.eType.Daily;
         data.desc = "quest_desc_100";
         // Goal n means having n friends. The first nine goals pay 10 each and the tenth pays 40,
         // so all ten give 9 × 10 + 40 = 130.
         data.goals = new []{ 1, 2, 3, 4, 5, 6, 7, 8, 9, FRIEND_LIMIT };
-        data.rewards = new []{ FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, FRIEND_LIMIT, 40 };
+        data.rewards = new []{ 10, 10, 10, 10, 10, 10, 10, 10, 10, 40 };
         this.questItem.Init( data );
     }
 
@@ -91,8 +91,7 @@ public class FriendListPopup : BasePopup
     public void Refresh()
     {
         //요청
-        pFriendList p = new pFriendList();
-        UserController.FriendList( p, (BaseProtocol res) => {
+        UserController.FriendList( new pFriendList(), (BaseProtocol res) => {
             //삭제
             int count = this.items.Count;
             // Old rows go back to the pool before new ones are taken. Rows are reused, and each
@@ -103,12 +102,12 @@ public class FriendListPopup : BasePopup
             this.items.Clear();
 
             //추가
-            pFriendList pa = res as pFriendList;
-            count = pa.Friends.Count;
+            pFriendList result = res as pFriendList;
+            count = result.Friends.Count;
             this.buttons[1].interactable = count < FRIEND_LIMIT;
             for( int f=0; f<count; ++f ) {
                 UIFriendItem item = this.pool.FastInstantiate<UIFriendItem>(this.tmGrid);
-                item.Init( pa.Friends[f] );
+                item.Init( result.Friends[f] );
                 this.items.Add( item );
             }
 
@@ -132,11 +131,10 @@ public class FriendListPopup : BasePopup
         base.Update();
 
         //친구 추가: 코드입력 타이머
-        float delta = Time.deltaTime;
         // The countdown runs only while the code panel is visible. The Slider clamps its value, so
         // the bar stops at its minimum instead of going negative.
         if( this.panel[0].activeInHierarchy ) {
-            this.barTimer.value -= delta;
+            this.barTimer.value -= Time.deltaTime;
             this.txtTimer.text = TimeManager.ToString( this.barTimer.value, TimeManager.TimeFormat.MS );
         }
     }
@@ -144,8 +142,7 @@ public class FriendListPopup : BasePopup
     public void OnBtnCode()
     {
         //코드 요청
-        pFriendCode p = new pFriendCode();
-        UserController.FriendCode( p, (BaseProtocol response) => {
+        UserController.FriendCode( new pFriendCode(), (BaseProtocol response) => {
             //코드 표시
             pFriendCode pfc = response as pFriendCode;
             this.panel[0].SetActive( true );
@@ -163,8 +160,7 @@ public class FriendListPopup : BasePopup
         this.inputCode.text = string.Empty;
 
         //코드 요청
-        pFriendCode p = new pFriendCode();
-        UserController.FriendCode( p, (BaseProtocol response) => {
+        UserController.FriendCode( new pFriendCode(), (BaseProtocol response) => {
             pFriendCode pfc = response as pFriendCode;
             this.panel[1].SetActive( true );
             this.reqCode = pfc.Code;

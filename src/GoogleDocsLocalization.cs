@@ -66,8 +66,8 @@ public class GoogleDocsLocalization : MonoBehaviour {
     /// current language.
     /// </summary>
     void Refresh() {
-        foreach (DocTemplate temp in Settings.Instance.docs) {
-            Reader.RetivePublicSheetData(temp, false);
+        foreach (DocTemplate doc in Settings.Instance.docs) {
+            Reader.RetivePublicSheetData(doc, false);
         }
 
         UpdateData();

@@ -29,8 +29,7 @@ public class HUDFPS : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = string.Format("{0:F2}", fps);
-            txtFPS.text = format;
+            txtFPS.text = string.Format("{0:F2}", fps);
 
             if (fps < 10)
             {

@@ -29,21 +29,21 @@ public GameObject handRabbit;
 	}
 
 	private void Start() {
-		UserDataManager.AddDoubleValueChangedHandler("key_user_coin", OnCoinChanged);
+		UserDataManager.AddDoubleValueChangedHandler(UserData.KEY_COIN, OnCoinChanged);
 		txtCoin.text = SoldeFen.Utils.ToMetricPrefixString(UserData.Current.Coin);
 		
-		UserDataManager.AddIntValueChangedHandler("key_user_gem", OnMoneyChanged);
+		UserDataManager.AddIntValueChangedHandler(UserData.KEY_GEM, OnGemChanged);
 		txtGem.text = UserData.Current.Gem.ToString("N0");
 		
-		UserDataManager.AddIntValueChangedHandler("key_user_star", OnStarChanged);
+		UserDataManager.AddIntValueChangedHandler(UserData.KEY_STAR, OnStarChanged);
 		txtStar.text = UserData.Current.Star.ToString("N0");
 
-		UserDataManager.AddDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged = (double value) => {
+		UserDataManager.AddDoubleValueChangedHandler(UserData.KEY_RABBIT, onRabbitChanged = (double value) => {
 			txtRabbit.text = SoldeFen.Utils.ToMetricPrefixString(value);
 // The sell-rabbit tutorial fires only once, the first time the rabbit count goes past 1000 outside
 // the quest tutorial.
-if(!TutorialPopup.Instance.QuestTutorial && !UserData.Current.Tutorials[14] && value > 1000) {
-	UserData.Current.Tutorials[14] = true;
+if(!TutorialPopup.Instance.QuestTutorial && !UserData.Current.Tutorials[UserData.TUTORIAL_SELL_RABBIT] && value > 1000) {
+	UserData.Current.Tutorials[UserData.TUTORIAL_SELL_RABBIT] = true;
 	UIMessage.Instance.ShowLocalized("tutorial_sell_rabbit");
 	handRabbit.SetActive(true);
 }
@@ -66,14 +66,14 @@ CheckQuest();
 		barRabbitBooster.maxValue = UserData.Current.RabbitBoosterTimeMax;
 		txtRabbitBooster.text = TimeManager.ToString(UserData.Current.RabbitBoosterTime, TimeManager.TimeFormat.MS);
 
-		btnGem999.SetActive(!UserData.Current.Tutorials[11]);
+		btnGem999.SetActive(!UserData.Current.Tutorials[UserData.TUTORIAL_GEM999]);
 	}
 
 	private void OnDestroy() {
-		UserDataManager.RemoveDoubleValueChangedHandler("key_user_coin", OnCoinChanged);
-		UserDataManager.RemoveIntValueChangedHandler("key_user_gem", OnMoneyChanged);
-		UserDataManager.RemoveIntValueChangedHandler("key_user_star", OnStarChanged);
-		UserDataManager.RemoveDoubleValueChangedHandler("key_user_rabbit", onRabbitChanged);
+		UserDataManager.RemoveDoubleValueChangedHandler(UserData.KEY_COIN, OnCoinChanged);
+		UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_GEM, OnGemChanged);
+		UserDataManager.RemoveIntValueChangedHandler(UserData.KEY_STAR, OnStarChanged);
+		UserDataManager.RemoveDoubleValueChangedHandler(UserData.KEY_RABBIT, onRabbitChanged);
 		// These ranges must match the ones used in Start, or handlers are left registered after
 		// destroy.
 		for(int i=(int)Quest.eQuest.Login;i<=(int)Quest.eQuest.Gem;i++) {
@@ -90,7 +90,7 @@ CheckQuest();
 		txtCoin.text = SoldeFen.Utils.ToMetricPrefixString(value);
 	}
 	
-	private void OnMoneyChanged(int value) {
+	private void OnGemChanged(int value) {
 		txtGem.text = value.ToString("N0");
 	}
 	
@@ -114,9 +114,9 @@ CheckQuest();
 
 	public void OnBtnGem999() {
 		InAppPurchaseManager.Instance.Buy("rabbitplanet_gem_999", () => {
-			RewardPopup.Instance.Show(StorePopup.Instance.texGems[6], GoogleDocsLocalization.Instance.Format("bought_gem", 999), false);
+			RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_999], GoogleDocsLocalization.Instance.Format("bought_gem", 999), false);
 
-			UserData.Current.Tutorials[11] = true;
+			UserData.Current.Tutorials[UserData.TUTORIAL_GEM999] = true;
 			btnGem999.SetActive(false);
 		});
 	}

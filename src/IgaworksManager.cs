@@ -121,8 +121,7 @@ public class IgaworksManager : MonoBehaviour
 			if(reward!=null)
 			{
 				rewards.Remove(reward);
-				int gem=reward.gem;
-				UserData.Current.Gem += gem;
+				UserData.Current.Gem += reward.gem;
 			}
 		}
 	}

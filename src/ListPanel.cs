@@ -64,9 +64,7 @@ public abstract class ListPanel<TCell> : BasePanel where TCell : UIListItem
     {
 		if (index >= 0 && index < cells.Count)
 		{
-			TCell cell = cells[index];
-
-			cell.UpdateData(index);
+			cells[index].UpdateData(index);
 		}
     }
 
@@ -90,10 +88,9 @@ public abstract class ListPanel<TCell> : BasePanel where TCell : UIListItem
 			cell.transform.SetParent(grid.transform);
 		}
 
-        int count = cells.Count;
         // Cell names follow the position in the active list at the moment of adding, e.g. the
         // fourth added cell becomes "Cell3".
-        cell.name = string.Format("Cell{0}", count);
+        cell.name = string.Format("Cell{0}", cells.Count);
 
         cell.transform.localScale = Vector3.one;
         cells.Add(cell);
@@ -115,9 +112,7 @@ public abstract class ListPanel<TCell> : BasePanel where TCell : UIListItem
 
         if (grid != null)
         {
-            Transform inst = grid.transform;
-
-			for (int i = 0; i < inst.childCount; i++)
+			for (int i = 0; i < grid.transform.childCount; i++)
 			{
 				Destroy(grid.transform.GetChild(i).gameObject);
 			}

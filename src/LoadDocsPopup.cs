@@ -32,11 +32,9 @@ public class LoadDocsPopup : BasePopup
 
     private void RefreshItems()
     {
-        Transform child;
         int count = this.tmGrid.childCount;
         for( int f=0; f<count; ++f ) {
-            child = this.tmGrid.GetChild(f);
-            this.pool.FastDestroy( child );
+            this.pool.FastDestroy( this.tmGrid.GetChild(f) );
         }
 
         count = SA.GoogleDoc.Settings.Instance.docs.Count;

@@ -35,7 +35,7 @@ public class LoadingPanel : MonoBehaviour {
 		buttons[1].SetActive(false);
 		buttons[2].SetActive(false);
 
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		// A Tutorial value of -1 wipes the saved user data before loading starts.
 		if(UserData.Current.Tutorial == -1) {

@@ -48,16 +48,16 @@ public class MainPanel : MonoBehaviour
 
         timeRainbow = UnityEngine.Random.Range(TIME_RAINBOW_START, TIME_RAINBOW_END);
 
-        // One-time step guarded by tutorial flag 13: a negative Rabbit balance is clamped to zero
+        // One-time step guarded by a tutorial flag: a negative Rabbit balance is clamped to zero
         // once, then the flag stops it running again.
-        if (!UserData.Current.Tutorials[13])
+        if (!UserData.Current.Tutorials[UserData.TUTORIAL_PATCH_170804])
         {
             if (UserData.Current.Rabbit < 0)
             {
                 UserData.Current.Rabbit = 0;
             }
 
-            UserData.Current.Tutorials[13] = true;
+            UserData.Current.Tutorials[UserData.TUTORIAL_PATCH_170804] = true;
         }
     }
 
@@ -138,7 +138,7 @@ public class MainPanel : MonoBehaviour
             {
                 Rainbow = true;
                 UISky.Current.imgRainbow.gameObject.SetActive(true);
-                UISky.Current.imgHand.SetActive(!UserData.Current.Tutorials[3]);
+                UISky.Current.imgHand.SetActive(!UserData.Current.Tutorials[UserData.TUTORIAL_RAINBOW]);
             }
         }
 
@@ -198,9 +198,7 @@ public class MainPanel : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
 
-        SharePopup.ePlace place = SharePopup.ePlace.Main;
-
-        SharePopup.Instance.Show(tex, GoogleDocsLocalization.Instance.Get(key), place);
+        SharePopup.Instance.Show(tex, GoogleDocsLocalization.Instance.Get(key), SharePopup.ePlace.Main);
     }
 
     public void OnBtnRainbow()
@@ -215,9 +213,9 @@ public class MainPanel : MonoBehaviour
 
         timeRainbow = UnityEngine.Random.Range(TIME_RAINBOW_START, TIME_RAINBOW_END);
 
-        if (!UserData.Current.Tutorials[3])
+        if (!UserData.Current.Tutorials[UserData.TUTORIAL_RAINBOW])
         {
-            UserData.Current.Tutorials[3] = true;
+            UserData.Current.Tutorials[UserData.TUTORIAL_RAINBOW] = true;
 
             MessagePopup.Show(GoogleDocsLocalization.Instance.Get("message_rainbow_tutorial"));
         }

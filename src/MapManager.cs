@@ -26,8 +26,8 @@ public class MapManager {
 	{
 
 		
-		for (int x =0; x<100; x++) {
-			for (int y =0; y<100; y++) {
+		for (int x =0; x<width; x++) {
+			for (int y =0; y<height; y++) {
 				if (x==0 || y ==0 || x==99 || y == 99 || Random.value< chanceToStartAlive) {
 					map [x, y] = true;
 				}
@@ -43,7 +43,7 @@ public class MapManager {
 
 	public bool[,] generateMap ()
 	{
-		bool[,] world = new bool[100, 100];
+		bool[,] world = new bool[width, height];
 		world = initialiseMap (world);
 		for (int x = 0; x< numberOfSteps; x++) {
 			world = doSimulationStep (world);
@@ -77,9 +77,9 @@ public class MapManager {
 
 	public bool[,] doSimulationStep (bool[,] oldMap)
 	{
-		bool[,] newMap = new bool[100, 100];
-		for (int x =0; x<100; x++) {
-			for (int y =0; y<100; y++) {
+		bool[,] newMap = new bool[width, height];
+		for (int x =0; x<width; x++) {
+			for (int y =0; y<height; y++) {
 				int nbs = countAliveNeighbours (oldMap, x, y);
 				if (oldMap [x, y]) {
 					if (nbs < deathLimit) {
@@ -110,8 +110,8 @@ public class MapManager {
 	public void placeTreasure (bool[,] world)
 	{
 		int maxNb = 5;
-		for (int x =0; x<100; x++) {
-			for (int y =0; y<100; y++) {
+		for (int x =0; x<width; x++) {
+			for (int y =0; y<height; y++) {
 				if (!world [x, y]) {
 					int nbs = countAliveNeighbours (world, x, y);
 					if (nbs >= maxNb) {

@@ -47,7 +47,7 @@ public class MenuPanel : MonoBehaviour {
 
         if (UserData.Current.Tutorial != -1)
         {
-            ChangeMenu(1, true);
+            ChangeMenu((int)eButton.Mate, true);
         }
     }
 
@@ -63,19 +63,19 @@ public class MenuPanel : MonoBehaviour {
         {
             switch (index)
             {
-                case 0:
+                case (int)eButton.Status:
                     imgHandHome.SetActive(true);
                     break;
-                case 1:
+                case (int)eButton.Mate:
                     imgHandMate.SetActive(true);
                     break;
-                case 2:
+                case (int)eButton.Rocket:
                     imgHandRocket.SetActive(true);
                     break;
-                case 3:
+                case (int)eButton.Space:
                     imgHandSpace.SetActive(true);
                     break;
-                case 4:
+                case (int)eButton.Mission:
                     imgHandMission.SetActive(true);
                     break;
             }
@@ -107,7 +107,7 @@ public class MenuPanel : MonoBehaviour {
             screenScroll.SetScreen(index, immediately);
             RabbitFace.Current.Idle();
 
-            AccessoryRoomPanel.Instance.tmMenu.gameObject.SetActive(index == 0);
+            AccessoryRoomPanel.Instance.tmMenu.gameObject.SetActive(index == (int)eButton.Status);
             UIBubble.Instance.Stop();
 
             if (StorePopup.Instance.Visible)
@@ -120,7 +120,7 @@ public class MenuPanel : MonoBehaviour {
             }
         }
 
-        if (index == 3)
+        if (index == (int)eButton.Space)
         {
             SpacePopup.Instance.Check();
         }

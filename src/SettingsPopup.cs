@@ -99,7 +99,7 @@ public class SettingsPopup : BasePopup {
 			pCoupon result = res as pCoupon;
 			if (result.Result) {
 				if (result.Gem > 0) {
-					RewardPopup.Instance.Show (StorePopup.Instance.texGems [5], GoogleDocsLocalization.Instance.Format ("noti_gem_reward", result.Gem), false);
+					RewardPopup.Instance.Show (StorePopup.Instance.texGems [(int)DataManager.EInAppID.GEM_5000], GoogleDocsLocalization.Instance.Format ("noti_gem_reward", result.Gem), false);
 					UserData.Current.Gem += result.Gem;
 				}
 				txtCoupon.text = string.Empty;

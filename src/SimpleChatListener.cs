@@ -19,14 +19,14 @@ public class SimpleChatListener : MonoBehaviour {
         chat.setReceiveFunction(OnReceive);//register event when receive a new message or while first load the chat messages
     }
 
-    void OnReceive(SimpleMessage[] chat)
+    void OnReceive(SimpleMessage[] received)
     {
-        for (int i = 0; i < chat.Length; i++)
+        for (int i = 0; i < received.Length; i++)
         {
-            Messages = string.Format("{2}<color=#ffffaa>{0}: </color> {1}\n", chat[i].sender, chat[i].message, Messages);
-            ChatPanel.Instance.MessageRichText(chat[i].sender, chat[i].message);
+            Messages = string.Format("{2}<color=#ffffaa>{0}: </color> {1}\n", received[i].sender, received[i].message, Messages);
+            ChatPanel.Instance.MessageRichText(received[i].sender, received[i].message);
             txtChat.text = string.Format("<color=#ffffaa>{0}: </color> {1}"
-                , chat[i].sender, chat[i].message);
+                , received[i].sender, received[i].message);
         }
     }
 

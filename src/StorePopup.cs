@@ -72,7 +72,7 @@ public class StorePopup : BasePopup,IEnhancedScrollerDelegate {
 				int amount = int.Parse(item.Replace(KEY_GEM,string.Empty));
 				
 				UserData.Current.Gem += amount;
-				RewardPopup.Instance.Show(texGems[5],GoogleDocsLocalization.Instance.Format("bought_gem",amount),false);
+				RewardPopup.Instance.Show(texGems[(int)DataManager.EInAppID.GEM_5000],GoogleDocsLocalization.Instance.Format("bought_gem",amount),false);
 			}
 
 		};

@@ -245,7 +245,7 @@ public class TimeManager : SSingleton<TimeManager>
             case TimeFormat.Date:
                 {
                     // Treats time as Unix seconds: one second is 10,000,000 ticks.
-                    DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+                    DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
 
                     if (local == true)
                         DT = DT.ToLocalTime();
@@ -255,7 +255,7 @@ public class TimeManager : SSingleton<TimeManager>
             
             case TimeFormat.DateTime:
                 {
-                    DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+                    DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
 
                     if (local == true)
                         DT = DT.ToLocalTime();
@@ -283,17 +283,13 @@ public class TimeManager : SSingleton<TimeManager>
 
 				if (h > 0)
 				{
-				    string HA = string.Format("{0:00}:{1:00}:{2:00}", h, m, s);
-				    
-				    return HA;
+				    return string.Format("{0:00}:{1:00}:{2:00}", h, m, s);
 				}
 				else
 				{
 					if (m > 0)
 					{
-					    string MA = string.Format("{0:00}:{1:00}", m, s);
-                        
-					    return MA;
+					    return string.Format("{0:00}:{1:00}", m, s);
 					}
 					else
 					{
@@ -313,14 +309,12 @@ public class TimeManager : SSingleton<TimeManager>
             case TimeFormat.MS:
                 {
                     // Rounds up so a remaining 59.2 s shows 1:00, never 0:00 while time is left.
-                    string MAA = string.Format("{0}:{1:00}", GetMinute(Mathf.CeilToInt(time)), GetSecond(Mathf.CeilToInt(time)));
-                    return MAA;
+                    return string.Format("{0}:{1:00}", GetMinute(Mathf.CeilToInt(time)), GetSecond(Mathf.CeilToInt(time)));
                 }
 
             case TimeFormat.HMS:
                 {
-                    string MA = string.Format("{0:00}:{1:00}:{2:00}", GetHour(Mathf.CeilToInt(time)), GetMinute(Mathf.CeilToInt(time)), GetSecond(Mathf.CeilToInt(time)));
-                    return MA;
+                    return string.Format("{0:00}:{1:00}:{2:00}", GetHour(Mathf.CeilToInt(time)), GetMinute(Mathf.CeilToInt(time)), GetSecond(Mathf.CeilToInt(time)));
                 }       
 				
 		}
@@ -329,7 +323,7 @@ public class TimeManager : SSingleton<TimeManager>
 
         public static int GetDate(long time, bool local)
         {
-            DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+            DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
 
             if (local == true)
                 DT = DT.ToLocalTime();
@@ -340,7 +334,7 @@ public class TimeManager : SSingleton<TimeManager>
 
         public static long GetDaySeconds(long time, bool local)
         {
-            DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * 10000000);
+            DateTime DT = new DateTime(new DateTime(1970, 1, 1).Ticks + time * TimeSpan.TicksPerSecond);
 
             if (local == true)
                 DT = DT.ToLocalTime();

@@ -25,9 +25,9 @@ public class UIRankingItem : EnhancedScrollerCellView {
 
 	private static double Score(pRanking rank) {
 		switch (UserController.CurrentType) {
-			case 1: return rank.DailyScore;
-			case 2: return rank.WeeklyScore;
-			case 3: return rank.MonthlyScore;
+			case (int)RankingPopup.eType.Daily: return rank.DailyScore;
+			case (int)RankingPopup.eType.Weekly: return rank.WeeklyScore;
+			case (int)RankingPopup.eType.Monthly: return rank.MonthlyScore;
 		}
 		return rank.Score;
 	}

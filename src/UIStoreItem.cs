@@ -100,7 +100,7 @@ public class UIStoreItem : EnhancedScrollerCellView {
 							button.interactable = false;
 							AdsManager.Instance.Show(() => {
 								UserData.Current.Gem += data.count;
-								RewardPopup.Instance.Show(StorePopup.Instance.texGems[5], GoogleDocsLocalization.Instance.Format("message_reward_gem", data.count), false);
+								RewardPopup.Instance.Show(StorePopup.Instance.texGems[(int)DataManager.EInAppID.GEM_5000], GoogleDocsLocalization.Instance.Format("message_reward_gem", data.count), false);
 								// The cooldown is stored per entry value and read back by OnTimer.
 								UserData.Current.ExploreItemTime[data.value] = TimeManager.CurrentTime;
 								OnTimer(TimeManager.CurrentTime);

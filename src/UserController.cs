@@ -167,17 +167,17 @@ public class UserController : BaseController {
 				isFind = true;
 				// Daily, weekly and monthly scores are patched only if the player played today, so
 				// a stale total is never written into an older period.
-				if (CurrentType == 0) {
+				if (CurrentType == (int)RankingPopup.eType.All) {
 					info.Score = UserData.Current.RabbitTotal;
 				} else if (UserData.Current.LastPlayDate == TimeManager.Today) {
 					switch (CurrentType) {
-						case 1:
+						case (int)RankingPopup.eType.Daily:
 							info.DailyScore = UserData.Current.RabbitTotal;
 							break;
-						case 2:
+						case (int)RankingPopup.eType.Weekly:
 							info.WeeklyScore = UserData.Current.RabbitTotal;
 							break;
-						case 3:
+						case (int)RankingPopup.eType.Monthly:
 							info.MonthlyScore = UserData.Current.RabbitTotal;
 							break;
 					}
@@ -192,30 +192,30 @@ public class UserController : BaseController {
 		if (!isFind) {
 			// When the player is not in the list, the bottom entry is overwritten with the
 			// player's name and score if the local total beats it, then the list is re-sorted.
-			pRanking mypInfo = rank.Last();
-			if (CurrentType == 0 && mypInfo.Score < UserData.Current.RabbitTotal) {
-				mypInfo.Score = UserData.Current.RabbitTotal;
-				mypInfo.Name = UserData.Current.Name;
+			pRanking lowest = rank.Last();
+			if (CurrentType == (int)RankingPopup.eType.All && lowest.Score < UserData.Current.RabbitTotal) {
+				lowest.Score = UserData.Current.RabbitTotal;
+				lowest.Name = UserData.Current.Name;
 			} else if (UserData.Current.LastPlayDate == TimeManager.Today) {
 				switch (CurrentType) {
 					// 일간
-					case 1:
-						if (mypInfo.DailyScore < UserData.Current.RabbitTotal) {
-							mypInfo.DailyScore = UserData.Current.RabbitTotal;
-							mypInfo.Name = UserData.Current.Name;
+					case (int)RankingPopup.eType.Daily:
+						if (lowest.DailyScore < UserData.Current.RabbitTotal) {
+							lowest.DailyScore = UserData.Current.RabbitTotal;
+							lowest.Name = UserData.Current.Name;
 						}
 						break;
 					// 주간
-					case 2:
-						if (mypInfo.WeeklyScore < UserData.Current.RabbitTotal) {
-							mypInfo.WeeklyScore = UserData.Current.RabbitTotal;
-							mypInfo.Name = UserData.Current.Name;
+					case (int)RankingPopup.eType.Weekly:
+						if (lowest.WeeklyScore < UserData.Current.RabbitTotal) {
+							lowest.WeeklyScore = UserData.Current.RabbitTotal;
+							lowest.Name = UserData.Current.Name;
 						}
 						break;
-					case 3:
-						if (mypInfo.MonthlyScore < UserData.Current.RabbitTotal) {
-							mypInfo.MonthlyScore = UserData.Current.RabbitTotal;
-							mypInfo.Name = UserData.Current.Name;
+					case (int)RankingPopup.eType.Monthly:
+						if (lowest.MonthlyScore < UserData.Current.RabbitTotal) {
+							lowest.MonthlyScore = UserData.Current.RabbitTotal;
+							lowest.Name = UserData.Current.Name;
 						}
 						break;
 				}
@@ -233,11 +233,11 @@ public class UserController : BaseController {
 	/// </summary>
 	private static int CompareRanking(pRanking x, pRanking y) {
 		switch (CurrentType) {
-			case 1:
+			case (int)RankingPopup.eType.Daily:
 				return y.DailyScore.CompareTo(x.DailyScore);
-			case 2:
+			case (int)RankingPopup.eType.Weekly:
 				return y.WeeklyScore.CompareTo(x.WeeklyScore);
-			case 3:
+			case (int)RankingPopup.eType.Monthly:
 				return y.MonthlyScore.CompareTo(x.MonthlyScore);
 		}
 		// 타입 : 종합

@@ -166,9 +166,9 @@ public class InAppPurchaseManager : MonoBehaviour, IStoreListener {
 			}
 
 			Fabric.Answers.Answers.LogPurchase (
-				(decimal)product.metadata.localizedPrice,
+				product.metadata.localizedPrice,
 				product.metadata.isoCurrencyCode,
-				System.Convert.ToBoolean(true),
+				true,
 				product.metadata.localizedTitle,
 				product.definition.type.ToString(),
 				product.definition.storeSpecificId,
@@ -189,9 +189,9 @@ public class InAppPurchaseManager : MonoBehaviour, IStoreListener {
 			}
 
 			Fabric.Answers.Answers.LogPurchase (
-				(decimal)product.metadata.localizedPrice,
+				product.metadata.localizedPrice,
 				product.metadata.isoCurrencyCode,
-				System.Convert.ToBoolean(true),
+				true,
 				product.metadata.localizedTitle,
 				product.definition.type.ToString(),
 				product.definition.storeSpecificId,
