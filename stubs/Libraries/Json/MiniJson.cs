@@ -61,12 +61,12 @@ internal static class JsonTree
                 foreach (var p in (JObject)token) dict[p.Key] = Convert(p.Value, false);
                 return dict;
             case JTokenType.Array:
-                IList list = legacy ? (IList)new ArrayList() : new List<object>();
+                IList list = legacy ? new ArrayList() : new List<object>();
                 foreach (var item in (JArray)token) list.Add(Convert(item, legacy));
                 return list;
             case JTokenType.Integer:
                 var v = ((JValue)token).Value;
-                return v is long ? v : (object)System.Convert.ToDouble(v);
+                return v is long ? v : System.Convert.ToDouble(v);
             case JTokenType.Float:
                 return System.Convert.ToDouble(((JValue)token).Value);
             case JTokenType.Null:

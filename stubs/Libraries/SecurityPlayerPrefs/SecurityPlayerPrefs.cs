@@ -68,9 +68,8 @@ public static class SecurityPlayerPrefs
     public static void Save()
     {
         string path = FilePath;
-        var data = Values;
         Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllText(path + ".tmp", JsonConvert.SerializeObject(data, Formatting.Indented));
+        File.WriteAllText(path + ".tmp", JsonConvert.SerializeObject(Values, Formatting.Indented));
         File.Move(path + ".tmp", path, true);
     }
 }

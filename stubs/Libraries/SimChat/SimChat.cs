@@ -25,7 +25,7 @@ public class SimChat
     readonly MonoBehaviour host;
     Action<SimpleMessage[]> receive;
     long lastId;
-    bool polling;
+    bool checkPending;
 
     public SimChat(string room, MonoBehaviour host, string senderName)
     {
@@ -65,14 +65,14 @@ public class SimChat
 
     void CheckMessages()
     {
-        if (polling) return;
-        polling = true;
+        if (checkPending) return;
+        checkPending = true;
         new HTTP.Request("get", ServerUrl + "get?room=" + Uri.EscapeDataString(room) + "&after=" + lastId, (byte[])null).Send(OnMessages);
     }
 
     void OnMessages(HTTP.Request request)
     {
-        polling = false;
+        checkPending = false;
         if (request.response == null || request.response.status != 200) return;
         var list = new List<SimpleMessage>();
         foreach (var item in JArray.Parse(request.response.Text))
