@@ -34,10 +34,10 @@ public static class SceneBuilder
     // Children a Transform field holds that the code finds with GetComponentsInChildren (Type.field -> type, count).
     static readonly Dictionary<string, KeyValuePair<string, int>> Children = new Dictionary<string, KeyValuePair<string, int>> {
         { "AttendancePopup.tmItems", Pair("UIAttendanceItem", 5) },
-        { "FarmPanel.tmCarrots", Pair("UICarrotItem", 18) },
+        { "FarmPanel.tmCarrots", Pair("UICarrotItem", FarmPanel.CARROTS) },
         { "FarmPanel.tmStars", Pair("Image", 5) },
-        { "RocketListPanel.tmRockets", Pair("RocketCellView", 7) },
-        { "SpacePopup.tmRockets", Pair("UISpaceRocketItem", 7) },
+        { "RocketListPanel.tmRockets", Pair("RocketCellView", UserData.ROCKET_COUNT) },
+        { "SpacePopup.tmRockets", Pair("UISpaceRocketItem", UserData.ROCKET_COUNT) },
         { "RabbitShopPopup.tmStars", Pair("Image", 5) },
         { "RabbitSellPopup.tmGrid", Pair("UIRabbitSellItem", 6) },
         { "RabbitInfoPopup.tmStars", Pair("Image", 5) },
@@ -53,9 +53,9 @@ public static class SceneBuilder
 
     // Children an object of a type holds (Type -> type, count).
     static readonly Dictionary<string, KeyValuePair<string, int>> TypeChildren = new Dictionary<string, KeyValuePair<string, int>> {
-        { "UIStarGroupItem", Pair("UIStarItem", 6) },
+        { "UIStarGroupItem", Pair("UIStarItem", UIStarGroupItem.STAR_COUNT) },
         { "MenuPanel", Pair("Button", 6) }, // ShowButton(1..5)
-        { "LauncherPanel", Pair("UIRocketItem", 7) },
+        { "LauncherPanel", Pair("UIRocketItem", UserData.ROCKET_COUNT) },
         { "SkyPanel", Pair("UISky", 4) },
         { "HillPanel", Pair("UIHill", 4) },
     };
@@ -287,10 +287,10 @@ public static class SceneBuilder
         {
             if (prefab)
                 return Template(key, null, depth).gameObject;
-            Transform go = Child(owner, name);
+            Transform transform = Child(owner, name);
             if (Children.TryGetValue(key, out kids))
-                AddChildren(go, kids, depth + 1);
-            return go.gameObject;
+                AddChildren(transform, kids, depth + 1);
+            return transform.gameObject;
         }
         if (!typeof(Component).IsAssignableFrom(ft))
             return null;
