@@ -1,4 +1,4 @@
-// Core jobs through the start: the engine behaviour scripts rest on, saved data, game data, localized text,
+// Core behaviour through the start: the engine behaviour scripts rest on, saved data, game data, localized text,
 // the loading bar, pause/resume, sign-in and the game server.
 using System;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ public class CoreTests : GameTest
         catch (Exception) { return null; }
     }
 
-    // ---- issue 2: engine behaviour the scripts rest on ----
+    // ---- engine behaviour the scripts rest on ----
 
     [Fact]
     public void TheGroceryGridIsEmptiedBeforeItIsRefilled()
@@ -31,7 +31,7 @@ public class CoreTests : GameTest
         Assert.DoesNotContain("\"" + DataManager.Grocery.GetData(GroceryData.eType.Juice, 0).name + "\"", screen);
     }
 
-    // ---- issue 4: saved data ----
+    // ---- saved data ----
 
     [Fact]
     public void AnIndexedQuestCounterWriteLightsTheHudQuestBadge()
@@ -79,7 +79,7 @@ public class CoreTests : GameTest
         Assert.True(HUDPanel.Instance.imgQuestNoti.activeSelf);
     }
 
-    // ---- issue 5: game data ----
+    // ---- game data ----
 
     [Fact]
     public void ExpCrossingALevelsTotalExpRaisesTheLevelAndTheEnergyMaximum()
@@ -119,7 +119,7 @@ public class CoreTests : GameTest
         Assert.True(double.IsPositiveInfinity(rabbit.PriceMax));
     }
 
-    // ---- issue 6: localized text ----
+    // ---- localized text ----
 
     [Fact]
     public void TheHomeScreenShowsTextNotKeys()
@@ -211,7 +211,7 @@ public class CoreTests : GameTest
         }
     }
 
-    // ---- issues 7/8: pause and resume, sign-in, the game server ----
+    // ---- pause and resume, sign-in, the game server ----
 
     [Fact]
     public void PauseSchedulesTheRabbitPushAndResumeCancelsItAndSyncsTheClock()

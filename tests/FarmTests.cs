@@ -4,14 +4,14 @@ using Xunit;
 
 public class FarmTests : GameTest
 {
-    void Finished()
+    void FinishTutorialWithFixedRandom()
     {
         FinishTutorial();
         UnityEngine.Random.InitState(7);
     }
 
     /// <summary>Runs frames until a farm slot is in the state; returns its slot number (UICarrotItem#n).</summary>
-    int WaitFor(UICarrotItem.eState state, int minDuration = 0)
+    int WaitForSlot(UICarrotItem.eState state, int minDuration = 0)
     {
         for (int frame = 0; frame < 400; frame++)
         {
@@ -30,10 +30,10 @@ public class FarmTests : GameTest
     [Fact]
     public void HarvestRoundPullsCarrotsCountsCombosAndListsTheResult()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         // By hand: a ripe carrot pulled counts one combo, its points and one carrot of its kind.
         Run("press FarmPanel FarmStart");
-        int slot = WaitFor(UICarrotItem.eState.Carrot);
+        int slot = WaitForSlot(UICarrotItem.eState.Carrot);
         CarrotData.Data kind = Slots()[slot].Current;
         double coin = UserData.Current.Coin;
         string screen = Run("press UICarrotItem#" + slot + " OnBtnClicked", "screen");
@@ -67,8 +67,8 @@ public class FarmTests : GameTest
     [Fact]
     public void FeverRoundShowsTheStarsForTheTurtlesSeconds()
     {
-        Finished();
-        UserData.Current.UpgradeLevel[1] = 2; // turtle: 7 s
+        FinishTutorialWithFixedRandom();
+        UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Turtle] = 2; // turtle: 7 s
         string screen = Run("press FarmPanel FeverStart", "wait 1", "screen");
         Assert.Contains("FarmPanel/tmStars/Image0 sprite=Star", screen);
         Assert.DoesNotContain("FarmPanel/tmStars", Run("wait 6.5", "screen"));
@@ -77,9 +77,9 @@ public class FarmTests : GameTest
     [Fact]
     public void CarrotInfoFinishesGrowingForAGemAndTheAlbumShowsTheCarrots()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         Run("press FarmPanel FarmStart");
-        int slot = WaitFor(UICarrotItem.eState.Grow, 2);
+        int slot = WaitForSlot(UICarrotItem.eState.Grow, 2);
         UICarrotItem carrot = Slots()[slot];
         string screen = Run("press UICarrotItem#" + slot + " OnBtnClicked", "screen");
         Assert.Contains("CarrotInfoPopup/txtName \"" + carrot.Current.name + "\"", screen);
@@ -102,7 +102,7 @@ public class FarmTests : GameTest
     [Fact]
     public void FactoryMakesJuicesFromCarrotsForCoins()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         UserData.Current.Coin = 100;
         UserData.Current.Carrots[0] = 25; // 2 juices C
         UserData.Current.Carrots[1] = 2;  // juice B takes carrots 1..3, one juice each
@@ -124,7 +124,7 @@ public class FarmTests : GameTest
     [Fact]
     public void FactoryRefusesTooFewCarrotsOrCoins()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         UserData.Current.Carrots[0] = 9;
         Assert.Contains("\"Not enough carrots.\"", Run("press CarrotFactoryPopup Show", "press CarrotFactoryPopup OnBtnMake", "screen"));
         Assert.Equal(9, UserData.Current.Carrots[0]);
@@ -140,7 +140,7 @@ public class FarmTests : GameTest
     [Fact]
     public void RecipeMakesOneJuiceOnlyWithEveryCarrotItNeedsAndItsCoins()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         // Juice B: 20 small carrots and one of each kind 1..3.
         UserData.Current.Carrots[0] = 20;
         UserData.Current.Carrots[1] = 1;
@@ -172,7 +172,7 @@ public class FarmTests : GameTest
     [Fact]
     public void GroceryFoodIsBoughtWithCoinsAndEatingGivesExpAndALevel()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         UserData.Current.Coin = 100;
         Assert.Contains("\"Not enough coins.\"", Run("press GroceryPanel Show 0", "press UIGroceryItem#1 OnBtnClicked", "screen"));
         Assert.Equal(100, UserData.Current.Coin);
@@ -195,7 +195,7 @@ public class FarmTests : GameTest
     [Fact]
     public void JuiceIsDrunkForEnergyOnlyWhenThereIsOneAndEnergyIsNotFull()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         UserData.Current.Juice[2] = 1;
         UserData.Current.Energy = 0;
         Assert.Contains("JuicePanel/items2/txtCount \"1\"", Run("press JuicePanel Show", "screen"));
@@ -217,7 +217,7 @@ public class FarmTests : GameTest
     [Fact]
     public void CleaningClearsTheCryingFaceAndTheFarmOpensAgain()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         // Dirty is cleanliness: 0 is the dirtiest, and the rabbit cries.
         UserData.Current.Dirty = 0f;
         string screen = Run("press FarmPanel FarmStart", "screen");
@@ -243,35 +243,35 @@ public class FarmTests : GameTest
     [Fact]
     public void ProfileUpgradesPayTheNextLevelAndStopAtTheMaximum()
     {
-        Finished();
+        FinishTutorialWithFixedRandom();
         UserData.Current.Coin = 250;
         string screen = Run("press ProfilePopup Show", "press ProfilePopup OnBtnUpgrade 0", "press ProfileUpgradePopup OnBtnUpgrade", "screen");
-        Assert.Equal(1, UserData.Current.UpgradeLevel[0]);
+        Assert.Equal(1, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer]);
         Assert.Equal(0, UserData.Current.Coin);
         Assert.Contains("\"Upgrade complete!\"", screen);
         Assert.Contains("ProfilePopup/txtUpgradeLevel0 \"Lv.2\"", screen);
         // Too few coins: refused.
         Run("press MessagePopup OnBtnOK");
         Assert.Contains("\"Not enough coins.\"", Run("press ProfileUpgradePopup OnBtnUpgrade", "screen"));
-        Assert.Equal(1, UserData.Current.UpgradeLevel[0]);
+        Assert.Equal(1, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Juicer]);
         Run("press MessagePopup OnBtnOK", "press ProfileUpgradePopup OnBtnCancel", "wait 1");
 
         // The mole's level sets the auto round's seconds.
         UserData.Current.Coin = 300;
         screen = Run("press ProfilePopup OnBtnUpgrade 2", "press ProfileUpgradePopup OnBtnUpgrade", "screen");
-        Assert.Equal(1, UserData.Current.UpgradeLevel[2]);
+        Assert.Equal(1, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]);
         Assert.Contains("FarmPanel/txtAutoTime \"15\"", screen);
         Run("press MessagePopup OnBtnOK", "press ProfileUpgradePopup OnBtnCancel", "wait 1");
 
         // The mole's last level closes the dialog, hides its button and still sets the auto round's seconds.
-        UserData.Current.UpgradeLevel[2] = 9;
+        UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole] = 9;
         UserData.Current.Coin = 153600;
         screen = Run("press ProfilePopup OnBtnUpgrade 2", "press ProfileUpgradePopup OnBtnUpgrade", "wait 1", "screen");
-        Assert.Equal(10, UserData.Current.UpgradeLevel[2]);
+        Assert.Equal(10, UserData.Current.UpgradeLevel[(int)UpgradeData.eType.Mole]);
         Assert.Contains("\"Already at the max level.\"", screen);
         Assert.Contains("FarmPanel/txtAutoTime \"60\"", screen);
         Assert.DoesNotContain("ProfileUpgradePopup/txtTitle", screen);
-        Assert.False(ProfilePopup.Instance.btnUpgrade[2].activeSelf);
-        Assert.True(ProfilePopup.Instance.btnUpgrade[1].activeSelf);
+        Assert.False(ProfilePopup.Instance.btnUpgrade[(int)UpgradeData.eType.Mole].activeSelf);
+        Assert.True(ProfilePopup.Instance.btnUpgrade[(int)UpgradeData.eType.Turtle].activeSelf);
     }
 }

@@ -8,7 +8,7 @@ public class ProgressTests : GameTest
     static int Today { get { return TimeManager.GetDate(TimeManager.CurrentTime, true); } }
 
     // A player past the tutorial, started again: the start's time sync pays the day's attendance; quests see the date.
-    void Finished()
+    void FinishTutorialAndSync()
     {
         FinishTutorial();
         WaitFor(() => UserData.Current.LastPlayedDate == Today && UserData.Current.QuestDate == Today);
@@ -68,7 +68,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void AReachedQuestPaysItsGemsOnceAndTheTotalTabShowsLifetimeQuests()
     {
-        Finished();
+        FinishTutorialAndSync();
         UserData.Current.Coin = 1000;
         Run("press RabbitCellView#0 OnBtnBuy 0", "press RabbitCellView#0 OnBtnBuy 0", "press RabbitCellView#0 OnBtnBuy 0");
         Assert.True(HUDPanel.Instance.imgQuestNoti.activeSelf);
@@ -89,7 +89,7 @@ public class ProgressTests : GameTest
         Assert.Contains("txtDesc \"Find 3 kinds of rabbits\"\nQuestPopup/tmGrid/UIQuestItem(Clone)/txtCount \"0/3\"", screen);
         Assert.DoesNotContain("Level up rabbits", screen);
         // Opened again on the total tab, the list shows the counters as they are now.
-        UserData.Current.QuestCount[2001] = 3;
+        UserData.Current.QuestCount[(int)Quest.eQuest.RabbitOpened] = 3;
         screen = Run("press QuestPopup OnBtnCancel", "wait 0.5", "press QuestPopup Show", "screen");
         Assert.Contains("txtDesc \"Find 3 kinds of rabbits\"\nQuestPopup/tmGrid/UIQuestItem(Clone)/txtCount \"3/3\"", screen);
     }
@@ -97,39 +97,39 @@ public class ProgressTests : GameTest
     [Fact]
     public void DailyQuestsResetWhenTheDayChangesButLifetimeOnesStay()
     {
-        Finished();
+        FinishTutorialAndSync();
         UserData.Current.Quest[2] = 1;
-        UserData.Current.QuestCount[1003] = 5;
-        UserData.Current.QuestCount[2001] = 2;
+        UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] = 5;
+        UserData.Current.QuestCount[(int)Quest.eQuest.RabbitOpened] = 2;
         UserData.Current.QuestDate = Today - 1;
         Run("wait 1.1");
         Assert.Equal(Today, UserData.Current.QuestDate);
         Assert.Equal(0, UserData.Current.Quest[2]);
-        Assert.Equal(0, UserData.Current.QuestCount[1003]);
-        Assert.Equal(2, UserData.Current.QuestCount[2001]);
+        Assert.Equal(0, UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp]);
+        Assert.Equal(2, UserData.Current.QuestCount[(int)Quest.eQuest.RabbitOpened]);
         Assert.Contains("txtDesc \"Level up rabbits 3 times\"\nQuestPopup/tmGrid/UIQuestItem(Clone)/txtCount \"0/3\"", Run("press QuestPopup Show", "screen"));
 
         // The same day does not reset again.
-        UserData.Current.QuestCount[1003] = 4;
+        UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] = 4;
         Run("wait 1.1");
-        Assert.Equal(4, UserData.Current.QuestCount[1003]);
+        Assert.Equal(4, UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp]);
     }
 
     [Fact]
     public void GemsGainedCountForTheDailyGemQuestAndSpendingDoesNotUndoIt()
     {
-        Finished();
-        int counted = UserData.Current.QuestCount[1009];
+        FinishTutorialAndSync();
+        int counted = UserData.Current.QuestCount[(int)Quest.eQuest.Gem];
         UserData.Current.Gem += 10;
         UserData.Current.Gem -= 5;
-        Assert.Equal(counted + 10, UserData.Current.QuestCount[1009]);
+        Assert.Equal(counted + 10, UserData.Current.QuestCount[(int)Quest.eQuest.Gem]);
         Assert.True(QuestPopup.Instance.Check(DataManager.Quest.GetList(QuestData.eType.Daily)[8]));
     }
 
     [Fact]
     public void AttendancePaysOnceADayAndCountsTheStreak()
     {
-        Finished();
+        FinishTutorialAndSync();
         Assert.Equal(1, UserData.Current.Gem);
         Assert.Equal(1, UserData.Current.AttendanceCount);
         Assert.Equal(1, UserData.Current.ContinuousLogin.Value);
@@ -156,7 +156,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void ALevelUpRefillsEnergyAndShowsTheLevelWithItsUnlocks()
     {
-        Finished();
+        FinishTutorialAndSync();
         UserData.Current.Energy = 0;
         UserData.Current.Dirty = 0.5f;
         UserData.Current.Exp = DataManager.Level.GetLevelData(9).totalExp;
@@ -175,7 +175,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void TheStoreGivesAdGemsWithACooldownAndItemsForGems()
     {
-        Finished();
+        FinishTutorialAndSync();
         int gem = UserData.Current.Gem;
         Run("press StorePopup ShowGem");
         Assert.Equal(StoreData.eType.Gem, StorePopup.Instance.Type);
@@ -208,7 +208,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void GemPacksGoToTheBillingStandInAndEndUnpaid()
     {
-        Finished();
+        FinishTutorialAndSync();
         int gem = UserData.Current.Gem;
         Run("press StorePopup ShowGem", "press UIStoreItem#2 OnBtnBuy", "wait 0.2");
         Assert.Contains("purchase refused rabbitplanet_gem_25", SdkRecords.Store);
@@ -218,13 +218,13 @@ public class ProgressTests : GameTest
         Assert.False(RewardPopup.Instance.Visible);
         Assert.True(EventPopup.Instance.Visible);
         Assert.True(HUDPanel.Instance.btnGem999.activeSelf);
-        Assert.False(UserData.Current.Tutorials[11]);
+        Assert.False(UserData.Current.Tutorials[UserData.TUTORIAL_GEM999]);
     }
 
     [Fact]
     public void TheFreeChargerPaysTheOfferwallsEarnedCurrencyInGems()
     {
-        Finished();
+        FinishTutorialAndSync();
         int gem = UserData.Current.Gem;
         Run("press StorePopup ShowGem", "press UIStoreItem#0 OnBtnBuy", "wait 0.2");
         Assert.True(FreeChargerPopup.Instance.Visible);
@@ -250,7 +250,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void TheFirstRenameIsFreeLaterOnesCostGemsAndTooFewAreRefused()
     {
-        Finished();
+        FinishTutorialAndSync();
         UserData.Current.Exp = 250;
         string screen = Run("press ProfilePopup Show", "screen");
         Assert.Contains("ProfilePopup/txtChangePrice \"Free\"", screen);

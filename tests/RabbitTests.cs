@@ -285,7 +285,7 @@ public class RabbitTests : GameTest
         Assert.True(UISky.Current.imgRainbow.gameObject.activeSelf);
         Assert.True(UISky.Current.imgHand.activeSelf);
         Assert.Contains(T("message_rainbow_tutorial"), Screen("press UISky OnBtnRainbow"));
-        Assert.True(U.Tutorials[3]);
+        Assert.True(U.Tutorials[UserData.TUTORIAL_RAINBOW]);
         Assert.False(UISky.Current.imgRainbow.gameObject.activeSelf);
         Run("press MessagePopup OnBtnOK", "wait 200");
         Assert.True(UISky.Current.imgRainbow.gameObject.activeSelf);

@@ -30,7 +30,7 @@ public class RocketTests : GameTest
         Run("press RocketCellView#0 OnBtnUpgrade 1");
         Assert.Equal(12, U.RocketLevel[1]);
         Assert.Equal(1000 - one - ten, U.Coin);
-        Assert.Equal(11, U.QuestCount[1002]);
+        Assert.Equal(11, U.QuestCount[(int)Quest.eQuest.RocketLevelUp]);
 
         // 128 coins left, the next level costs 129.
         double left = U.Coin;

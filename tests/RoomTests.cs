@@ -160,7 +160,7 @@ public class RoomTests : GameTest
         // Hat tab: the third hat (40 gems, +15 fever maximum).
         string screen = Run("press TopMenuPanel Show 1", "press AccessoryRoomPanel OnBtnTab 1", "press Item#2 OnBtnClicked", "screen");
         Assert.Equal(5, UserData.Current.Gem);
-        Assert.Equal(2, UserData.Current.Accessory[1]);
+        Assert.Equal(2, UserData.Current.Accessory[UserInfo.ACCESSORY_HAT]);
         Assert.True(TopMenuPanel.Instance.menu[1].activeSelf && !TopMenuPanel.Instance.menu[0].activeSelf);
         Assert.Equal(15f, (float)UserData.Current.MaxFeverBooster);
         Assert.Contains("RabbitFaceSlot/face/imgAccessory1 sprite=accessory_hat_02", screen);
@@ -170,11 +170,11 @@ public class RoomTests : GameTest
         screen = Run("press Item#0 OnBtnClicked", "press Item#2 OnBtnClicked", "screen");
         Assert.Contains("MessagePopup/txtMessage \"Not enough gems.\"", screen);
         Assert.Equal(5, UserData.Current.Gem);
-        Assert.False(UserData.Current.HaveAccessory[1][0]);
+        Assert.False(UserData.Current.HaveAccessory[UserInfo.ACCESSORY_HAT][0]);
 
         // Glasses and neck boosters follow what is owned, also after a restart.
-        UserData.Current.HaveAccessory[0][1] = true;
-        UserData.Current.HaveAccessory[2][0] = true;
+        UserData.Current.HaveAccessory[UserInfo.ACCESSORY_GLASSES][1] = true;
+        UserData.Current.HaveAccessory[UserInfo.ACCESSORY_NECK][0] = true;
         Restart();
         Assert.Equal(1.1f, (float)UserData.Current.FeverBooster, 3);
         Assert.Equal(1.05f, (float)UserData.Current.RabbitBooster, 3);
@@ -189,22 +189,22 @@ public class RoomTests : GameTest
         Run("press SelectBackgroundPopup Show", "press UISelectBackgroundItem#2 OnBtnClicked");
         Assert.True(SkyPanel.Instance.transform.GetChild(2).gameObject.activeSelf);
         Run("press SelectBackgroundPopup OnBtnCancel");
-        Assert.Equal(0, UserData.Current.Accessory[10]);
+        Assert.Equal(0, UserData.Current.Accessory[UserInfo.ACCESSORY_SKY]);
         Assert.True(SkyPanel.Instance.transform.GetChild(0).gameObject.activeSelf);
 
         // Hill tab: buy the second hill (50 gems, +0.1 gem carrots); the 100-gem one is refused.
         string screen = Run("press SelectBackgroundPopup Show", "press SelectBackgroundPopup OnBtnTap 1", "press UISelectBackgroundItem#1 OnBtnBuy",
             "press UISelectBackgroundItem#2 OnBtnBuy", "screen");
         Assert.Equal(10, UserData.Current.Gem);
-        Assert.Equal(1, UserData.Current.Accessory[11]);
-        Assert.False(UserData.Current.HaveAccessory[11][2]);
+        Assert.Equal(1, UserData.Current.Accessory[UserInfo.ACCESSORY_HILL]);
+        Assert.False(UserData.Current.HaveAccessory[UserInfo.ACCESSORY_HILL][2]);
         Assert.Contains("MessagePopup/txtMessage \"Not enough gems.\"", screen);
         Assert.DoesNotContain("UISelectBackgroundItem1/txtPrice", screen);
 
         // An owned sky is kept on close; the boosters hold after a restart.
-        UserData.Current.HaveAccessory[10][3] = true;
+        UserData.Current.HaveAccessory[UserInfo.ACCESSORY_SKY][3] = true;
         Run("press SelectBackgroundPopup OnBtnTap 0", "press UISelectBackgroundItem#3 OnBtnClicked", "press SelectBackgroundPopup OnBtnCancel");
-        Assert.Equal(3, UserData.Current.Accessory[10]);
+        Assert.Equal(3, UserData.Current.Accessory[UserInfo.ACCESSORY_SKY]);
         Restart();
         Assert.True(SkyPanel.Instance.transform.GetChild(3).gameObject.activeSelf);
         Assert.True(HillPanel.Instance.transform.GetChild(1).gameObject.activeSelf);
@@ -216,7 +216,7 @@ public class RoomTests : GameTest
     public void VisitingAFriendShowsTheirProfileAndAccessoriesThenComesHome()
     {
         // A fresh player wears no rabbit (-1): the demo visit of the field must still show.
-        Assert.Equal(-1, UserData.Current.Accessory[3]);
+        Assert.Equal(-1, UserData.Current.Accessory[UserInfo.ACCESSORY_RABBIT]);
         Assert.Contains("VisitPanel/txtLikes", Run("press FieldPanel OnBtnVisit", "wait 1", "screen"));
         Run("press VisitPanel Hide", "wait 1");
 

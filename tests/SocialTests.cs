@@ -9,14 +9,14 @@ using Xunit;
 
 public class SocialTests : GameTest
 {
-    int rankings;
+    int rankingChanges;
 
     public SocialTests()
     {
         // Players are switched on this phone: no 10 s server copy may interleave.
         RabbitListPanel.Instance.enabled = false;
         WaitFor(() => UserData.Current.ID != ""); // the start's copy has landed
-        UserController.onRankingChanged = () => rankings++;
+        UserController.onRankingChanged = () => rankingChanges++;
     }
 
     /// <summary>Asserts that the screen comes to show text.</summary>
@@ -39,9 +39,9 @@ public class SocialTests : GameTest
 
     string Ranked(Action request)
     {
-        int n = rankings;
+        int n = rankingChanges;
         request();
-        WaitFor(() => rankings > n);
+        WaitFor(() => rankingChanges > n);
         return Run("screen");
     }
 
@@ -67,12 +67,12 @@ public class SocialTests : GameTest
         UserData.Current.RabbitTotal = 900000; // not on the server yet: the list is patched with it
         UserData.Current.LastPlayedDate = TimeManager.Today;
         string screen = Ranked(() => Run("press RankingPopup Show"));
-        Assert.Equal(1, UserController.CurrentType);
+        Assert.Equal((int)RankingPopup.eType.Daily, UserController.CurrentType);
         Assert.True(Row(screen, "Bob") == 0 && Row(screen, "Alice") == 1, screen);
         Assert.Contains("txtScore \"900K\"", screen);
         RankingPopup.Instance.tabs[2].isOn = true;
         screen = Ranked(() => Run("press RankingPopup OnBtnTab 2"));
-        Assert.Equal(3, UserController.CurrentType);
+        Assert.Equal((int)RankingPopup.eType.Monthly, UserController.CurrentType);
         Assert.True(Row(screen, "Bob") == 0 && Row(screen, "Alice") == 1, screen);
     }
 
@@ -85,16 +85,16 @@ public class SocialTests : GameTest
         UserData.Current.LastPlayedDate = TimeManager.Today - 1;
         string screen = Ranked(() => Run("press RankingPopup Show"));
         Assert.True(Row(screen, "Alice") == 0 && Row(screen, "Bob") == 1, screen);
-        Ranked(() => UserController.GetRanking(new pBase { RankingType = 0 }, null)); // overall: patched whatever the date
+        Ranked(() => UserController.GetRanking(new pBase { RankingType = (int)RankingPopup.eType.All }, null)); // overall: patched whatever the date
         Assert.Equal("Bob", UserController.Ranking[0].Name);
 
         UserData.Current.ID = "999"; // not on the server
         UserData.Current.Name = "Carol";
         UserData.Current.RabbitTotal = 0;
-        Ranked(() => UserController.GetRanking(new pBase { RankingType = 0 }, null));
+        Ranked(() => UserController.GetRanking(new pBase { RankingType = (int)RankingPopup.eType.All }, null));
         Assert.DoesNotContain(UserController.Ranking, r => r.Name == "Carol");
         UserData.Current.RabbitTotal = 2000000;
-        Ranked(() => UserController.GetRanking(new pBase { RankingType = 0 }, null));
+        Ranked(() => UserController.GetRanking(new pBase { RankingType = (int)RankingPopup.eType.All }, null));
         Assert.Equal("Carol", UserController.Ranking[0].Name);
         Assert.Equal(3, UserController.Ranking.Count);
     }
@@ -128,11 +128,11 @@ public class SocialTests : GameTest
     [Fact]
     public void AFullFriendListIsNamedToTheOneWhoseListIsFull()
     {
-        string full = Code(), fullId = UserData.Current.ID;
+        string fullCode = Code(), fullId = UserData.Current.ID;
         for (int i = 0; i <= 10; i++)
         {
             NewPlayer("Friend" + i, 0);
-            Run("press FriendListPopup OnCodeSubmit " + full);
+            Run("press FriendListPopup OnCodeSubmit " + fullCode);
             Sees(i < 10 ? "\"Friend added.\"" : "\"That player's friend list is full.\"");
             Run("press MessagePopup OnBtnOK");
         }
@@ -164,7 +164,7 @@ public class SocialTests : GameTest
     }
 
     [Fact]
-    public void SettingsGenderAndNationAreKeptAcrossStarts()
+    public void SettingsAndGenderAreKeptAcrossStarts()
     {
         UserData.Current.Tutorial = DataManager.Tutorial.Count; // else the next start wipes the player
         Run("press SettingsPopup OnBtnBGM false");
