@@ -105,7 +105,7 @@ public class ProfilePopup : BasePopup
     public void Refresh()
     {
         // Assumes txtUpgradeLevel and UpgradeLevel both hold at least four entries, one per tool.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < UserData.UPGRADE_COUNT; ++i)
         {
             // Stored levels are zero-based; adding 1 shows level index 0 as "Lv.1".
             txtUpgradeLevel[i].text = string.Format("Lv.{0}", UserData.Current.UpgradeLevel[i] + 1);

@@ -177,16 +177,16 @@ public class QuestPopup : BasePopup
         // Hides the rows of the tab being left. Type still holds the old tab at this point.
         if (Type == QuestData.eType.Daily)
         {
-            for (int i = items.Length, j = 0; j < i; j++)
+            for (int i = 0; i < items.Length; i++)
             {
-                items[j].gameObject.SetActive(false);
+                items[i].gameObject.SetActive(false);
             }
         }
         else
         {
-            for (int i = totalItems.Length, j = 0; j < i; j++)
+            for (int i = 0; i < totalItems.Length; i++)
             {
-                totalItems[j].gameObject.SetActive(false);
+                totalItems[i].gameObject.SetActive(false);
             }
         }
 
@@ -211,11 +211,11 @@ public class QuestPopup : BasePopup
     {
         List<QuestData.Data> tmpList = DataManager.Quest.GetList(QuestData.eType.Daily);
 
-        int temp = tmpList.Count;
+        int count = tmpList.Count;
 
         bool ret = false;
 
-        for (int i = 0; i < temp; ++i)
+        for (int i = 0; i < count; ++i)
         {
             if(Check(tmpList[i]))
             {
@@ -232,10 +232,10 @@ public class QuestPopup : BasePopup
 
         tmpList = DataManager.Quest.GetList(QuestData.eType.Total);
 
-        temp = tmpList.Count;
+        count = tmpList.Count;
 
         // The loop starts at 1, so the first lifetime quest never lights the badge.
-        for (int i = 1; i < temp; ++i)
+        for (int i = 1; i < count; ++i)
         {
             if (Check(tmpList[i]))
             {

@@ -103,8 +103,8 @@ public class RabbitCellView : EnhancedScrollerCellView
 		}
 
 		// Evolve appears only at level 100 and only when an evolved form exists.
-		btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= 100);
-		btnMaxLevel.SetActive(data.Level >= 100);
+		btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= UserData.MAX_LEVEL);
+		btnMaxLevel.SetActive(data.Level >= UserData.MAX_LEVEL);
 
 		txtPrice[0].text = price.ToMetricPrefixString();
 		txtPrice[1].text = data.Price10.ToMetricPrefixString();
@@ -122,9 +122,9 @@ public class RabbitCellView : EnhancedScrollerCellView
 			if (downTime > .5f)
 			{
 				btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(data.Price10)
-					&& data.Level + 10 < 100);
+					&& data.Level + 10 < UserData.MAX_LEVEL);
 				btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(data.PriceMax)
-					&& data.Level < 100);
+					&& data.Level < UserData.MAX_LEVEL);
 			}
 		}
 		else if (closeTime > 0f)
@@ -153,7 +153,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 		// Cooldown progress is shown only for a creature whose evolve state is 1.
 		if (UserData.Current.RabbitEvolve[data.index] == 1)
 		{
-			barTimer.value = (float)UserData.Current.RabbitCooltime[data.index];
+			barTimer.value = UserData.Current.RabbitCooltime[data.index];
 			txtTimer.text = TimeManager.ToString(data.cooltime - UserData.Current.RabbitCooltime[data.index], TimeManager.TimeFormat.MS);
 		}
 		if (RabbitListPanel.IsCheckOpened)
@@ -170,7 +170,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 		case 0: needCoin = price; count = 1; break;
 		case 1: needCoin = data.Price10; count = 10; break;
 		// The max option buys every level left up to 100; at level 95 that is 5 levels.
-		case 2: needCoin = data.PriceMax; count = 100 - data.Level; break;
+		case 2: needCoin = data.PriceMax; count = UserData.MAX_LEVEL - data.Level; break;
 		}
 
 		// Nothing changes when coins fall short, including tutorial state.
@@ -192,19 +192,19 @@ public class RabbitCellView : EnhancedScrollerCellView
 		{
 			// Float steps of 0.1 reach about 1.0 after ten purchases, and the strict > 1 test
 			// opens the creature only on a later one.
-			float count_ = UserData.Current.RabbitSearch[Index];
-			count_ += .1f;
-			barTimer.value = count_;
-			txtTimer.text = count_.ToString("P0");
-			UserData.Current.RabbitSearch[Index] = count_;
+			float search = UserData.Current.RabbitSearch[Index];
+			search += .1f;
+			barTimer.value = search;
+			txtTimer.text = search.ToString("P0");
+			UserData.Current.RabbitSearch[Index] = search;
 
 			if (TutorialPopup.Instance.QuestTutorial)
 			{
 				MatePanel.Instance.txtQuest.text
-					= GoogleDocsLocalization.Instance.Format("rabbit_search_quest", count_ * 100f);
+					= GoogleDocsLocalization.Instance.Format("rabbit_search_quest", search * 100f);
 			}
 
-			if (count_ > 1)
+			if (search > 1)
 			{
 				UserData.Current.RabbitCooltime[Index] = 0;
 				UserData.Current.RabbitEvolve[Index] = 1;
@@ -234,7 +234,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 				if (Index == 2 && !UserData.Current.Tutorials[UserData.TUTORIAL_RABBIT_EVOLVE])
 				{
 					UserData.Current.Tutorials[UserData.TUTORIAL_RABBIT_EVOLVE] = true;
-					if (UserData.Current.RabbitLevel[0] < 100)
+					if (UserData.Current.RabbitLevel[0] < UserData.MAX_LEVEL)
 					{
 						TutorialEvolve = true;
 						UIMessage.Instance.ShowLocalized("tutorial_rabbit_evolve");
@@ -272,12 +272,12 @@ public class RabbitCellView : EnhancedScrollerCellView
 			btnUpgrade[2].interactable = !double.IsPositiveInfinity(data.PriceMax)
 				&& data.PriceMax <= UserData.Current.Coin;
 			btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(data.Price10)
-				&& data.Level + 10 < 100);
+				&& data.Level + 10 < UserData.MAX_LEVEL);
 			btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(data.PriceMax)
-				&& data.Level < 100);
+				&& data.Level < UserData.MAX_LEVEL);
 
-			btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= 100);
-			btnMaxLevel.SetActive(data.Level >= 100);
+			btnEvolve.SetActive(data.evolveTo != -1 && data.Level >= UserData.MAX_LEVEL);
+			btnMaxLevel.SetActive(data.Level >= UserData.MAX_LEVEL);
 
 			// The RabbitLevelUp quest counts levels bought, so an x10 purchase counts as 10.
 			UserData.Current.QuestCount[(int)Quest.eQuest.RabbitLevelUp] += count;
@@ -330,7 +330,7 @@ public class RabbitCellView : EnhancedScrollerCellView
 		var seriesCount = 0;
 		// Scans 17 creatures; a series counts when a creature and its evolved form both have state
 		// 2.
-		for (int i = 0; i < 17; i++)
+		for (int i = 0; i < UserData.RABBIT_COUNT; i++)
 		{
 			if (UserData.Current.RabbitEvolve[i] > 1)
 			{

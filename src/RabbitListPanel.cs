@@ -100,7 +100,7 @@ public class RabbitListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
     public int GetNumberOfCells(EnhancedScroller scroller)
     {
         // Always 17 cells, whatever the length of the data.
-        return 17;
+        return UserData.RABBIT_COUNT;
     }
 
     public float GetCellViewSize(EnhancedScroller scroller, int dataIndex)
@@ -125,8 +125,7 @@ public class RabbitListPanel : MonoBehaviour, EnhancedUI.EnhancedScroller.IEnhan
         {
             timeScore -= SCORE_INTERVAL;
 
-            var req = new pBase();
-            UserController.Update(req, res =>
+            UserController.Update(new pBase(), res =>
             {
             });
         }

@@ -37,7 +37,7 @@ public class RabbitSellPopup : BasePopup
     /// offers of 200, 500 and 1000.
     /// </summary>
     private static float[] RABBIT_PERCENTAGE = { 0.2f, 0.5f, 1f };
-    private readonly double[] prices = new double[3];
+    private readonly double[] offers = new double[3];
     private UserDataManager.OnDoubleValueChanged onRabbitChanged;
 
     // Private Fields
@@ -76,10 +76,10 @@ public class RabbitSellPopup : BasePopup
             {
                 for (var i = 0; i < txtRabbits.Length; i++)
                 {
-                    prices[i] = value * RABBIT_PERCENTAGE[i];
+                    offers[i] = value * RABBIT_PERCENTAGE[i];
                     txtRabbits[i].text = GoogleDocsLocalization.Instance.Format(
                         "rabbit_count",
-                        SoldeFen.Utils.ToMetricPrefixString(prices[i])
+                        SoldeFen.Utils.ToMetricPrefixString(offers[i])
                     );
                 }
             }
@@ -96,10 +96,10 @@ public class RabbitSellPopup : BasePopup
         {
             for (var i = 0; i < txtRabbits.Length; i++)
             {
-                prices[i] = UserData.Current.Rabbit * RABBIT_PERCENTAGE[i];
+                offers[i] = UserData.Current.Rabbit * RABBIT_PERCENTAGE[i];
                 txtRabbits[i].text = GoogleDocsLocalization.Instance.Format(
                     "rabbit_count",
-                    SoldeFen.Utils.ToMetricPrefixString(prices[i])
+                    SoldeFen.Utils.ToMetricPrefixString(offers[i])
                 );
             }
         }
@@ -140,7 +140,7 @@ public class RabbitSellPopup : BasePopup
     public void OnBtnSell(int index)
     {
         // Offers under 10 rabbits are refused before anything is deducted.
-        if (prices[index] < 10)
+        if (offers[index] < 10)
         {
             MessagePopup.Show(GoogleDocsLocalization.Instance.Get("message_not_enough_rabbit_to_launch"));
             return;
@@ -148,7 +148,7 @@ public class RabbitSellPopup : BasePopup
 
         Shuffle();
 
-        Rabbits = prices[index];
+        Rabbits = offers[index];
         buttons[0].SetActive(false);
         txtRabbitCount.text = GoogleDocsLocalization.Instance.Format(
             "rabbit_count",

@@ -44,7 +44,7 @@ public class RoomInteriorPanel : MonoBehaviour {
         // The panel is built while active, then hidden until Show is called.
         Hide();
         // This handler is removed in OnDestroy.
-        MenuPanel.Instance.screenScroll.onScreenChanged += new UnityEngine.UI.Extensions.HorizontalScrollSnap.OnScreenChanged(OnScreenChanged);
+        MenuPanel.Instance.screenScroll.onScreenChanged += OnScreenChanged;
     }
 
     void OnDestroy()

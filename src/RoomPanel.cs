@@ -31,9 +31,8 @@ public class RoomPanel : MonoBehaviour, IEnhancedScrollerDelegate {
         get { return babyCount; }
         set {
             babyCount = value;
-            string str = GoogleDocsLocalization.Instance.Format("rabbit_count", babyCount);
             // Both baby count labels always show the same text.
-            txtBabyCount[0].text = txtBabyCount[1].text = str;
+            txtBabyCount[0].text = txtBabyCount[1].text = GoogleDocsLocalization.Instance.Format("rabbit_count", babyCount);
         }
     }
     /// <summary>
