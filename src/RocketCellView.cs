@@ -47,7 +47,7 @@ public class RocketCellView : MonoBehaviour
 		objLock.SetActive(UserData.Current.RocketEvolve[planet.index] != 1);
 
 		// Start is offered for the next slot to unlock, or to evolve a rocket at level 100.
-		btnStart.gameObject.SetActive(Index == UserData.Current.RocketOpened || planet.Level >= 100);
+		btnStart.gameObject.SetActive(Index == UserData.Current.RocketOpened || planet.Level >= UserData.MAX_LEVEL);
 
 		if (Index >= UserData.Current.RocketOpened)
 		{
@@ -69,7 +69,7 @@ public class RocketCellView : MonoBehaviour
 			txtPlanet.text = planet.name;
 			txtIncome.text = planet.reward.ToString();
 			txtPrice[0].text = planet.UpgradePrice.ToMetricPrefixString();
-			if (planet.Level >= 100)
+			if (planet.Level >= UserData.MAX_LEVEL)
 			{
 				txtCapacity.text = GoogleDocsLocalization.Instance.Format("rocket_upgrade_capacity_max",
 				                                            planet.Capacity.ToMetricPrefixString());
@@ -100,9 +100,9 @@ public class RocketCellView : MonoBehaviour
 			if (downTime > .5f)
 			{
 				btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePrice10)
-					&& planet.Level + 10 < 100);
+					&& planet.Level + 10 < UserData.MAX_LEVEL);
 				btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePriceMax)
-					&& planet.Level < 100);
+					&& planet.Level < UserData.MAX_LEVEL);
 			}
 		}
 		else if (closeTime > 0f)
@@ -160,7 +160,7 @@ public class RocketCellView : MonoBehaviour
 		case 0: needCoin = planet.UpgradePrice; count = 1; break;
 		case 1: needCoin = planet.UpgradePrice10; count = 10; break;
 		// Max buys the levels left to 100, for example 30 at level 70.
-		case 2: needCoin = planet.UpgradePriceMax; count = 100 - planet.Level; break;
+		case 2: needCoin = planet.UpgradePriceMax; count = UserData.MAX_LEVEL - planet.Level; break;
 		}
 
 		if (needCoin > UserData.Current.Coin)
@@ -183,7 +183,7 @@ public class RocketCellView : MonoBehaviour
 			                             planet.name,
 			                             UserData.Current.RocketLevel[planet.index]);
 			txtPlanet.text = planet.name;
-			if (planet.Level >= 100)
+			if (planet.Level >= UserData.MAX_LEVEL)
 			{
 				txtCapacity.text = GoogleDocsLocalization.Instance.Format("rocket_upgrade_capacity_max",
 				                                            planet.Capacity.ToMetricPrefixString());
@@ -208,17 +208,17 @@ public class RocketCellView : MonoBehaviour
 			btnUpgrade[2].interactable = !double.IsPositiveInfinity(planet.UpgradePriceMax)
 				&& planet.UpgradePriceMax <= UserData.Current.Coin;
 			btnUpgrade[1].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePrice10)
-				&& planet.Level + 10 < 100);
+				&& planet.Level + 10 < UserData.MAX_LEVEL);
 			btnUpgrade[2].gameObject.SetActive(!double.IsPositiveInfinity(planet.UpgradePriceMax)
-				&& planet.Level < 100);
+				&& planet.Level < UserData.MAX_LEVEL);
 
-			if (planet.Level >= 100)
+			if (planet.Level >= UserData.MAX_LEVEL)
 			{
 				btnStart.gameObject.SetActive(true);
 				txtStar.text = planet.Star.ToString();
 			}
 
-			// Quest 1002 counts rocket levels bought, so bulk purchases add more than one.
+			// The RocketLevelUp quest counts rocket levels bought, so bulk purchases add more than one.
 			UserData.Current.QuestCount[(int)Quest.eQuest.RocketLevelUp] += count;
 
 			if (TutorialPopup.Instance.QuestTutorial
@@ -242,7 +242,7 @@ public class RocketCellView : MonoBehaviour
 		}
 
 		// A rocket still in flight (negative count) cannot evolve until it arrives.
-		if (UserData.Current.RocketLevel[planet.index] >= 100 && UserData.Current.RocketRabbitCount[Index] < 0)
+		if (UserData.Current.RocketLevel[planet.index] >= UserData.MAX_LEVEL && UserData.Current.RocketRabbitCount[Index] < 0)
 		{
 			MessagePopup.Show(GoogleDocsLocalization.Instance.Get("rocket_upgrade_not_arrived"));
 			return;
@@ -253,7 +253,7 @@ public class RocketCellView : MonoBehaviour
 
 		// At level 100 the rocket evolves to the planet seven entries later: the loaded crew is
 		// cashed in, the old form gets state 2 and the new form takes the slot.
-		if (UserData.Current.RocketLevel[planet.index] >= 100)
+		if (UserData.Current.RocketLevel[planet.index] >= UserData.MAX_LEVEL)
 		{
 			UserData.Current.Rabbit += UserData.Current.RocketRabbitCount[Index];
 			UserData.Current.RocketRabbitCount[Index] = 0;

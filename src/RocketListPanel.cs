@@ -10,7 +10,7 @@ public class RocketListPanel : MonoBehaviour {
     public static RocketListPanel Instance { get; private set; }
     public Transform tmRockets;
     private RocketCellView[] cellRockets;
-    private PlanetData.Data[] planet;
+    private PlanetData.Data[] planets;
     private List<PlanetData.Data> rockets;
 
     public GameObject imgHandNewRocket;
@@ -21,12 +21,12 @@ public class RocketListPanel : MonoBehaviour {
     }
 
     void Start () {
-        planet = DataManager.Planet.GetList().ToArray();
+        planets = DataManager.Planet.GetList().ToArray();
         rockets = new List<PlanetData.Data>();
         // RocketSlot needs eRocket.Max entries, and each must be a valid index into the planet
         // list.
         for (int i = 0; i < (int)eRocket.Max; i++) {
-            rockets.Add(planet[UserData.Current.RocketSlot[i]]);
+            rockets.Add(planets[UserData.Current.RocketSlot[i]]);
         }
 
         // At least eRocket.Max RocketCellView children are needed under tmRockets, in slot order.
@@ -37,7 +37,7 @@ public class RocketListPanel : MonoBehaviour {
     }
 
     void Update () {
-        bool start = false;
+        bool landed = false;
 
         // Only opened slots are checked, so a locked slot never pays out.
         for (int i = 0; i < UserData.Current.RocketOpened; i++) {
@@ -57,7 +57,7 @@ public class RocketListPanel : MonoBehaviour {
                 if (TutorialPopup.Instance.QuestTutorial == false) {
                     UserData.Current.PlanetRabbit[data.index] += rabbits;
                 }
-                start = true;
+                landed = true;
 
                 SoldeFen.GPGSManager.Instance.CheckAchievementPlanet(data.index);
                 // Each quest counter keeps the highest planet index reached so far.
@@ -78,7 +78,7 @@ public class RocketListPanel : MonoBehaviour {
         }
 
         // The planet list is refreshed once per frame, and only if a rocket landed.
-        if (start) {
+        if (landed) {
             PlanetListPanel.Instance.RefreshCellViews();
         }
     }
@@ -156,7 +156,7 @@ public class RocketListPanel : MonoBehaviour {
     public void RefreshRocketList() {
         rockets.Clear();
         for (int i = 0; i < (int)eRocket.Max; i++) {
-            rockets.Add(planet[UserData.Current.RocketSlot[i]]);
+            rockets.Add(planets[UserData.Current.RocketSlot[i]]);
         }
     }
 

@@ -45,7 +45,7 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 	{
 		// Only slots past the next unlock are locked; slot RocketOpened shows Start instead.
 		objLock.SetActive(Index > UserData.Current.RocketOpened);
-		btnStart.gameObject.SetActive(Index == UserData.Current.RocketOpened || planet.Level >= 100);
+		btnStart.gameObject.SetActive(Index == UserData.Current.RocketOpened || planet.Level >= UserData.MAX_LEVEL);
 
 		if (Index >= UserData.Current.RocketOpened)
 		{
@@ -85,7 +85,7 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 			txtUpgradePrice.text = planet.UpgradePrice.ToMetricPrefixString();
 
 			// At level 100 the Start button becomes the evolve action.
-			if (planet.Level >= 100)
+			if (planet.Level >= UserData.MAX_LEVEL)
 			{
 				btnStart.gameObject.SetActive(true);
 			}
@@ -103,7 +103,7 @@ public class RocketUpgradeCellView : EnhancedScrollerCellView
 		}
 		int star = planet.Star;
 
-		if (UserData.Current.RocketLevel[planet.index] >= 100)
+		if (UserData.Current.RocketLevel[planet.index] >= UserData.MAX_LEVEL)
 		{
 			// A rocket still in flight (negative count) cannot evolve until it arrives.
 			if (UserData.Current.RocketRabbitCount[Index] < 0)

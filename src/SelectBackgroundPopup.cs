@@ -56,8 +56,8 @@ public class SelectBackgroundPopup : BasePopup {
 		// Unhighlights the old selection before reloading the saved choices, or a stale item would
 		// stay marked.
 		items [selected [current]].Refresh (false);
-		selected [0] = UserData.Current.Accessory [10];
-		selected [1] = UserData.Current.Accessory [11];
+		selected [0] = UserData.Current.Accessory [UserInfo.ACCESSORY_SKY];
+		selected [1] = UserData.Current.Accessory [UserInfo.ACCESSORY_HILL];
 		items [selected [current]].Refresh (true);
 
 		base.Show ();
@@ -84,11 +84,11 @@ public class SelectBackgroundPopup : BasePopup {
 	protected override void Close(){
 		base.Close ();
 
-		if(!UserData.Current.HaveAccessory[10][selected[0]]){
-			SkyPanel.Instance.Show(UserData.Current.Accessory[10]);
+		if(!UserData.Current.HaveAccessory[UserInfo.ACCESSORY_SKY][selected[0]]){
+			SkyPanel.Instance.Show(UserData.Current.Accessory[UserInfo.ACCESSORY_SKY]);
 		}
-		if(!UserData.Current.HaveAccessory[11][selected[1]]){
-			HillPanel.Instance.Show(UserData.Current.Accessory[11]);
+		if(!UserData.Current.HaveAccessory[UserInfo.ACCESSORY_HILL][selected[1]]){
+			HillPanel.Instance.Show(UserData.Current.Accessory[UserInfo.ACCESSORY_HILL]);
 		}
 	}
 
@@ -116,6 +116,6 @@ public class SelectBackgroundPopup : BasePopup {
 
 	public int GetAccessoryIndex(){
 		// Maps the active tab to its accessory slot: sky 10, hill 11.
-		return current == 0 ? 10 : 11;
+		return current == 0 ? UserInfo.ACCESSORY_SKY : UserInfo.ACCESSORY_HILL;
 	}
 }
