@@ -55,7 +55,7 @@ public class PlanetCellView : EnhancedScrollerCellView
 		}
 
 		double rabbitCount = UserData.Current.PlanetRabbit[planet.index];
-		// A planet with no creatures yet stays locked and drawn as rabbitCount black silhouette.
+		// A planet with no creatures yet stays locked and drawn as a black silhouette.
 		objLock.SetActive(rabbitCount <= 0);
 		imgRabbit.color = rabbitCount <= 0 ? Color.black : Color.white;
 	}
